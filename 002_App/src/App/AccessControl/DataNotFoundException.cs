@@ -1,0 +1,9 @@
+using System;
+
+namespace App.AccessControl
+{
+	public class DataNotFoundException : Exception
+	{
+		public DataNotFoundException(string p_sMessage) : base(p_sMessage) { }
+	}
+}

@@ -1,0 +1,161 @@
+using log4net;
+using System;
+using System.ServiceProcess;
+namespace App.AccessControl
+{
+    internal class Program
+    {
+        private static readonly ILog Log = LogManager.GetLogger(Strings.Messages.Eq());
+        /// <summary>
+        /// The entry point of the application.
+        /// </summary>
+        public static void Main(string[] args)
+        {
+            if (args.Length > 0)
+            {
+                try
+                {
+                    if (args[0] == Strings.Messages.dz())
+                    {
+                        Console.WriteLine(MainService.a());
+                        Console.WriteLine(Strings.Messages.EA());
+                        Console.WriteLine(Strings.Messages.Ea());
+                        Console.WriteLine(Strings.Messages.EB());
+                        Console.WriteLine(Strings.Messages.Eb());
+                        Console.WriteLine(Strings.Messages.EC());
+                        Console.WriteLine(Strings.Messages.Ec());
+                    }
+                    else if (args[0] == Strings.Messages.ED())
+                    {
+                        Console.WriteLine(Strings.Messages.Ed());
+                        ConsoleMonitor monitor = new ConsoleMonitor();
+                        if (monitor.b())
+                        {
+                            while (true)
+                            {
+                                System.Threading.Thread.Sleep(250);
+                                if (Console.KeyAvailable)
+                                {
+                                    char key = Console.ReadKey(true).KeyChar;
+                                    if (key == 'q' || key == 'Q') break;
+                                }
+                            }
+                        }
+                        monitor.C();
+                    }
+                    else if (args[0] == Strings.Messages.EE())
+                    {
+                        Console.WriteLine(Strings.Messages.Ee());
+                        if (ServiceManager.A())
+                        {
+                            Console.WriteLine(Strings.Messages.EF());
+                        }
+                        else
+                        {
+                            try
+                            {
+                                ServiceManager.b();
+                            }
+                            catch (Exception ex)
+                            {
+                                Console.WriteLine(Strings.Messages.Ef() + ex.Message);
+                            }
+                        }
+                    }
+                    else if (args[0] == Strings.Messages.EG())
+                    {
+                        Console.WriteLine(Strings.Messages.Eg());
+                        if (!ServiceManager.A())
+                        {
+                            Console.WriteLine(Strings.Messages.EH());
+                        }
+                        else
+                        {
+                            try
+                            {
+                                ServiceManager.C();
+                            }
+                            catch (Exception ex)
+                            {
+                                Console.WriteLine(Strings.Messages.Eh() + ex.Message);
+                            }
+                        }
+                    }
+                    else if (args[0] == Strings.Messages.EI())
+                    {
+                        Console.WriteLine(Strings.Messages.Ei());
+                        if (!ServiceManager.A())
+                        {
+                            Console.WriteLine(Strings.Messages.EJ());
+                        }
+                        else if (ServiceManager.a())
+                        {
+                            Console.WriteLine(Strings.Messages.Ej());
+                        }
+                        else
+                        {
+                            try
+                            {
+                                ServiceManager.c();
+                            }
+                            catch (Exception ex)
+                            {
+                                Console.WriteLine(Strings.Messages.EK() + ex.Message);
+                            }
+                        }
+                    }
+                    else if (args[0] == Strings.Messages.Ek())
+                    {
+                        Console.WriteLine(Strings.Messages.EL());
+                        if (!ServiceManager.A())
+                        {
+                            Console.WriteLine(Strings.Messages.EJ());
+                        }
+                        else if (!ServiceManager.a())
+                        {
+                            Console.WriteLine(Strings.Messages.El());
+                        }
+                        else
+                        {
+                            try
+                            {
+                                ServiceManager.D();
+                            }
+                            catch (Exception ex)
+                            {
+                                Console.WriteLine(Strings.Messages.EM() + ex.Message);
+                            }
+                        }
+                    }
+                    else if (args[0] == Strings.Messages.Em())
+                    {
+                        Console.WriteLine(Strings.Messages.EN());
+                        string status;
+                        if (!ServiceManager.A())
+                        {
+                            status = Strings.Messages.En();
+                        }
+                        else if (!ServiceManager.a())
+                        {
+                            status = Strings.Messages.EO();
+                        }
+                        else
+                        {
+                            status = Strings.Messages.Eo();
+                        }
+                        Console.WriteLine(string.Format(Strings.Messages.EP(), status));
+                    }
+                    else { Console.WriteLine(string.Format(Strings.Messages.Ep(), args[0])); }
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(Strings.Messages.EQ() + ex.Message);
+                }
+            }
+            else
+            {
+                ServiceBase.Run(new ServiceBase[] { new MainService() });
+            }
+        }
+    }
+}

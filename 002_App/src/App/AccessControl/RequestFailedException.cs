@@ -1,0 +1,9 @@
+using System;
+
+namespace App.AccessControl
+{
+	public class RequestFailedException : Exception
+	{
+		public RequestFailedException(string p_sMessage) : base(p_sMessage) { }
+	}
+}

@@ -1,0 +1,42 @@
+using System;
+using App.AccessControl;
+
+namespace Gateway.Requests
+{
+    public class ProtectedDataRequest : DataSetProviderBase
+    {
+        public int RetryLimit = 12;
+
+        public ProtectedDataRequest(Net2Client client, IDataRepository repository, IEntryLookup lookup) : base(client, repository, lookup)
+        {
+        }
+
+        public override System.Data.DataSet GetDataSet()
+        {
+            int num;
+            byte num2;
+            bool flag;
+            Net2Client client = null;
+            if (Policy.Contains(EntryKind.Code101) && Policy.Contains(EntryKind.Code90) && Policy.Contains(EntryKind.Code102))
+            {
+                num = Options.b(Strings.Messages.ER());
+                num2 = Options.c(Strings.Messages.eN());
+                flag = false;
+                try
+                {
+                    System.Threading.Monitor.Enter(client = Store, ref flag);
+                    Store.ControlDoor(num, num2);
+                }
+                finally
+                {
+                    if (flag)
+                    {
+                        System.Threading.Monitor.Exit(client);
+                    }
+                }
+                return new ResultBuilder(0).A();
+            }
+            throw new AccessDeniedException(Strings.Messages.Fo());
+        }
+    }
+}

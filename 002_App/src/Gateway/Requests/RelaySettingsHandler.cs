@@ -1,0 +1,233 @@
+using App.AccessControl;
+using System;
+using System.Collections.Generic;
+using Net2WebServer;
+using Paxton.Net2.OemClientLibrary;
+using Messages = Strings.Messages;
+
+namespace Gateway.Requests
+{
+    internal class RelaySettingsHandler : h
+    {
+        public RelaySettingsHandler(string sDirectory, Net2Client net2Client, IDataRepository repository, IEntryLookup lookup)
+            : base(sDirectory, net2Client, repository, lookup)
+        {
+        }
+
+        private System.Data.DataSet Door(int doorID, string accessAreaGroup)
+        {
+            System.Data.DataSet returnDataSet = new System.Data.DataSet();
+            System.Data.DataTable returnDataTable = returnDataSet.Tables.Add(Messages.eI());
+            returnDataTable.Columns.Add(Messages.CN(), typeof(Int32));
+            returnDataTable.Columns.Add(Messages.ei(), typeof(String));
+            returnDataTable.Columns.Add(Messages.eJ(), typeof(Int32));
+            returnDataTable.Columns.Add(Messages.ej(), typeof(String));
+            returnDataTable.Columns.Add(Messages.Co(), typeof(Boolean));
+            returnDataTable.Columns.Add(Messages.eK(), typeof(Int32));
+            returnDataTable.Columns.Add(Messages.ek(), typeof(String));
+            returnDataTable.Columns.Add(Messages.eL(), typeof(Boolean));
+            returnDataTable.Columns.Add(Messages.el(), typeof(Int32));
+
+            System.Data.DataSet inDataSet;
+            System.Data.DataSet outDataSet;
+
+            lock (Ch)
+            {
+                inDataSet = Ch.GetIoBoardInputs(doorID);
+                outDataSet = Ch.GetIoBoardOutputs(doorID);
+            }
+            if (inDataSet != null && inDataSet.Tables.Count == 1 && inDataSet.Tables[0].Rows.Count > 0)
+            {
+                int iInCount = 1;
+                foreach (System.Data.DataRow row in inDataSet.Tables[0].Rows)
+                {
+                    System.Data.DataRow row1 = returnDataTable.NewRow();
+                    row1[0] = doorID;
+                    row1[1] = accessAreaGroup;
+                    row1[2] = row[0];
+                    if (row[1] == System.DBNull.Value)
+                    {
+                        row1[3] = string.Format(Messages.eM(), iInCount);
+                    }
+                    else
+                    {
+                        row1[3] = (String)row[1];
+                    }
+                    row1[4] = row[2];
+                    row1[5] = -1;
+                    row1[6] = Messages.p();
+                    row1[7] = false;
+                    row1[8] = 0;
+                    iInCount++;
+                    returnDataTable.Rows.Add(row1);
+                }
+            }
+            if (outDataSet != null && outDataSet.Tables.Count == 1 && outDataSet.Tables[0].Rows.Count > 0)
+            {
+                int iRowCount = 0, outcount = 1;
+                foreach (System.Data.DataRow row in outDataSet.Tables[0].Rows)
+                {
+                    if (returnDataTable.Rows.Count > iRowCount)
+                    {
+                        returnDataTable.Rows[iRowCount][5] = row[0];
+                        if (row[1] == System.DBNull.Value)
+                        {
+                            returnDataTable.Rows[iRowCount][6] = string.Format(Messages.em(), outcount);
+                        }
+                        else
+                        {
+                            returnDataTable.Rows[iRowCount][6] = (String)row[1];
+                        }
+                        returnDataTable.Rows[iRowCount][7] = row[2];
+                        returnDataTable.Rows[iRowCount][8] = iRowCount;
+                    }
+                    else
+                    {
+                        System.Data.DataRow row1 = returnDataTable.NewRow();
+                        row1[0] = doorID;
+                        row1[1] = accessAreaGroup;
+                        row1[2] = -1;
+                        row1[3] = Messages.p();
+                        row1[4] = false;
+                        row1[5] = row[0];
+                        if (row[1] == System.DBNull.Value)
+                        {
+                            row1[6] = string.Format(Messages.em(), outcount);
+                        }
+                        else
+                        {
+                            row1[6] = (String)row[1];
+                        }
+                        row1[7] = row[2];
+                        row1[8] = iRowCount;
+                        returnDataTable.Rows.Add(row1);
+                    }
+                    iRowCount++;
+                    outcount++;
+                }
+            }
+            return returnDataSet;
+        }
+
+        private byte[] Doors()
+        {
+            E builder = E.A();
+            if (!(CI.Contains(EntryKind.Code38) && CI.Contains(EntryKind.Code39) && CI.Contains(EntryKind.Code37)))
+                return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.eO())));
+
+            int iBoardID;
+            string strName;
+            try
+            {
+                iBoardID = CH.b(Messages.ER());
+                strName = CH.B(Messages.eN());
+            }
+            catch (DataAccessException ex)
+            {
+                return A(builder.A(Messages.Er(), new ErrorResponse<string>(ex.Message)));
+            }
+
+            System.Data.DataSet doorDataSet = Door(iBoardID, strName);
+            if (doorDataSet == null || doorDataSet.Tables.Count < 1 || doorDataSet.Tables[0].Rows.Count < 1)
+                return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.en())));
+
+            bool bValid = CI.Contains(EntryKind.Code37) && CI.Contains(EntryKind.Code38) && CI.Contains(EntryKind.Code39);
+            return A(builder.A(Cg, new DataSetValidResponse<DataSetDrop, bool>(new DataSetDrop(doorDataSet, Messages.p()), bValid)));
+        }
+
+        private int FindRelaySlot()
+        {
+            for (int iSlot = 0; iSlot < 20; iSlot++)
+            {
+                string strKey = string.Format(Messages.eo(), iSlot);
+                if (CH.a(strKey))
+                    return iSlot;
+            }
+            return -1;
+        }
+
+        private byte[] SwitchRelay()
+        {
+            E builder = E.A();
+            if (!CI.Contains(EntryKind.Code29))
+                return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.eP())));
+
+            string strName, strRelayName;
+            string strBoardKey, strNameKey, strRelayNameKey, strRelayKey, strStateKey;
+            int iBoardID;
+            int iIndex = FindRelaySlot();
+            bool bSwitchOn;
+            try
+            {
+                strBoardKey = string.Format(Messages.ep(), iIndex);
+                strNameKey = string.Format(Messages.eQ(), iIndex);
+                strRelayNameKey = string.Format(Messages.eq(), iIndex);
+                strRelayKey = string.Format(Messages.eR(), iIndex);
+                strStateKey = string.Format(Messages.er(), iIndex);
+                iBoardID = CH.b(strBoardKey);
+                strName = CH.B(strNameKey);
+                strRelayName = CH.B(strRelayNameKey);
+                iIndex = CH.b(strRelayKey);
+                bSwitchOn = CH.C(strStateKey);
+            }
+            catch (DataAccessException ex)
+            {
+                return A(builder.A(Messages.Er(), new ErrorResponse<string>(ex.Message)));
+            }
+
+            if (!CH.b().ContainsKey(Messages.EZ()))
+            {
+                string strState = bSwitchOn ? Messages.es() : Messages.eS();
+                return A(builder.A(Messages.eT(), new PageSettingsResponse<string, string, string, string, int, string, string, int, bool, string, string, string, string, string, string>(
+                    Messages.dK(),
+                    string.Format(Messages.et(), iBoardID, strName),
+                    string.Format(Messages.eU(), strState, strRelayName, strName),
+                    strState, iBoardID, strName, strRelayName, iIndex, bSwitchOn,
+                    strBoardKey, strNameKey, strRelayNameKey, strRelayKey, strStateKey,
+                    string.Format(Messages.eo(), iIndex))));
+            }
+
+            System.Data.DataSet doorDataSet = null;
+            string strMessage;
+            try
+            {
+                List<IoBoardRelaySetting> settingList;
+                lock (Ch)
+                {
+                    settingList = Ch.GetRelaySettings(iBoardID);
+                }
+
+                // Switch the configured relay line
+                settingList[iIndex].RelaySetting = bSwitchOn
+                    ? (IoBoardRelaySetting.IoBoardSettingStates)0
+                    : (IoBoardRelaySetting.IoBoardSettingStates)1;
+
+                // Send the relay instruction to the IO board
+                bool bSent;
+                lock (Ch)
+                {
+                    bSent = Ch.ActivateBoardRelays(iBoardID, settingList);
+                }
+                if (bSent)
+                    strMessage = string.Format(Messages.eu(), bSwitchOn ? Messages.es() : Messages.eS(), strRelayName);
+                else
+                    strMessage = Messages.eV();
+
+                System.Threading.Thread.Sleep(3000);
+                doorDataSet = Door(iBoardID, strName);
+            }
+            catch (V)
+            {
+                strMessage = Messages.ev();
+            }
+            return A(builder.A(Cg, new DataSetMessageResponse<DataSetDrop, string, bool>(new DataSetDrop(doorDataSet, Messages.p()), strMessage, CI.Contains(EntryKind.Code29))));
+        }
+
+        public byte[] RenderRelay()
+        {
+            if (CH.a() == Messages.dX())
+                return Doors();
+            return SwitchRelay();
+        }
+    }
+}

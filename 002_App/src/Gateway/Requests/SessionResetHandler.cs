@@ -1,0 +1,35 @@
+using App.AccessControl;
+
+namespace Gateway.Requests
+{
+    public class SessionResetHandler : IDataSetSource
+    {
+        private IDataRepository repository;
+
+        public SessionResetHandler(IDataRepository parameters)
+        {
+            repository = parameters;
+        }
+
+        public System.Data.DataSet GetDataSet()
+        {
+            SharedGateway gateway = SharedGateway.A();
+            object value = null;
+            bool flag = false;
+            try
+            {
+                System.Threading.Monitor.Enter(value = gateway, ref flag);
+                gateway.c(repository.c());
+            }
+            finally
+            {
+                if (flag)
+                {
+                    System.Threading.Monitor.Exit(value);
+                }
+            }
+            new CookieHandler(repository.A()).AddCookie(Strings.Messages.P(), Strings.Messages.Fj());
+            return new ResultBuilder(0).A();
+        }
+    }
+}
