@@ -1,0 +1,189 @@
+// Stand-in for the outside access-control client library (OemClientLibrary namespace).
+// The real library talks to an access-control server that commands door controllers; that
+// server is not rebuilt here. This stand-in keeps the server's data in a SQLite database file
+// (named by the environment variable OEM_CLIENT_DB, made from schema.sql when new) and has only
+// the members that the project's code calls.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Net;
+using Mono.Data.Sqlite;
+
+namespace Paxton.Net2.OemClientLibrary
+{
+    public partial class OemClient : IDisposable
+    {
+        public const string DatabaseVariable = "OEM_CLIENT_DB";
+
+        private readonly string host;
+        private readonly int port;
+        private SqliteConnection connection;
+
+        public OemClient(string host, int port)
+        {
+            this.host = host;
+            this.port = port;
+        }
+
+        public string LastErrorMessage { get; private set; }
+
+        public bool AuthenticateUser(int userId, string password, out Dictionary<string, int> userDetails)
+        {
+            userDetails = null;
+            DataTable table = Query("SELECT OperatorID, Level FROM Operators WHERE OperatorID = @p0 AND Password = @p1", userId, password);
+            if (table == null)
+                return false;
+            if (table.Rows.Count == 0)
+            {
+                LastErrorMessage = string.Format("Operator {0} is unknown or the password is wrong", userId);
+                return false;
+            }
+
+            userDetails = new Dictionary<string, int>();
+            foreach (DataColumn column in table.Columns)
+                userDetails[column.ColumnName] = Convert.ToInt32(table.Rows[0][column]);
+            return true;
+        }
+
+        public int GetOperatorLevel(int userId)
+        {
+            DataTable table = Query("SELECT Level FROM Operators WHERE OperatorID = @p0", userId);
+            if (table == null || table.Rows.Count == 0)
+            {
+                LastErrorMessage = LastErrorMessage ?? string.Format("Operator {0} is unknown", userId);
+                return -1;
+            }
+            return Convert.ToInt32(table.Rows[0][0]);
+        }
+
+        public void Dispose()
+        {
+            if (connection != null)
+            {
+                connection.Dispose();
+                connection = null;
+            }
+        }
+
+        // Opens the database that stands for the server at host:port; the server must be this machine.
+        private SqliteConnection Open()
+        {
+            if (connection != null)
+                return connection;
+
+            if (!IsThisMachine(host) || port <= 0 || port > 65535)
+                throw new InvalidOperationException(string.Format("No server answers at {0}:{1}", host, port));
+
+            string file = Environment.GetEnvironmentVariable(DatabaseVariable);
+            if (string.IsNullOrEmpty(file))
+                file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "oemclient.db");
+            bool isNew = !File.Exists(file);
+
+            connection = new SqliteConnection("Data Source=" + file);
+            connection.Open();
+            if (isNew)
+            {
+                string schema = Path.Combine(Path.GetDirectoryName(typeof(OemClient).Assembly.Location), "schema.sql");
+                using (SqliteCommand command = new SqliteCommand(File.ReadAllText(schema), connection))
+                    command.ExecuteNonQuery();
+            }
+            return connection;
+        }
+
+        private static bool IsThisMachine(string name)
+        {
+            if (string.Equals(name, Dns.GetHostName(), StringComparison.OrdinalIgnoreCase))
+                return true;
+            try
+            {
+                foreach (IPAddress address in Dns.GetHostAddresses(name))
+                    if (IPAddress.IsLoopback(address))
+                        return true;
+            }
+            catch (Exception)
+            {
+            }
+            return false;
+        }
+
+        private SqliteCommand Command(string sql, object[] values)
+        {
+            SqliteCommand command = new SqliteCommand(sql, Open());
+            for (int i = 0; i < values.Length; i++)
+                command.Parameters.AddWithValue("@p" + i, values[i] ?? DBNull.Value);
+            return command;
+        }
+
+        // Runs a query with @p0, @p1 ... parameters; null (and LastErrorMessage) on failure.
+        internal DataTable Query(string sql, params object[] values)
+        {
+            DataSet result = Fill(sql, values);
+            return result == null || result.Tables.Count == 0 ? null : result.Tables[0];
+        }
+
+        internal DataSet Fill(string sql, object[] values)
+        {
+            try
+            {
+                DataSet result = new DataSet();
+                using (SqliteCommand command = Command(sql, values))
+                using (SqliteDataAdapter adapter = new SqliteDataAdapter(command))
+                    adapter.Fill(result);
+                NarrowIntegers(result);
+                return result;
+            }
+            catch (Exception ex)
+            {
+                LastErrorMessage = ex.Message;
+                return null;
+            }
+        }
+
+        // Runs a statement with @p0, @p1 ... parameters; false (and LastErrorMessage) on failure.
+        internal bool Execute(string sql, params object[] values)
+        {
+            try
+            {
+                using (SqliteCommand command = Command(sql, values))
+                    command.ExecuteNonQuery();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                LastErrorMessage = ex.Message;
+                return false;
+            }
+        }
+
+        // The server's integer columns are 32-bit; SQLite gives 64-bit values for its INTEGER
+        // columns and expressions, so such columns come back as Int32 where every value fits.
+        private static void NarrowIntegers(DataSet result)
+        {
+            foreach (DataTable table in result.Tables)
+            {
+                for (int c = 0; c < table.Columns.Count; c++)
+                {
+                    DataColumn column = table.Columns[c];
+                    if (column.DataType != typeof(long))
+                        continue;
+                    bool fits = true;
+                    foreach (DataRow row in table.Rows)
+                        if (!(row[c] is DBNull) && ((long)row[c] < int.MinValue || (long)row[c] > int.MaxValue))
+                            fits = false;
+                    if (!fits)
+                        continue;
+
+                    DataColumn narrow = new DataColumn(column.ColumnName + "\u0001", typeof(int));
+                    table.Columns.Add(narrow);
+                    foreach (DataRow row in table.Rows)
+                        row[narrow] = row[c] is DBNull ? (object)DBNull.Value : (int)(long)row[c];
+                    table.Columns.Remove(column);
+                    narrow.SetOrdinal(c);
+                    narrow.ColumnName = column.ColumnName;
+                }
+                table.AcceptChanges();
+            }
+        }
+    }
+}

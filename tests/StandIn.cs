@@ -1,0 +1,51 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Mono.Data.Sqlite;
+
+namespace Tests
+{
+    // Test helpers: a temporary seeded stand-in database and the built programs run as processes.
+    static class StandIn
+    {
+        public static readonly string Root = FindRoot();
+        public static readonly string Bin = Path.Combine(Root, "bin");
+
+        static string FindRoot()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "Backend.sln")))
+                dir = Path.GetDirectoryName(dir);
+            return dir;
+        }
+
+        // A new database file made from the stand-in's schema and seed; also named in OEM_CLIENT_DB.
+        public static string NewDatabase()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "oem-" + Guid.NewGuid().ToString("N") + ".db");
+            string folder = Path.Combine(Root, "stubs", "OemClientLibrary");
+            using (SqliteConnection connection = new SqliteConnection("Data Source=" + file))
+            {
+                connection.Open();
+                foreach (string script in new[] { "schema.sql", "seed.sql" })
+                    using (SqliteCommand command = new SqliteCommand(File.ReadAllText(Path.Combine(folder, script)), connection))
+                        command.ExecuteNonQuery();
+            }
+            Environment.SetEnvironmentVariable("OEM_CLIENT_DB", file);
+            return file;
+        }
+
+        public static string Run(string program, string arguments)
+        {
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, program) + "\" " + arguments);
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            using (Process process = Process.Start(start))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return output;
+            }
+        }
+    }
+}
