@@ -19,6 +19,15 @@ namespace Paxton.Net2.OemClientLibrary
         private readonly string host;
         private readonly int port;
         private SqliteConnection connection;
+        private bool lost;
+
+        public delegate void Net2ServerReconnectedHandler(object sender, Net2OemReconnectedEventArgs e);
+        public delegate void Net2ServerDisconnectedHandler(object sender, Net2OemDisconnectedEventArgs e);
+        public delegate void Net2AcuEventHandler(object sender, EventArgs e);
+
+        public event Net2ServerReconnectedHandler Net2ServerReconnected;
+        public event Net2ServerDisconnectedHandler Net2ServerDisconnected;
+        public event Net2AcuEventHandler Net2AccessEvent;
 
         public OemClient(string host, int port)
         {
@@ -46,6 +55,12 @@ namespace Paxton.Net2.OemClientLibrary
             return true;
         }
 
+        public Dictionary<string, int> AuthenticateUser(int operatorId, string password)
+        {
+            Dictionary<string, int> details;
+            return AuthenticateUser(operatorId, password, out details) ? details : null;
+        }
+
         public int GetOperatorLevel(int userId)
         {
             DataTable table = Query("SELECT Level FROM Operators WHERE OperatorID = @p0", userId);
@@ -66,12 +81,37 @@ namespace Paxton.Net2.OemClientLibrary
             }
         }
 
+        public DataSet QueryDb(string sql)
+        {
+            return Fill(sql, new object[0]);
+        }
+
         // Opens the database that stands for the server at host:port; the server must be this machine.
+        // A failed open tells the subscribers that the server is lost, the next good one that it is back.
         private SqliteConnection Open()
         {
             if (connection != null)
                 return connection;
+            SqliteConnection opened;
+            try
+            {
+                opened = connection = Connect();
+            }
+            catch (Exception)
+            {
+                if (!lost && Net2ServerDisconnected != null)
+                    Net2ServerDisconnected(this, new Net2OemDisconnectedEventArgs());
+                lost = true;
+                throw;
+            }
+            if (lost && Net2ServerReconnected != null)
+                Net2ServerReconnected(this, new Net2OemReconnectedEventArgs(true));
+            lost = false;
+            return opened;
+        }
 
+        private SqliteConnection Connect()
+        {
             if (!IsThisMachine(host) || port <= 0 || port > 65535)
                 throw new InvalidOperationException(string.Format("No server answers at {0}:{1}", host, port));
 
@@ -80,15 +120,15 @@ namespace Paxton.Net2.OemClientLibrary
                 file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "oemclient.db");
             bool isNew = !File.Exists(file);
 
-            connection = new SqliteConnection("Data Source=" + file);
-            connection.Open();
+            SqliteConnection opened = new SqliteConnection("Data Source=" + file);
+            opened.Open();
             if (isNew)
             {
                 string schema = Path.Combine(Path.GetDirectoryName(typeof(OemClient).Assembly.Location), "schema.sql");
-                using (SqliteCommand command = new SqliteCommand(File.ReadAllText(schema), connection))
+                using (SqliteCommand command = new SqliteCommand(File.ReadAllText(schema), opened))
                     command.ExecuteNonQuery();
             }
-            return connection;
+            return opened;
         }
 
         private static bool IsThisMachine(string name)
@@ -140,20 +180,69 @@ namespace Paxton.Net2.OemClientLibrary
             }
         }
 
-        // Runs a statement with @p0, @p1 ... parameters; false (and LastErrorMessage) on failure.
-        internal bool Execute(string sql, params object[] values)
+        // Runs a query; throws with LastErrorMessage when it fails, else names its first table.
+        internal DataSet Read(string table, string sql, params object[] values)
+        {
+            DataSet result = Fill(sql, values);
+            if (result == null)
+                throw new InvalidOperationException(LastErrorMessage);
+            result.Tables[0].TableName = table;
+            return result;
+        }
+
+        // Runs a statement with @p0, @p1 ... parameters; the rows changed, or -1 (and LastErrorMessage) on failure.
+        internal int Execute(string sql, params object[] values)
         {
             try
             {
                 using (SqliteCommand command = Command(sql, values))
-                    command.ExecuteNonQuery();
-                return true;
+                    return command.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
                 LastErrorMessage = ex.Message;
-                return false;
+                return -1;
             }
+        }
+
+        // Runs a statement that must change a row; when it changes none, error is the LastErrorMessage.
+        internal bool Change(string error, string sql, params object[] values)
+        {
+            int rows = Execute(sql, values);
+            if (rows == 0)
+                LastErrorMessage = error;
+            return rows > 0;
+        }
+
+        // Runs an INSERT; the new row's id, or -1 (and LastErrorMessage) on failure.
+        internal int Insert(string sql, params object[] values)
+        {
+            DataTable table = Query(sql + "; SELECT last_insert_rowid()", values);
+            return table == null ? -1 : Convert.ToInt32(table.Rows[0][0]);
+        }
+
+        // Runs the steps as one transaction: all of their changes or none.
+        internal bool Atomic(Func<bool> steps)
+        {
+            if (Execute("BEGIN") < 0)
+                return false;
+            bool done = false;
+            try
+            {
+                done = steps();
+            }
+            finally
+            {
+                Execute(done ? "COMMIT" : "ROLLBACK");
+            }
+            return done;
+        }
+
+        // Tells the subscribers of Net2AccessEvent that an event was recorded.
+        internal void RaiseAccessEvent()
+        {
+            if (Net2AccessEvent != null)
+                Net2AccessEvent(this, EventArgs.Empty);
         }
 
         // The server's integer columns are 32-bit; SQLite gives 64-bit values for its INTEGER

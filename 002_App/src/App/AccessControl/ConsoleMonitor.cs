@@ -28,7 +28,7 @@ namespace App.AccessControl
 				while (true)
 				{
 					HttpListenerContext context = this.m_aListener.GetContext();
-					new Thread(new ThreadStart(new RequestHandler(context, this.m_aClient).Process)).Start();
+					new Thread(new ThreadStart(new RequestHandler(context, this.m_aClient).ProcessRequest)).Start();
 				}
 			}
 			catch
@@ -106,7 +106,7 @@ namespace App.AccessControl
 				ConsoleMonitor.s_aLog.Info(string.Format(Strings.Messages.LibraryVersionFormat(), this.m_aClient.GetLibraryVersionText()));
 				ConsoleMonitor.s_aLog.Info(string.Format(Strings.Messages.PanelVersionFormat(), this.m_aClient.GetPanelVersionText()));
 				SharedGateway y = SharedGateway.GetInstance();
-				y.SetQueryOptimization(settings.GetQueryOptimization());
+				y.SetTimeout(settings.GetQueryOptimization());
 				ServerCache.Initialise();
 				if (!ServerHelper.IsPortAllowed(settings.GetPort()))
 				{

@@ -9,6 +9,8 @@ using log4net;
 
 namespace App.AccessControl
 {
+    using Messages = Strings.Messages;
+
     public class Net2Client
     {
         public const int MinimumVersionCode = 501;

@@ -29,7 +29,7 @@ namespace App.AccessControl
                     {
                         Console.WriteLine(Strings.Messages.Ed());
                         ConsoleMonitor monitor = new ConsoleMonitor();
-                        if (monitor.b())
+                        if (monitor.Start())
                         {
                             while (true)
                             {
@@ -41,7 +41,7 @@ namespace App.AccessControl
                                 }
                             }
                         }
-                        monitor.C();
+                        monitor.Stop();
                     }
                     else if (args[0] == Strings.Messages.EE())
                     {

@@ -1,8 +1,9 @@
 using Microsoft.Win32;
-using Messages = Strings.Messages;
 
 namespace App.AccessControl
 {
+    using Messages = Strings.Messages;
+
     public class RegistryReader
     {
         private static string RootKey = Messages.am();

@@ -77,12 +77,12 @@ namespace App.AccessControl
 			this.context = context;
 			this.client = client;
 
-            AppConfig config = AppConfig.A();
-			htmlPath = config.a();
-			imagePath = config.F();
-            mobilePath = config.f();
+            ServerSettings config = ServerSettings.GetInstance();
+			htmlPath = config.GetHtmlPath();
+			imagePath = config.GetImagePath();
+            mobilePath = config.GetMobilePath();
             this.resolver =
-                new ColumnIndexResolver(config.D(), config.d());
+                new ColumnIndexResolver(config.GetNet2Server(), config.GetNet2Port());
 		}
 
 		private void WriteText(string text)
@@ -188,9 +188,9 @@ namespace App.AccessControl
 
                 log.Debug(Strings.Messages.DA() + parameters.B());
 
-                page = parameters.B(Strings.Messages.Da());
-                request = parameters.B(Strings.Messages.DB());
-                parameters.A(parameters.A(Strings.Messages.Db(), Strings.Messages.p()));
+                page = parameters.GetString(Strings.Messages.Da());
+                request = parameters.GetString(Strings.Messages.DB());
+                parameters.A(parameters.GetParameterOrDefault(Strings.Messages.Db(), Strings.Messages.p()));
 
                 IDataSetSource handler = null;
 
@@ -318,7 +318,7 @@ namespace App.AccessControl
                 string message = string.Format(Strings.Messages.DY(), denied.Message);
 
                 log.Warn(message);
-                ds = new ResultBuilder(107, message, new object[] { page }).A();
+                ds = new ResultBuilder(107, message, new object[] { page }).GetDataSet();
                 page = Strings.Messages.Dy();
             }
             catch (MaintenanceException)
@@ -326,7 +326,7 @@ namespace App.AccessControl
                 string message = Strings.Messages.DZ();
 
                 log.Warn(message);
-                ds = new ResultBuilder(101, message, new object[0]).A();
+                ds = new ResultBuilder(101, message, new object[0]).GetDataSet();
                 page = Strings.Messages.Dz();
             }
             catch (ProcessFailureException)
@@ -334,7 +334,7 @@ namespace App.AccessControl
                 string message = Strings.Messages.Dw();
 
                 log.Warn(message);
-                ds = new ResultBuilder(102, message, new object[0]).A();
+                ds = new ResultBuilder(102, message, new object[0]).GetDataSet();
                 page = Strings.Messages.dA();
             }
             catch (ActionFailureException failure)
@@ -342,13 +342,13 @@ namespace App.AccessControl
                 string message = Strings.Messages.da();
 
                 log.Warn(message);
-                ds = new ResultBuilder(106, failure.Message, new object[0]).A();
+                ds = new ResultBuilder(106, failure.Message, new object[0]).GetDataSet();
                 page = Strings.Messages.dB();
             }
             catch (Exception ex)
             {
                 log.Error(Strings.Messages.db() + ex.Message, ex);
-                ds = new ResultBuilder(100, ex.Message, new object[0]).A();
+                ds = new ResultBuilder(100, ex.Message, new object[0]).GetDataSet();
                 page = Strings.Messages.Dy();
             }
 
@@ -510,7 +510,7 @@ namespace App.AccessControl
             }
             catch (AccessDeniedException2 redirect)
             {
-                context.Response.Redirect(redirect.A());
+                context.Response.Redirect(redirect.GetMessageText());
             }
             catch (ForbiddenException forbidden)
             {

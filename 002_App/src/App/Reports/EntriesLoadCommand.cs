@@ -23,7 +23,7 @@ namespace App.Reports
 
         public override System.Data.DataSet GetDataSet()
         {
-            if (!Policy.IsAllowed(EntryKind.Code56))
+            if (!Policy.Contains(EntryKind.Code56))
             {
                 throw new AccessDeniedException(Strings.Messages.TimezonesDenied());
             }
@@ -54,10 +54,10 @@ namespace App.Reports
                 if (!Store.UpdateTimezone(timezoneId, name, intervals.ToArray()))
                 {
                     return new ResultBuilder(1031, Store.GetLastError(),
-                        new object[] { timezoneId }).Build();
+                        new object[] { timezoneId }).GetDataSet();
                 }
             }
-            return new ResultBuilder(0).Build();
+            return new ResultBuilder(0).GetDataSet();
         }
     }
 }

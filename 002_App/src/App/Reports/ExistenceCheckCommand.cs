@@ -18,12 +18,12 @@ namespace App.Reports
 
         public override DataSet GetDataSet()
         {
-            if (!Policy.IsAllowed(EntryKind.Code114))
+            if (!Policy.Contains(EntryKind.Code114))
             {
                 throw new AccessDeniedException(Strings.Messages.AlarmsDenied());
             }
 
-            var ids = Options.GetString(Strings.Messages.Key1(), Strings.Messages.GeneralMessage());
+            var ids = Options.GetParameterOrDefault(Strings.Messages.Key1(), Strings.Messages.GeneralMessage());
 
             lock (Store)
             {
@@ -31,10 +31,10 @@ namespace App.Reports
                 {
                     // Failure gives code 105 with the store's last error and no arguments; both
                     // results are built while the lock is held.
-                    return new ResultBuilder(105, Store.GetLastError(), new object[0]).Build();
+                    return new ResultBuilder(105, Store.GetLastError(), new object[0]).GetDataSet();
                 }
 
-                return new ResultBuilder(0).Build();
+                return new ResultBuilder(0).GetDataSet();
             }
         }
     }

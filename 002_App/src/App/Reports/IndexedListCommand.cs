@@ -20,7 +20,7 @@ namespace App.Reports
 
         public override DataSet GetDataSet()
 		{
-			if (!Policy.IsAllowed(EntryKind.Code57))
+			if (!Policy.Contains(EntryKind.Code57))
 			{
 				throw new AccessDeniedException(Strings.Messages.AccessLevelsDenied());
 			}
@@ -50,11 +50,11 @@ namespace App.Reports
 			{
                 if (!Store.UpdateAccessLevel(accessLevelId, name, extents.ToArray()))
 				{
-					return new ResultBuilder(1001, Store.GetLastError(), new object[] { accessLevelId }).Build();
+					return new ResultBuilder(1001, Store.GetLastError(), new object[] { accessLevelId }).GetDataSet();
 				}
 			}
 
-			return new ResultBuilder(0).Build();
+			return new ResultBuilder(0).GetDataSet();
 		}
 	}
 }

@@ -20,7 +20,7 @@ namespace App.Reports
 
 		public override DataSet GetDataSet()
 		{
-			if (!Policy.IsAllowed(EntryKind.Code54))
+			if (!Policy.Contains(EntryKind.Code54))
 			{
 				throw new AccessDeniedException(Strings.Messages.UsersDenied());
 			}
@@ -53,7 +53,7 @@ namespace App.Reports
 			// user unchanged, and the result carries the PIN as its argument.
 			if (checker.IsInUse(pin, userId))
 			{
-				return new ResultBuilder(1043, Strings.Messages.GeneralMessage(), new object[] { pin }).Build();
+				return new ResultBuilder(1043, Strings.Messages.GeneralMessage(), new object[] { pin }).GetDataSet();
 			}
 
 			lock (Store)
@@ -61,11 +61,11 @@ namespace App.Reports
 				if (!Store.UpdateUser(userId, accessLevelId, departmentId, antiPassback, alarmUser, firstName, middleName, surname, telephone, extension,
 					pin, activationDate, active, fax, expiryDate, notes))
 				{
-					return new ResultBuilder(1041, Store.GetLastError(), new object[] { userId }).Build();
+					return new ResultBuilder(1041, Store.GetLastError(), new object[] { userId }).GetDataSet();
 				}
 			}
 
-			return new ResultBuilder(0).Build();
+			return new ResultBuilder(0).GetDataSet();
 		}
 	}
 }

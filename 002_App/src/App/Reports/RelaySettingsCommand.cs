@@ -22,7 +22,7 @@ namespace App.Reports
 
         public override DataSet GetDataSet()
 		{
-            if (!Policy.IsAllowed(EntryKind.Code29))
+            if (!Policy.Contains(EntryKind.Code29))
             {
                 throw new AccessDeniedException(Strings.Messages.RelaysDenied());
             }
@@ -52,10 +52,10 @@ namespace App.Reports
             {
                 if (!Store.ActivateBoardRelays(boardId, settings))
                 {
-                    return new ResultBuilder(1050, Store.GetLastError(), new object[] { boardId }).Build();
+                    return new ResultBuilder(1050, Store.GetLastError(), new object[] { boardId }).GetDataSet();
                 }
             }
-			return new ResultBuilder(0).Build();
+			return new ResultBuilder(0).GetDataSet();
 		}
 	}
 }

@@ -20,7 +20,7 @@ namespace App.Reports
 
 		public override DataSet GetDataSet()
 		{
-            if (!Policy.IsAllowed(EntryKind.Code71))
+            if (!Policy.Contains(EntryKind.Code71))
             {
                 throw new AccessDeniedException(Strings.Messages.DepartmentsDenied());
             }
@@ -35,11 +35,11 @@ namespace App.Reports
                 if (!Store.UpdateDepartment(departmentId, name))
                 {
                     return new ResultBuilder(1021, Store.GetLastError(),
-                        new object[] { departmentId }).Build();
+                        new object[] { departmentId }).GetDataSet();
                 }
             }
 
-            return new ResultBuilder(0).Build();
+            return new ResultBuilder(0).GetDataSet();
         }
     }
 }

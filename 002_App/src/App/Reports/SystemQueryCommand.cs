@@ -18,7 +18,7 @@ namespace App.Reports
 
         public override DataSet GetDataSet()
         {
-            return QueryBuilder.Build(Policy.GetPermissions());
+            return QueryBuilder.Build(Policy.GetEntries());
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Gateway.Requests
             int iGroupID;
             try
             {
-                iGroupID = CH.b(Messages.ER());
+                iGroupID = CH.GetInt(Messages.ER());
             }
             catch (DataAccessException ex)
             {

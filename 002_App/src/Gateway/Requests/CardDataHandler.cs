@@ -21,7 +21,7 @@ namespace Gateway.Requests
             int iFilterID;
             try
             {
-                iFilterID = CH.b(Messages.ER());
+                iFilterID = CH.GetInt(Messages.ER());
             }
             catch (DataAccessException ex)
             {

@@ -37,8 +37,8 @@ namespace Gateway.Requests
             object val2 = null;
             try
             {
-                text = Options.B(Strings.Messages.ER());
-                password = Options.B(Strings.Messages.eN());
+                text = Options.GetString(Strings.Messages.ER());
+                password = Options.GetString(Strings.Messages.eN());
                 text2 = Options.A().Request.RemoteEndPoint.Address.ToString();
                 throttle = RequestThrottle.GetInstance();
                 if (throttle.IsThrottled(text2))
@@ -53,7 +53,7 @@ namespace Gateway.Requests
                 num = -1;
                 foreach (int item in list)
                 {
-                    num = resolver.A(item, password);
+                    num = resolver.Execute(item, password);
                     if (-1 == num)
                     {
                         break;
@@ -67,14 +67,14 @@ namespace Gateway.Requests
                 executingAssembly = Assembly.GetExecutingAssembly();
                 versionInfo = FileVersionInfo.GetVersionInfo(executingAssembly.Location);
                 fileVersion = versionInfo.FileVersion;
-                gateway = SharedGateway.A();
+                gateway = SharedGateway.GetInstance();
                 flag = false;
                 try
                 {
                     System.Threading.Monitor.Enter(val2 = gateway, ref flag);
-                    text3 = gateway.A(text, authStrategy, text2);
+                    text3 = gateway.CreateSession(text, authStrategy, text2);
                     ResultBuilder resultBuilder = new ResultBuilder(0, text3, new object[] { fileVersion });
-                    obj = resultBuilder.A();
+                    obj = resultBuilder.GetDataSet();
                 }
                 finally
                 {
@@ -88,7 +88,7 @@ namespace Gateway.Requests
             }
             catch (Exception ex)
             {
-                obj = new ResultBuilder(103, ex.Message, new object[0]).A();
+                obj = new ResultBuilder(103, ex.Message, new object[0]).GetDataSet();
                 authorized = false;
             }
             return obj;

@@ -21,7 +21,7 @@ namespace Gateway.Requests
         public override DataSet GetDataSet()
         {
             // A caller without this right gets an AccessDeniedException instead of a result table.
-            if (!Policy.IsAllowed(EntryKind.Code55))
+            if (!Policy.Contains(EntryKind.Code55))
             {
                 throw new AccessDeniedException(Strings.Messages.CardsDenied());
             }
@@ -33,7 +33,7 @@ namespace Gateway.Requests
 
             if (count == 7)
             {
-                return new ResultBuilder(104, Strings.Messages.CountNotSupported(), new object[0]).Build();
+                return new ResultBuilder(104, Strings.Messages.CountNotSupported(), new object[0]).GetDataSet();
             }
 
             lock (Store)
@@ -42,11 +42,11 @@ namespace Gateway.Requests
                 {
                     // On failure the table carries the store's last error plus the card number,
                     // user id and count as arguments.
-                    return new ResultBuilder(1011, Store.GetLastError(), new object[] { cardNumber, userId, count }).Build();
+                    return new ResultBuilder(1011, Store.GetLastError(), new object[] { cardNumber, userId, count }).GetDataSet();
                 }
             }
 
-            return new ResultBuilder(0).Build();
+            return new ResultBuilder(0).GetDataSet();
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Gateway.Requests
             object val = null;
             if (lookup.Contains(EntryKind.Code31))
             {
-                text = repository.A(Strings.Messages.ER(), Strings.Messages.FI());
+                text = repository.GetParameterOrDefault(Strings.Messages.ER(), Strings.Messages.FI());
                 exception_only = Strings.Messages.Fi().Equals(text);
                 manager = DataSyncManager.GetInstance();
                 bool flag = false;

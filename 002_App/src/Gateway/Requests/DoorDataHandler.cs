@@ -21,7 +21,7 @@ namespace Gateway.Requests
                 int iDepartmentID;
                 try
                 {
-                    iDepartmentID = CH.b(Messages.ER());
+                    iDepartmentID = CH.GetInt(Messages.ER());
                 }
                 catch (DataAccessException ex)
                 {

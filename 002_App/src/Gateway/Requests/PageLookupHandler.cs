@@ -21,7 +21,7 @@ namespace Gateway.Requests
             int iTimezoneID;
             try
             {
-                iTimezoneID = CH.b(Messages.ER());
+                iTimezoneID = CH.GetInt(Messages.ER());
             }
             catch (DataAccessException ex)
             {

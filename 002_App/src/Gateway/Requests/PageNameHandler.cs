@@ -21,7 +21,7 @@ namespace Gateway.Requests
             int iAccessLevelID;
             try
             {
-                iAccessLevelID = CH.b(Messages.ER());
+                iAccessLevelID = CH.GetInt(Messages.ER());
             }
             catch (DataAccessException ex)
             {

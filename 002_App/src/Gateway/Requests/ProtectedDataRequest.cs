@@ -19,7 +19,7 @@ namespace Gateway.Requests
             Net2Client client = null;
             if (Policy.Contains(EntryKind.Code101) && Policy.Contains(EntryKind.Code90) && Policy.Contains(EntryKind.Code102))
             {
-                num = Options.b(Strings.Messages.ER());
+                num = Options.GetInt(Strings.Messages.ER());
                 num2 = Options.c(Strings.Messages.eN());
                 flag = false;
                 try
@@ -34,7 +34,7 @@ namespace Gateway.Requests
                         System.Threading.Monitor.Exit(client);
                     }
                 }
-                return new ResultBuilder(0).A();
+                return new ResultBuilder(0).GetDataSet();
             }
             throw new AccessDeniedException(Strings.Messages.Fo());
         }

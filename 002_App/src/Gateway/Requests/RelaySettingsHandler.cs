@@ -119,8 +119,8 @@ namespace Gateway.Requests
             string strName;
             try
             {
-                iBoardID = CH.b(Messages.ER());
-                strName = CH.B(Messages.eN());
+                iBoardID = CH.GetInt(Messages.ER());
+                strName = CH.GetString(Messages.eN());
             }
             catch (DataAccessException ex)
             {
@@ -140,7 +140,7 @@ namespace Gateway.Requests
             for (int iSlot = 0; iSlot < 20; iSlot++)
             {
                 string strKey = string.Format(Messages.eo(), iSlot);
-                if (CH.a(strKey))
+                if (CH.Has(strKey))
                     return iSlot;
             }
             return -1;
@@ -164,11 +164,11 @@ namespace Gateway.Requests
                 strRelayNameKey = string.Format(Messages.eq(), iIndex);
                 strRelayKey = string.Format(Messages.eR(), iIndex);
                 strStateKey = string.Format(Messages.er(), iIndex);
-                iBoardID = CH.b(strBoardKey);
-                strName = CH.B(strNameKey);
-                strRelayName = CH.B(strRelayNameKey);
-                iIndex = CH.b(strRelayKey);
-                bSwitchOn = CH.C(strStateKey);
+                iBoardID = CH.GetInt(strBoardKey);
+                strName = CH.GetString(strNameKey);
+                strRelayName = CH.GetString(strRelayNameKey);
+                iIndex = CH.GetInt(strRelayKey);
+                bSwitchOn = CH.GetBool(strStateKey);
             }
             catch (DataAccessException ex)
             {

@@ -13,13 +13,13 @@ namespace Gateway.Requests
 
         public System.Data.DataSet GetDataSet()
         {
-            SharedGateway gateway = SharedGateway.A();
+            SharedGateway gateway = SharedGateway.GetInstance();
             object value = null;
             bool flag = false;
             try
             {
                 System.Threading.Monitor.Enter(value = gateway, ref flag);
-                gateway.c(repository.c());
+                gateway.RemoveSession(repository.c());
             }
             finally
             {
@@ -29,7 +29,7 @@ namespace Gateway.Requests
                 }
             }
             new CookieHandler(repository.A()).AddCookie(Strings.Messages.P(), Strings.Messages.Fj());
-            return new ResultBuilder(0).A();
+            return new ResultBuilder(0).GetDataSet();
         }
     }
 }

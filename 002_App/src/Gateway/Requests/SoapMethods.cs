@@ -31,7 +31,7 @@ namespace Gateway.Requests
             if (Policy.Contains(EntryKind.Code73))
             {
                 // The card number is kept as a string and passed to DeleteCard unchanged.
-                string sCardNumber = Options.GetParameterString(Strings.Messages.Param1());
+                string sCardNumber = Options.GetString(Strings.Messages.Param1());
                 lock (Store)
                 {
                     // A false return from DeleteCard gives code 1012 with the Store's last error
@@ -39,10 +39,10 @@ namespace Gateway.Requests
                     // released.
                     if (false == Store.DeleteCard(sCardNumber))
                     {
-                        return new ResultBuilder(1012, Store.GetLastError(), new object[] {sCardNumber}).Execute();
+                        return new ResultBuilder(1012, Store.GetLastError(), new object[] {sCardNumber}).GetDataSet();
                     }
                 }
-                return new ResultBuilder(0).Execute();
+                return new ResultBuilder(0).GetDataSet();
             }
             else
             {
@@ -66,9 +66,9 @@ namespace Gateway.Requests
         {
             if (Policy.Contains(EntryKind.Code5))
             {
-                string sCardNumber = Options.GetParameterString(Strings.Messages.Param1());
-                int iUserId = Options.GetParameterInt32(Strings.Messages.Param2());
-                int iCardType = Options.GetParameterInt32(Strings.Messages.Param3());
+                string sCardNumber = Options.GetString(Strings.Messages.Param1());
+                int iUserId = Options.GetInt(Strings.Messages.Param2());
+                int iCardType = Options.GetInt(Strings.Messages.Param3());
                 lock (Store)
                 {
                     // The description lookup and AddCard share one lock, so no other handler
@@ -78,16 +78,16 @@ namespace Gateway.Requests
                     string sDescription = Store.GetCardDescription(sCardNumber, iUserId);
                     if (sDescription.Length > 0)
                     {
-                        return new ResultBuilder(1013, sDescription, new object[] {sCardNumber, iUserId}).Execute();
+                        return new ResultBuilder(1013, sDescription, new object[] {sCardNumber, iUserId}).GetDataSet();
                     }
                     if (false == Store.AddCard(sCardNumber, iUserId, iCardType))
                     {
                         // A failed AddCard returns code 1010 echoing only the card number, not the
                         // user id or type.
-                        return new ResultBuilder(1010, Store.GetLastError(), new object[] {sCardNumber}).Execute();
+                        return new ResultBuilder(1010, Store.GetLastError(), new object[] {sCardNumber}).GetDataSet();
                     }
                 }
-                return new ResultBuilder(0).Execute();
+                return new ResultBuilder(0).GetDataSet();
             }
             else
             {
@@ -110,15 +110,15 @@ namespace Gateway.Requests
         {
             if (Policy.Contains(EntryKind.Code23))
             {
-                string sName = Options.GetParameterString(Strings.Messages.Param1());
+                string sName = Options.GetString(Strings.Messages.Param1());
                 lock (Store)
                 {
                     if (false == Store.AddDepartment(sName))
                     {
-                        return new ResultBuilder(1020, Store.GetLastError(), new object[] {sName}).Execute();
+                        return new ResultBuilder(1020, Store.GetLastError(), new object[] {sName}).GetDataSet();
                     }
                 }
-                return new ResultBuilder(0).Execute();
+                return new ResultBuilder(0).GetDataSet();
             }
             else
             {
@@ -142,21 +142,21 @@ namespace Gateway.Requests
         {
             if (Policy.Contains(EntryKind.Code19))
             {
-                int iFirstId = Options.GetParameterInt32(Strings.Messages.Param1());
-                int iSecondId = Options.GetParameterInt32(Strings.Messages.Param2());
-                bool bFirstFlag = Options.GetParameterBoolean(Strings.Messages.Param3());
-                bool bSecondFlag = Options.GetParameterBoolean(Strings.Messages.Param4());
-                string sText1 = Options.GetParameterString(Strings.Messages.Param5());
-                string sText2 = Options.GetParameterString(Strings.Messages.Param6());
-                string sText3 = Options.GetParameterString(Strings.Messages.Param7());
-                string sText4 = Options.GetParameterString(Strings.Messages.Param8());
-                string sText5 = Options.GetParameterString(Strings.Messages.Param9());
-                string sText6 = Options.GetParameterString(Strings.Messages.Param10());
-                DateTime dtFirstDate = Options.GetParameterDateTime(Strings.Messages.Param11());
-                bool bThirdFlag = Options.GetParameterBoolean(Strings.Messages.Param12());
-                string sText7 = Options.GetParameterString(Strings.Messages.Param13());
-                DateTime dtSecondDate = Options.GetParameterDateTime(Strings.Messages.Param14());
-                string sText8 = Options.GetParameterString(Strings.Messages.Param15());
+                int iFirstId = Options.GetInt(Strings.Messages.Param1());
+                int iSecondId = Options.GetInt(Strings.Messages.Param2());
+                bool bFirstFlag = Options.GetBool(Strings.Messages.Param3());
+                bool bSecondFlag = Options.GetBool(Strings.Messages.Param4());
+                string sText1 = Options.GetString(Strings.Messages.Param5());
+                string sText2 = Options.GetString(Strings.Messages.Param6());
+                string sText3 = Options.GetString(Strings.Messages.Param7());
+                string sText4 = Options.GetString(Strings.Messages.Param8());
+                string sText5 = Options.GetString(Strings.Messages.Param9());
+                string sText6 = Options.GetString(Strings.Messages.Param10());
+                DateTime dtFirstDate = Options.GetDate(Strings.Messages.Param11());
+                bool bThirdFlag = Options.GetBool(Strings.Messages.Param12());
+                string sText7 = Options.GetString(Strings.Messages.Param13());
+                DateTime dtSecondDate = Options.GetDate(Strings.Messages.Param14());
+                string sText8 = Options.GetString(Strings.Messages.Param15());
                 // A blank or whitespace-only Param15, such as "   ", reaches AddUser as null
                 // rather than as the raw text.
                 if (string.IsNullOrWhiteSpace(sText8))
@@ -169,7 +169,7 @@ namespace Gateway.Requests
                 App.AccessControl.PermissionChecker oChecker = new App.AccessControl.PermissionChecker(Store);
                 if (oChecker.IsInUse(sText6, -1))
                 {
-                    return new ResultBuilder(1043, Strings.Messages.DefaultValue(), new object[] {sText6}).Execute();
+                    return new ResultBuilder(1043, Strings.Messages.DefaultValue(), new object[] {sText6}).GetDataSet();
                 }
 
                 lock (Store)
@@ -180,10 +180,10 @@ namespace Gateway.Requests
                     {
                         // A failed AddUser reports code 1040, echoing the first and third text
                         // parameters as the values.
-                        return new ResultBuilder(1040, Store.GetLastError(), new object[] {sText1, sText3}).Execute();
+                        return new ResultBuilder(1040, Store.GetLastError(), new object[] {sText1, sText3}).GetDataSet();
                     }
                 }
-                return new ResultBuilder(0).Execute();
+                return new ResultBuilder(0).GetDataSet();
             }
             else
             {
@@ -207,7 +207,7 @@ namespace Gateway.Requests
         {
             if (Policy.Contains(EntryKind.Code76))
             {
-                int iAccessLevelId = Options.GetParameterInt32(Strings.Messages.Param1());
+                int iAccessLevelId = Options.GetInt(Strings.Messages.Param1());
                 lock (Store)
                 {
                     // Any non-empty text from GetUserCountText returns code 1003 with that text
@@ -216,14 +216,14 @@ namespace Gateway.Requests
                     string sUsage = Store.GetUserCountText(iAccessLevelId);
                     if (sUsage.Length > 0)
                     {
-                        return new ResultBuilder(1003, sUsage, new object[] {iAccessLevelId}).Execute();
+                        return new ResultBuilder(1003, sUsage, new object[] {iAccessLevelId}).GetDataSet();
                     }
                     if (false == Store.DeleteAccessLevel(iAccessLevelId))
                     {
-                        return new ResultBuilder(1002, Store.GetLastError(), new object[] {iAccessLevelId}).Execute();
+                        return new ResultBuilder(1002, Store.GetLastError(), new object[] {iAccessLevelId}).GetDataSet();
                     }
                 }
-                return new ResultBuilder(0).Execute();
+                return new ResultBuilder(0).GetDataSet();
             }
             else
             {
@@ -247,15 +247,15 @@ namespace Gateway.Requests
         {
             if (Policy.Contains(EntryKind.Code88))
             {
-                int iDepartmentId = Options.GetParameterInt32(Strings.Messages.Param1());
+                int iDepartmentId = Options.GetInt(Strings.Messages.Param1());
                 lock (Store)
                 {
                     if (false == Store.DeleteDepartment(iDepartmentId))
                     {
-                        return new ResultBuilder(1022, Store.GetLastError(), new object[] {iDepartmentId}).Execute();
+                        return new ResultBuilder(1022, Store.GetLastError(), new object[] {iDepartmentId}).GetDataSet();
                     }
                 }
-                return new ResultBuilder(0).Execute();
+                return new ResultBuilder(0).GetDataSet();
             }
             else
             {
@@ -278,7 +278,7 @@ namespace Gateway.Requests
         {
             if (Policy.Contains(EntryKind.Code75))
             {
-                int iTimezoneId = Options.GetParameterInt32(Strings.Messages.Param1());
+                int iTimezoneId = Options.GetInt(Strings.Messages.Param1());
                 lock (Store)
                 {
                     string sUsage = Store.GetTimezoneSummary(iTimezoneId);
@@ -287,14 +287,14 @@ namespace Gateway.Requests
                     // from it gives 1032.
                     if (sUsage.Length > 0)
                     {
-                        return new ResultBuilder(1033, sUsage, new object[] {iTimezoneId}).Execute();
+                        return new ResultBuilder(1033, sUsage, new object[] {iTimezoneId}).GetDataSet();
                     }
                     if (false == Store.DeleteTimezone(iTimezoneId))
                     {
-                        return new ResultBuilder(1032, Store.GetLastError(), new object[] {iTimezoneId}).Execute();
+                        return new ResultBuilder(1032, Store.GetLastError(), new object[] {iTimezoneId}).GetDataSet();
                     }
                 }
-                return new ResultBuilder(0).Execute();
+                return new ResultBuilder(0).GetDataSet();
             }
             else
             {
@@ -317,15 +317,15 @@ namespace Gateway.Requests
         {
             if (Policy.Contains(EntryKind.Code72))
             {
-                int iUserId = Options.GetParameterInt32(Strings.Messages.Param1());
+                int iUserId = Options.GetInt(Strings.Messages.Param1());
                 lock (Store)
                 {
                     if (false == Store.ReAddUser(iUserId))
                     {
-                        return new ResultBuilder(1042, Store.GetLastError(), new object[] {iUserId}).Execute();
+                        return new ResultBuilder(1042, Store.GetLastError(), new object[] {iUserId}).GetDataSet();
                     }
                 }
-                return new ResultBuilder(0).Execute();
+                return new ResultBuilder(0).GetDataSet();
             }
             else
             {
@@ -349,7 +349,7 @@ namespace Gateway.Requests
         {
             if (Policy.Contains(EntryKind.Code35))
             {
-                int iAccessLevelId = Options.GetParameterInt32(Strings.Messages.Param1());
+                int iAccessLevelId = Options.GetInt(Strings.Messages.Param1());
                 lock (Store)
                 {
                     return Store.GetAccessLevelDetails(iAccessLevelId);
@@ -423,7 +423,7 @@ namespace Gateway.Requests
         {
             if (Policy.Contains(EntryKind.Code52))
             {
-                int iUserId = Options.GetParameterInt32(Strings.Messages.Param1());
+                int iUserId = Options.GetInt(Strings.Messages.Param1());
                 lock (Store)
                 {
                     return Store.GetCardsForUser(iUserId);
@@ -593,7 +593,7 @@ namespace Gateway.Requests
         {
             try
             {
-                string sAddress = Options.GetContext().Request.RemoteEndPoint.Address.ToString();
+                string sAddress = Options.A().Request.RemoteEndPoint.Address.ToString();
                 RequestThrottle oThrottle = RequestThrottle.GetInstance();
                 // A throttled address raises AddressBlockedException, which the catch below turns
                 // into a result rather than letting it leave the method.
@@ -607,7 +607,7 @@ namespace Gateway.Requests
             {
                 // Every exception from the try block becomes code 103 with the exception's
                 // message, including the blocked-address one and any thrown by QueryDefaultTable.
-                return new ResultBuilder(103, ex.Message, new object[0]).Execute();
+                return new ResultBuilder(103, ex.Message, new object[0]).GetDataSet();
             }
         }
     }
@@ -707,7 +707,7 @@ namespace App.Reports
         {
             if (Policy.Contains(EntryKind.Code1))
             {
-                string sName = Options.GetParameterString(Strings.Messages.Param1());
+                string sName = Options.GetString(Strings.Messages.Param1());
 
                 // Pairs are collected in parameter order and handed over as one array once the
                 // loop ends.
@@ -721,14 +721,14 @@ namespace App.Reports
                 {
                     // attempt to find a parameter
                     string sParameterName = String.Format(Strings.Messages.ParamNameFormat(), iParamCount);
-                    if (false == Options.ParameterExists(sParameterName))
+                    if (false == Options.Has(sParameterName))
                     {
                         // we've found all the parameters
                         break;
                     }
 
                     // get the parameter
-                    string sParameterValue = Options.GetParameterString(sParameterName);
+                    string sParameterValue = Options.GetString(sParameterName);
                     if (sParameterValue.Trim().Length > 0)
                     {
                         // A malformed pair throws DataAccessException out of GetDataSet before the
@@ -744,10 +744,10 @@ namespace App.Reports
                     // and AddAccessLevel still runs. A false return gives code 1000 with the name.
                     if (false == Store.AddAccessLevel(sName, mExtents.ToArray()))
                     {
-                        return new ResultBuilder(1000, Store.GetLastError(), new object[] {sName}).Execute();
+                        return new ResultBuilder(1000, Store.GetLastError(), new object[] {sName}).GetDataSet();
                     }
                 }
-                return new ResultBuilder(0).Execute();
+                return new ResultBuilder(0).GetDataSet();
             }
             else
             {
@@ -771,7 +771,7 @@ namespace App.Reports
         {
             if (Policy.Contains(EntryKind.Code17))
             {
-                string sName = Options.GetParameterString(Strings.Messages.Param1());
+                string sName = Options.GetString(Strings.Messages.Param1());
 
                 List<Interval> mIntervals = new List<Interval>();
                 // go through the parameter list
@@ -782,14 +782,14 @@ namespace App.Reports
                 {
                     // attempt to find a parameter
                     string sParameterName = String.Format(Strings.Messages.ParamNameFormat(), iParamCount);
-                    if (false == Options.ParameterExists(sParameterName))
+                    if (false == Options.Has(sParameterName))
                     {
                         // we've found all the parameters
                         break;
                     }
 
                     // get the parameter
-                    string sParameterValue = Options.GetParameterString(sParameterName);
+                    string sParameterValue = Options.GetString(sParameterName);
                     if (sParameterValue.Trim().Length > 0)
                     {
                         // Any entry that fails to parse aborts the request before AddTimezone, so
@@ -804,10 +804,10 @@ namespace App.Reports
                     // A false return from AddTimezone gives code 1030 with the timezone name.
                     if (false == Store.AddTimezone(sName, mIntervals.ToArray()))
                     {
-                        return new ResultBuilder(1030, Store.GetLastError(), new object[] {sName}).Execute();
+                        return new ResultBuilder(1030, Store.GetLastError(), new object[] {sName}).GetDataSet();
                     }
                 }
-                return new ResultBuilder(0).Execute();
+                return new ResultBuilder(0).GetDataSet();
             }
             else
             {

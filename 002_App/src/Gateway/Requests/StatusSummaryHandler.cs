@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using App.AccessControl;
+using Net2WebServer;
 using Messages = Strings.Messages;
 
 namespace Gateway.Requests

@@ -1,4 +1,5 @@
 using App.AccessControl;
+using Net2WebServer;
 using Messages = Strings.Messages;
 
 namespace Gateway.Requests

@@ -1,0 +1,7 @@
+namespace App.AccessControl
+{
+	public class ActionFailureException : OperationFailedException
+	{
+		public ActionFailureException(string p_sMessage) : base(p_sMessage) { }
+	}
+}

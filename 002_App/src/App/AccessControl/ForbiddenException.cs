@@ -1,0 +1,9 @@
+using System;
+
+namespace App.AccessControl
+{
+	public class ForbiddenException : Exception
+	{
+		public ForbiddenException(string p_sMessage) : base(p_sMessage) { }
+	}
+}

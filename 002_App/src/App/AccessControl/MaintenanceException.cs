@@ -1,0 +1,9 @@
+using System;
+
+namespace App.AccessControl
+{
+	public class MaintenanceException : Exception
+	{
+		public MaintenanceException(string p_sMessage) : base(p_sMessage) { }
+	}
+}

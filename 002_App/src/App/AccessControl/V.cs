@@ -1,0 +1,7 @@
+namespace App.AccessControl
+{
+	public class V : GatewayException
+	{
+		public V(string p_sMessage) : base(p_sMessage) { }
+	}
+}

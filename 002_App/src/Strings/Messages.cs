@@ -1,0 +1,395 @@
+namespace Strings
+{
+    /// <summary>The gateway's texts: request and page names, parameter names, formats and log lines.</summary>
+    public static partial class Messages
+    {
+        public static string AccessLevelAddAccessDenied() { return "You may not create access levels."; }
+        public static string AccessLevelDeleteAccessDenied() { return "You may not delete access levels."; }
+        public static string AccessLevelDetailsAccessDenied() { return "You may not view access level details."; }
+        public static string AccessLevelsAccessDenied() { return "You may not view access levels."; }
+        public static string AccessLevelsDenied() { return "You may not change access levels."; }
+        public static string AddressBlockedFormat() { return "Too many failed log-ons from {0}; try again later."; }
+        public static string AlarmsDenied() { return "You may not silence alarms."; }
+        public static string BX() { return "/"; }
+        public static string BitSuffix() { return "-bit"; }
+        public static string CannotConvertToIOBoardRelaySetting() { return "Parameter {0} is not a relay setting: \"{1}\"."; }
+        public static string CannotConvertToPair() { return "Parameter {0} is not a pair of numbers."; }
+        public static string CannotConvertToTriple() { return "Parameter {0} is not a time slot: \"{1}\"."; }
+        public static string CardAddAccessDenied() { return "You may not create cards."; }
+        public static string CardDeleteAccessDenied() { return "You may not delete cards."; }
+        public static string CardsDenied() { return "You may not change cards."; }
+        public static string CardsForUserAccessDenied() { return "You may not view cards."; }
+        public static string ClosingListenerMessage() { return "Closing the listener"; }
+        public static string CodeColumn() { return "Code"; }
+        public static string CookieFormat() { return "{0}={1}; Path=/"; }
+        public static string CookieHeader() { return "Set-Cookie"; }
+        public static string CookieName() { return P(); }
+        public static string CountNotSupported() { return "Cards of type 7 cannot be changed."; }
+        public static string D() { return ItemIdColumn(); }
+        public static string DA() { return "Request parameters: "; }
+        public static string DB() { return "command"; }
+        public static string DC() { return "The session has no user."; }
+        public static string DD() { return "net2.getioboards"; }
+        public static string DE() { return "net2.createaccesslevel"; }
+        public static string DF() { return "net2.createdepartment"; }
+        public static string DG() { return "net2.createuser"; }
+        public static string DH() { return "net2.deleteaccesslevel"; }
+        public static string DI() { return "net2.deletedepartment"; }
+        public static string DJ() { return "net2.deleteuser"; }
+        public static string DK() { return "net2.getaccesslevels"; }
+        public static string DL() { return "net2.getcards"; }
+        public static string DM() { return "net2.getevents"; }
+        public static string DN() { return "net2.getdevicesex"; }
+        public static string DO() { return "net2.getsitegraphicicons"; }
+        public static string DP() { return "net2.getusers"; }
+        public static string DQ() { return "crc.logoff"; }
+        public static string DR() { return "net2.modifycard"; }
+        public static string DS() { return "net2.modifytimezone"; }
+        public static string DT() { return "net2.silencealarm"; }
+        public static string DU() { return "crc.getuserrights"; }
+        public static string DV() { return "/net2images"; }
+        public static string DW() { return "net2.getoperators"; }
+        public static string DX() { return "No handler for command {0}."; }
+        public static string DY() { return "Access denied: {0}"; }
+        public static string DZ() { return "The evaluation period is over; command refused."; }
+        public static string Da() { return "target"; }
+        public static string Db() { return "session"; }
+        public static string Dc() { return "net2.getioboardstatus"; }
+        public static string Dd() { return "crc.getemployeepresence"; }
+        public static string De() { return "net2.createcard"; }
+        public static string DefaultIoBoardId() { return "1"; }
+        public static string DefaultIoBoardName() { return "I/O board"; }
+        public static string DefaultValue() { return ""; }
+        public static string DelegateErrorPrefix() { return "Timer callback failed: "; }
+        public static string DepartmentAddAccessDenied() { return "You may not create departments."; }
+        public static string DepartmentDeleteAccessDenied() { return "You may not delete departments."; }
+        public static string DepartmentsAccessDenied() { return "You may not view departments."; }
+        public static string DepartmentsDenied() { return "You may not rename departments."; }
+        public static string DetailNotFoundFormat() { return "No details were found for {0}."; }
+        public static string Df() { return "net2.createtimezone"; }
+        public static string Dg() { return "net2.controldoor"; }
+        public static string Dh() { return "net2.deletecard"; }
+        public static string Di() { return "net2.deletetimezone"; }
+        public static string DisposingSchedulerMessage() { return "Stopping the timers"; }
+        public static string Dj() { return "net2.getaccessleveldetail"; }
+        public static string Dk() { return "crc.getsitegraphics"; }
+        public static string Dl() { return "net2.getcardtypes"; }
+        public static string Dm() { return "net2.getdepartments"; }
+        public static string Dn() { return "net2.getcameraurls"; }
+        public static string Do() { return "net2.gettimezones"; }
+        public static string Dp() { return "crc.logon"; }
+        public static string Dq() { return "net2.modifyaccesslevel"; }
+        public static string Dr() { return "net2.modifydepartment"; }
+        public static string Ds() { return "net2.modifyuser"; }
+        public static string Dt() { return "net2.querydb"; }
+        public static string Du() { return "net2.setioboardstatus"; }
+        public static string Dv() { return "Unknown command {0}."; }
+        public static string Dw() { return "Not logged on."; }
+        public static string Dx() { return "The command returned no data."; }
+        public static string Dy() { return "error"; }
+        public static string Dz() { return "expired"; }
+        public static string EA() { return "Usage: Gateway.exe [option]"; }
+        public static string EB() { return "  -console    run in this console; press q to stop"; }
+        public static string EC() { return "  -start      start the service        -stop    stop the service"; }
+        public static string ED() { return "-console"; }
+        public static string EE() { return "-install"; }
+        public static string EF() { return "The service is already installed."; }
+        public static string EG() { return "-uninstall"; }
+        public static string EH() { return "The service is not installed."; }
+        public static string EI() { return "-start"; }
+        public static string EJ() { return "The service is not installed."; }
+        public static string EK() { return "The service did not start: "; }
+        public static string EL() { return "Stopping the service..."; }
+        public static string EM() { return "The service did not stop: "; }
+        public static string EN() { return "Querying the service..."; }
+        public static string EO() { return "stopped"; }
+        public static string EP() { return "Service state: {0}"; }
+        public static string EQ() { return "Error: "; }
+        public static string ER() { return "p1"; }
+        public static string ES() { return "The time zone was not found."; }
+        public static string ET() { return "You may not view time zones."; }
+        public static string EU() { return "You may not view access levels."; }
+        public static string EV() { return "You may not view doors."; }
+        public static string EX() { return "The alarms were silenced."; }
+        public static string EY() { return "You may not silence alarms."; }
+        public static string EZ() { return "confirm"; }
+        public static string Ea() { return "  (none)      run as a service"; }
+        public static string Eb() { return "  -install    install the service      -uninstall  remove the service"; }
+        public static string Ec() { return "  -status     show the service's state -help       show this text"; }
+        public static string Ed() { return "Starting in console mode; press q to stop."; }
+        public static string Ee() { return "Installing the service..."; }
+        public static string Ef() { return "The service was not installed: "; }
+        public static string Eg() { return "Uninstalling the service..."; }
+        public static string Eh() { return "The service was not uninstalled: "; }
+        public static string Ei() { return "Starting the service..."; }
+        public static string Ej() { return "The service is already running."; }
+        public static string Ek() { return "-stop"; }
+        public static string El() { return "The service is not running."; }
+        public static string Em() { return "-status"; }
+        public static string Empty() { return ""; }
+        public static string En() { return "not installed"; }
+        public static string EnvironmentVariableFormat() { return "Environment: {0}={1}"; }
+        public static string Eo() { return "running"; }
+        public static string Ep() { return "Unknown option {0}; try -help."; }
+        public static string Eq() { return "Program"; }
+        public static string Er() { return "error.html"; }
+        public static string Eu() { return "You may not view access levels."; }
+        public static string Ev() { return "The door was not found."; }
+        public static string EvaluationFileName() { return "gateway-evaluation.dat"; }
+        public static string EvaluationWarningFormat() { return "No licence: evaluation time left {0}"; }
+        public static string Ew() { return "silence"; }
+        public static string Ex() { return "The alarms could not be silenced."; }
+        public static string Ey() { return "open"; }
+        public static string Ez() { return "confirm.html"; }
+        public static string FA() { return "You may not view events."; }
+        public static string FB() { return "No operators were found."; }
+        public static string FC() { return "disabled"; }
+        public static string FD() { return dm(); }
+        public static string FE() { return dj(); }
+        public static string FF() { return dk(); }
+        public static string FG() { return dn(); }
+        public static string FH() { return "Query refused for lack of rights: {0}"; }
+        public static string FI() { return "new"; }
+        public static string FJ() { return "You may not view presence."; }
+        public static string Fa() { return "Do you want to log off?"; }
+        public static string Fb() { return "Log-on failed."; }
+        public static string Fc() { return "enabled"; }
+        public static string Fd() { return dJ(); }
+        public static string Fe() { return di(); }
+        public static string Ff() { return dl(); }
+        public static string Fg() { return "The query returned no data: "; }
+        public static string Fh() { return "You may not run queries."; }
+        public static string Fi() { return "all"; }
+        public static string FilteredDataAccessDenied() { return "You may not view doors."; }
+        public static string FilteredDataExtendedAccessDenied() { return "You may not view door details."; }
+        public static string Fj() { return ""; }
+        public static string Fo() { return "You may not control doors."; }
+        public static string ForcedShutdownMessage() { return "Start aborted by a forced shutdown"; }
+        public static string FormatColumn() { return "Format"; }
+        public static string GeneralMessage() { return ""; }
+        public static string GuardedDataAccessDenied() { return "You may not view users."; }
+        public static string IndexedKeyFormat() { return "p{0}"; }
+        public static string InitialisationCompleteMessage() { return "Initialisation complete"; }
+        public static string InitialisedFormat() { return "Listening on {0}://{1}:{2}/"; }
+        public static string InitialisingDatabaseMessage() { return "Connecting to the access-control server"; }
+        public static string InitialisingFormat() { return "Initialising version {0}"; }
+        public static string InitialisingSyncMessage() { return "Background sync started"; }
+        public static string InvalidFirstNumberFormat() { return "\"{0}\" is not a number."; }
+        public static string InvalidPairFormat() { return "A range must be \"start,end\"."; }
+        public static string InvalidParameterFormat() { return "Parameter {0} must be \"index,state\", not \"{1}\"."; }
+        public static string InvalidSecondNumberFormat() { return "\"{0}\" is not a number."; }
+        public static string InvalidTripleFormat() { return "Parameter {0} must be \"flags,start,end\", not \"{1}\"."; }
+        public static string IoBoardStateAccessDenied() { return "You may not view I/O board states."; }
+        public static string IoBoardsAccessDenied() { return "You may not view I/O boards."; }
+        public static string Key1() { return "p1"; }
+        public static string Key10() { return "p10"; }
+        public static string Key11() { return "p11"; }
+        public static string Key12() { return "p12"; }
+        public static string Key13() { return "p13"; }
+        public static string Key14() { return "p14"; }
+        public static string Key15() { return "p15"; }
+        public static string Key16() { return "p16"; }
+        public static string Key2() { return "p2"; }
+        public static string Key3() { return "p3"; }
+        public static string Key4() { return "p4"; }
+        public static string Key5() { return "p5"; }
+        public static string Key6() { return "p6"; }
+        public static string Key7() { return "p7"; }
+        public static string Key8() { return "p8"; }
+        public static string Key9() { return "p9"; }
+        public static string LibraryVersionFormat() { return "Client library version {0}"; }
+        public static string LicensedToPrefix() { return "Licensed to "; }
+        public static string ListenerPrefixFormat() { return "{0}://{1}:{2}/"; }
+        public static string ListeningMessage() { return "Listening for requests"; }
+        public static string LoggerName() { return "ConsoleMonitor"; }
+        public static string MachineKey() { return "Gateway"; }
+        public static string MessageColumn() { return "Message"; }
+        public static string ModeFormat() { return "Mode: {0}"; }
+        public static string NameColumn() { return "Name"; }
+        public static string NoUrlCutterMessage() { return "No URL cutters configured"; }
+        public static string OptionTableAccessDenied() { return "You may not view card types."; }
+        public static string OsCompatibilityWarningFormat() { return "{0} is not a tested operating system"; }
+        public static string OsInfoFormat() { return "Operating system: {0}"; }
+        public static string OsPrefix() { return "Windows"; }
+        public static string OsUnknown() { return "Unknown"; }
+        public static string OsWin2000() { return "2000"; }
+        public static string OsWin2003() { return "2003/2003R2/XP64"; }
+        public static string OsWin7() { return "7/2008R2"; }
+        public static string OsWin8() { return "8/2012"; }
+        public static string OsWin81() { return "8.1/2012R2"; }
+        public static string OsWin95() { return "95"; }
+        public static string OsWin98() { return "98"; }
+        public static string OsWin98SE() { return "98SE"; }
+        public static string OsWinMe() { return "Me"; }
+        public static string OsWinNT351() { return "NT 3.51"; }
+        public static string OsWinNT4() { return "NT 4.0"; }
+        public static string OsWinVista() { return "Vista/2008"; }
+        public static string OsWinXP() { return "XP"; }
+        public static string P() { return "sethro"; }
+        public static string PanelVersionFormat() { return "Server version {0}"; }
+        public static string Param1() { return "p1"; }
+        public static string Param10() { return "p10"; }
+        public static string Param11() { return "p11"; }
+        public static string Param12() { return "p12"; }
+        public static string Param13() { return "p13"; }
+        public static string Param14() { return "p14"; }
+        public static string Param15() { return "p15"; }
+        public static string Param2() { return "p2"; }
+        public static string Param3() { return "p3"; }
+        public static string Param4() { return "p4"; }
+        public static string Param5() { return "p5"; }
+        public static string Param6() { return "p6"; }
+        public static string Param7() { return "p7"; }
+        public static string Param8() { return "p8"; }
+        public static string Param9() { return "p9"; }
+        public static string ParamNameFormat() { return "p{0}"; }
+        public static string PortNotAuthorisedFormat() { return "Port {0} cannot be used"; }
+        public static string ProbeFileName() { return "gateway-probe.tmp"; }
+        public static string ProcessorArchitectureVariable() { return "PROCESSOR_ARCHITECTURE"; }
+        public static string Q() { return "POST"; }
+        public static string QueryOptimizationFormat() { return "Session timeout: {0} s"; }
+        public static string R() { return " "; }
+        public static string RelaysDenied() { return "You may not switch relays."; }
+        public static string RemoteDataAccessDenied() { return "You may not view camera addresses."; }
+        public static string SearchAccessDenied() { return "You may not view events."; }
+        public static string ServiceTool() { return "sc.exe"; }
+        public static string StoppedListeningMessage() { return "Stopped listening"; }
+        public static string SystemDataAccessDenied() { return "You may not view site graphics."; }
+        public static string TerminatedMessage() { return "Stopped"; }
+        public static string TerminatingMessage() { return "Stopping"; }
+        public static string TimezoneAddAccessDenied() { return "You may not create time zones."; }
+        public static string TimezoneDeleteAccessDenied() { return "You may not delete time zones."; }
+        public static string TimezonesAccessDenied() { return "You may not view time zones."; }
+        public static string TimezonesDenied() { return "You may not change time zones."; }
+        public static string UptimeFormat() { return "Uptime {0}"; }
+        public static string UrlCutterFormat() { return "URL cutter: {0}"; }
+        public static string UserAddAccessDenied() { return "You may not create users."; }
+        public static string UserReAddAccessDenied() { return "You may not delete users."; }
+        public static string UsersDenied() { return "You may not change users."; }
+        public static string WaitingForThreadMessage() { return "Waiting for the listener thread"; }
+        public static string Win98SERevision() { return "2222"; }
+        public static string X86Prefix() { return "x86"; }
+        public static string aL() { return "Registry key {0} was not found."; }
+        public static string aM() { return "Registry value {0} under {1} is not text."; }
+        public static string ak() { return "\\"; }
+        public static string al() { return "Registry value {0} under {1} was not found."; }
+        public static string am() { return "SOFTWARE\\Gateway"; }
+        public static string cT() { return "Session {0} created; expires {1}"; }
+        public static string cU() { return "Session {0} has expired"; }
+        public static string cV() { return "Session {0} renewed until {1}"; }
+        public static string cW() { return System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "OperatorLevel.exe"); }
+        public static string cX() { return App.Messages.MessageTable.OperatorLevelFormat().Substring(0, 15); }
+        public static string cY() { return "net2.getdevices"; }
+        public static string cZ() { return "The evaluation period is over."; }
+        public static string ct() { return "Session {0} not found"; }
+        public static string cu() { return "Sessions do not expire; {0} open"; }
+        public static string cv() { return "{0} \"{1}\" {2} {3}"; }
+        public static string cw() { return App.Messages.MessageTable.UsageHeader(); }
+        public static string cx() { return "Response: "; }
+        public static string cy() { return "error"; }
+        public static string cz() { return "The request could not be read."; }
+        public static string dA() { return "logon"; }
+        public static string dB() { return "failure"; }
+        public static string dC() { return "{0}({1})"; }
+        public static string dD() { return "{0} Not found: {1}"; }
+        public static string dE() { return "/net2html/logon.html"; }
+        public static string dF() { return "/net2html/logoff.html"; }
+        public static string dG() { return "/net2html/menu.html"; }
+        public static string dH() { return "Request from another client address (referrer {0})"; }
+        public static string dI() { return "menu.html"; }
+        public static string dJ() { return "doors.html"; }
+        public static string dK() { return "relays.html"; }
+        public static string dL() { return "door.html"; }
+        public static string dM() { return "timezone.html"; }
+        public static string dN() { return "accesslevel.html"; }
+        public static string dO() { return "department.html"; }
+        public static string dP() { return "version.html"; }
+        public static string dQ() { return "{0} Forbidden: the evaluation period of {1} is over."; }
+        public static string dR() { return "Page failed: "; }
+        public static string dU() { return "/"; }
+        public static string dV() { return ".html"; }
+        public static string dW() { return " -- "; }
+        public static string dX() { return "GET"; }
+        public static string dY() { return "Request failed: "; }
+        public static string dZ() { return "RequestHandler"; }
+        public static string da() { return "The action failed."; }
+        public static string db() { return "Command failed: "; }
+        public static string dc() { return "File not found: {0}"; }
+        public static string dd() { return "{0} Forbidden: {1}"; }
+        public static string de() { return "/net2html/version.html"; }
+        public static string df() { return "/net2html"; }
+        public static string dg() { return "logon.html"; }
+        public static string dh() { return "logoff.html"; }
+        public static string di() { return "events.html"; }
+        public static string dj() { return "ioboards.html"; }
+        public static string dk() { return "presence.html"; }
+        public static string dl() { return "timezones.html"; }
+        public static string dm() { return "accesslevels.html"; }
+        public static string dn() { return "departments.html"; }
+        public static string @do() { return "user.html"; }
+        public static string dp() { return "The evaluation period is over; page refused."; }
+        public static string dq() { return "{0} Unauthorized: {1}"; }
+        public static string dr() { return "{0} Internal server error"; }
+        public static string ds() { return "/net2images/"; }
+        public static string dt() { return "The image table has no image data."; }
+        public static string du() { return "/mobile"; }
+        public static string dv() { return "/index.html"; }
+        public static string dw() { return "Address {0} is not allowed."; }
+        public static string dx() { return "Forbidden: "; }
+        public static string dy() { return "Response sent: {0} bytes"; }
+        public static string dz() { return "-help"; }
+        public static string eA() { return "door.html?p1="; }
+        public static string eB() { return "The door was opened."; }
+        public static string eC() { return "You may not open doors."; }
+        public static string eD() { return "Close door: "; }
+        public static string eE() { return "The door could not be closed."; }
+        public static string eF() { return "normal"; }
+        public static string eG() { return "The door was set to normal."; }
+        public static string eH() { return "You may not set doors to normal."; }
+        public static string eI() { return "Relays"; }
+        public static string eJ() { return "InputId"; }
+        public static string eK() { return "RelayId"; }
+        public static string eL() { return "RelayOn"; }
+        public static string eM() { return "Input {0}"; }
+        public static string eN() { return "p2"; }
+        public static string eO() { return "You may not view I/O boards."; }
+        public static string eP() { return "You may not switch relays."; }
+        public static string eQ() { return "name{0}"; }
+        public static string eR() { return "relay{0}"; }
+        public static string eS() { return "off"; }
+        public static string eT() { return "relayconfirm.html"; }
+        public static string eU() { return "Switch {0} {1} of {2}?"; }
+        public static string eV() { return "The relay could not be switched."; }
+        public static string eW() { return "You may not view departments."; }
+        public static string eX() { return "show"; }
+        public static string eY() { return "You may not view time zones."; }
+        public static string ea() { return "Open door: "; }
+        public static string eb() { return "The door could not be opened."; }
+        public static string ec() { return "close"; }
+        public static string ed() { return "The door was closed."; }
+        public static string ee() { return "You may not close doors."; }
+        public static string ef() { return "Set door to normal: "; }
+        public static string eg() { return "The door could not be set to normal."; }
+        public static string eh() { return "No action was chosen."; }
+        public static string ei() { return "BoardName"; }
+        public static string ej() { return "InputName"; }
+        public static string ek() { return "RelayName"; }
+        public static string el() { return "RelayIndex"; }
+        public static string em() { return "Relay {0}"; }
+        public static string en() { return "The I/O board has no inputs or outputs."; }
+        public static string eo() { return "switch{0}"; }
+        public static string ep() { return "board{0}"; }
+        public static string eq() { return "relayname{0}"; }
+        public static string er() { return "on{0}"; }
+        public static string es() { return "on"; }
+        public static string et() { return "I/O board {0}: {1}"; }
+        public static string eu() { return "Switched {0} {1}."; }
+        public static string ev() { return "The I/O board did not answer."; }
+        public static string ew() { return "You may not view I/O boards."; }
+        public static string ex() { return "You may not view presence."; }
+        public static string ey() { return "You may not view users."; }
+        public static string ez() { return "You may not view users."; }
+        public static string fi() { return "Too many failed log-ons from {0}; try again later."; }
+        public static string v() { return ".js"; }
+    }
+}
