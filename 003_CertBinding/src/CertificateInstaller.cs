@@ -163,7 +163,7 @@ namespace CertBinding
             {
                 store.Open(OpenFlags.ReadWrite);
 
-                X509Certificate2Collection certificates = store.Certificates;
+                X509Certificate2Collection certificates = new X509Certificate2Collection(store.Certificates);
 
                 if (certificates.Count > 0)
                 {
@@ -252,7 +252,7 @@ namespace CertBinding
 
             log.DebugFormat(Resources.StringTable.GetString297(), arguments, Resources.StringTable.GetString282());
 
-            process.StartInfo.FileName = Resources.StringTable.GetString282();
+            process.StartInfo.FileName = makeCertPath;
 
             process.StartInfo.Arguments = arguments;
 
