@@ -3,6 +3,7 @@ INSERT INTO DatabaseVersion VALUES ('5.3');
 INSERT INTO Options VALUES ('CardTypes', 'Extended');
 INSERT INTO Operators VALUES (1, 'Engineer', 'secret', 40);
 INSERT INTO Operators VALUES (2, 'Reception', 'desk', 10);
+INSERT INTO Operators VALUES (3, 'Reception', 'night', 20);
 INSERT INTO Departments VALUES (1, 'Office'), (2, 'Workshop');
 INSERT INTO AccessLevels VALUES (1, 'All doors, always'), (2, 'Front door, working hours');
 INSERT INTO Timezones VALUES (1, 'Always'), (2, 'Working hours');

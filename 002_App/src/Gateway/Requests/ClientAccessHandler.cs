@@ -54,13 +54,14 @@ namespace Gateway.Requests
                 foreach (int item in list)
                 {
                     num = resolver.Execute(item, password);
-                    if (-1 == num)
+                    if (-1 != num)
                     {
                         break;
                     }
                 }
                 if (-1 == num)
                 {
+                    throttle.RecordAttempt(text2);
                     throw new DataNotFoundException(Strings.Messages.Fb());
                 }
                 authStrategy = new AccessFilter(num);

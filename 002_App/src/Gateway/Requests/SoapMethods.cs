@@ -75,12 +75,12 @@ namespace Gateway.Requests
                     // locking Store can change it between the check and the add. Any non-empty
                     // description returns code 1013 with that text and skips the add. Only a
                     // zero-length result lets AddCard run.
-                    string sDescription = Store.GetCardDescription(sCardNumber, iUserId);
+                    string sDescription = Store.GetCardDescription(sCardNumber, iCardType);
                     if (sDescription.Length > 0)
                     {
                         return new ResultBuilder(1013, sDescription, new object[] {sCardNumber, iUserId}).GetDataSet();
                     }
-                    if (false == Store.AddCard(sCardNumber, iUserId, iCardType))
+                    if (false == Store.AddCard(sCardNumber, iCardType, iUserId))
                     {
                         // A failed AddCard returns code 1010 echoing only the card number, not the
                         // user id or type.
