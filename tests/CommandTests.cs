@@ -16,7 +16,7 @@ namespace Tests
         }
 
         // One value read from (or a statement run on) the gateway's database.
-        static string Db(GatewayHost gateway, string sql, params object[] values)
+        internal static string Db(GatewayHost gateway, string sql, params object[] values)
         {
             using (SqliteConnection connection = new SqliteConnection("Data Source=" + gateway.Database))
             {
