@@ -183,6 +183,7 @@ namespace Tests
                     process.StandardInput.Write("q");
                 if (!process.WaitForExit(20000))
                     process.Kill();
+                process.WaitForExit();
             }
             Thread.Sleep(100);
             Directory.Delete(Dir, true);

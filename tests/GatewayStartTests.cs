@@ -38,11 +38,9 @@ namespace Tests
         {
             string encoded = new Crypto("Gateway").Encrypt("wrong");
             GatewayHost gateway = new GatewayHost(config => GatewayHost.Setting(config, "OperatorPassword", encoded));
-            using (gateway)
-            {
-                Assert.Contains("FATAL", gateway.Output);
-                Assert.DoesNotContain("Listening", gateway.Output);
-            }
+            gateway.Dispose();
+            Assert.Contains("FATAL", gateway.Output);
+            Assert.DoesNotContain("Listening", gateway.Output);
         }
 
         [Fact]
