@@ -14,7 +14,7 @@ namespace Paxton.Net2.OemClientLibrary
 {
     public partial class OemClient : IDisposable
     {
-        public const string DatabaseVariable = "OEM_CLIENT_DB";
+        private const string DatabaseVariable = "OEM_CLIENT_DB";
 
         private readonly string host;
         private readonly int port;
@@ -66,7 +66,8 @@ namespace Paxton.Net2.OemClientLibrary
             DataTable table = Query("SELECT Level FROM Operators WHERE OperatorID = @p0", userId);
             if (table == null || table.Rows.Count == 0)
             {
-                LastErrorMessage = LastErrorMessage ?? string.Format("Operator {0} is unknown", userId);
+                if (table != null)
+                    LastErrorMessage = string.Format("Operator {0} is unknown", userId);
                 return -1;
             }
             return Convert.ToInt32(table.Rows[0][0]);

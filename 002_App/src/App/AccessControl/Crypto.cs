@@ -7,7 +7,7 @@ namespace App.AccessControl
 {
     /// <summary>
     /// Encodes the settings' secrets with a key (AES over the key's SHA-256, random IV first,
-    /// Base64 text) and checks licence keys signed with the same key.
+    /// Base64 text) and checks licence keys against the licensor's public key.
     /// </summary>
     public class Crypto
     {
@@ -65,9 +65,11 @@ namespace App.AccessControl
         }
 
         /// <summary>
-        /// A licence key is "holder:signature", the signature being the hex HMAC-SHA256 of the
-        /// holder under this key.
+        /// A licence key is "holder:signature", the signature being the Base64 RSA SHA-256 signature of the
+        /// holder by the licensor, whose public key alone is here.
         /// </summary>
+        private const string LicensePublicKey = "<RSAKeyValue><Modulus>rXFYVXLzvtG5UK+ZABk1kFJgaZTIHOByCVDyDtXAVw1l6JX2oo8BlzWwcc0XclukMScOwSTCWWvz3xk8z+Mg1vMtGnABYRRZWFKwgrVmXxZaWyUMfH91cVeG35iA6n1WIOuCrucHNFo1s3qj7mK9oM8j0eo1vlc31hXQbWyCNZs=</Modulus><Exponent>AQAB</Exponent></RSAKeyValue>";
+
         public bool ValidateLicense(string licenseKey)
         {
             if (string.IsNullOrEmpty(licenseKey) || licenseKey.IndexOf(':') <= 0)
@@ -76,10 +78,17 @@ namespace App.AccessControl
             }
             string holder = licenseKey.Substring(0, licenseKey.LastIndexOf(':'));
             string signature = licenseKey.Substring(licenseKey.LastIndexOf(':') + 1);
-            using (HMACSHA256 hmac = new HMACSHA256(Encoding.UTF8.GetBytes(key)))
+            using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider())
             {
-                string expected = BitConverter.ToString(hmac.ComputeHash(Encoding.UTF8.GetBytes(holder))).Replace("-", "");
-                return string.Equals(expected, signature, StringComparison.OrdinalIgnoreCase);
+                rsa.FromXmlString(LicensePublicKey);
+                try
+                {
+                    return rsa.VerifyData(Encoding.UTF8.GetBytes(holder), "SHA256", Convert.FromBase64String(signature));
+                }
+                catch (FormatException)
+                {
+                    return false;
+                }
             }
         }
     }

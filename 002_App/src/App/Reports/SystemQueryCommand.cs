@@ -1,5 +1,5 @@
 /*
- * Returns the data set that QueryBuilder.Build makes from Policy.GetPermissions, with no rights
+ * Returns the data set that QueryBuilder.Build makes from Policy.GetEntries, with no rights
  * check of its own.
  */
 using System.Data;

@@ -18,7 +18,7 @@ namespace Gateway.Requests
         public override DataSet GetDataSet()
         {
             DateTime since = Options.GetDate(Strings.Messages.ER());
-            string filter = string.Format("EventDate >= '{0:yyyy-MM-dd HH:mm:ss}'", since);
+            string filter = string.Format(System.Globalization.CultureInfo.InvariantCulture, "EventDate >= '{0:yyyy-MM-dd HH:mm:ss}'", since);
             if (Options.GetParameterOrDefault(Strings.Messages.Param2(), Strings.Messages.DefaultValue()).Length > 0)
             {
                 filter += " AND DoorID = " + Options.GetInt(Strings.Messages.Param2());
