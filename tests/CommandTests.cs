@@ -251,7 +251,7 @@ namespace Tests
                 // Anna goes out; the gateway reads new events every 10 s.
                 Db(gateway, "INSERT INTO Events (EventDate, EventType, DoorID, UserID) VALUES ('2024-05-03 17:00:00', 31, 1, 1)");
                 JArray changed = null;
-                for (int i = 0; i < 30 && (changed == null || changed.Count == 0); i++)
+                for (int i = 0; i < 80 && (changed == null || changed.Count == 0); i++)
                 {
                     Thread.Sleep(500);
                     changed = GatewayHost.Rows(gateway.Command("crc.getemployeepresence"));

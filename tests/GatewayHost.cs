@@ -72,8 +72,8 @@ namespace Tests
             ((XmlElement)config.SelectSingleNode("/configuration/appSettings/add[@key='" + key + "']")).SetAttribute("value", value);
         }
 
-        // Runs the gateway with the argument in a terminal; its output is collected in Output.
-        public Process Start(string argument)
+        // Runs the gateway with the argument in a terminal (in the time zone given); its output is collected in Output.
+        public Process Start(string argument, string zone = null)
         {
             ProcessStartInfo info = new ProcessStartInfo("script", "-qfec \"mono Gateway.exe " + argument + "\" /dev/null");
             info.WorkingDirectory = Dir;
@@ -82,6 +82,8 @@ namespace Tests
             info.RedirectStandardOutput = true;
             info.EnvironmentVariables["OEM_CLIENT_DB"] = Database;
             info.EnvironmentVariables["TMPDIR"] = Dir;
+            if (zone != null)
+                info.EnvironmentVariables["TZ"] = zone;
             Process started = Process.Start(info);
             started.OutputDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
             started.BeginOutputReadLine();
@@ -102,10 +104,11 @@ namespace Tests
                 return true;
             try
             {
-                using (TcpClient client = new TcpClient("localhost", Port))
-                    return true;
+                string body;
+                Send("GET", "/", null, out body);
+                return true;
             }
-            catch (SocketException)
+            catch (WebException)
             {
                 return false;
             }

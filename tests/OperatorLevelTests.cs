@@ -7,16 +7,17 @@ namespace Tests
         [Fact]
         public void PrintsTheLevelOfEachOperatorAndFailsAWrongPassword()
         {
-            StandIn.NewDatabase();
-            string engineer = StandIn.Run("OperatorLevel.exe", "1 secret localhost 8025");
-            string reception = StandIn.Run("OperatorLevel.exe", "2 desk localhost 8025");
-            string wrong = StandIn.Run("OperatorLevel.exe", "1 desk localhost 8025");
+            string database = StandIn.NewDatabase();
+            string engineer = StandIn.Run("OperatorLevel.exe", "1 secret localhost 8025", database);
+            string reception = StandIn.Run("OperatorLevel.exe", "2 desk localhost 8025", database);
+            string wrong = StandIn.Run("OperatorLevel.exe", "1 desk localhost 8025", database);
 
             Assert.EndsWith(" 40", engineer.TrimEnd());
             Assert.EndsWith(" 10", reception.TrimEnd());
             Assert.Equal(engineer.Substring(0, 15), reception.Substring(0, 15));
             Assert.DoesNotContain(engineer.Substring(0, 15), wrong);
             Assert.DoesNotContain("40", wrong);
+            Assert.NotEmpty(wrong.Trim());
         }
 
         [Fact]

@@ -264,10 +264,7 @@ namespace Tests
                 // the evaluation file (in the gateway's TMPDIR) says 3 h 1 min of it have gone.
                 int offset = 12 - DateTime.UtcNow.Hour;
                 File.WriteAllBytes(Path.Combine(gateway.Dir, "gateway-evaluation.dat"), BitConverter.GetBytes(3.0167 * 3600000));
-                string zone = Environment.GetEnvironmentVariable("TZ");
-                Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (offset > 0 ? "-" : "+") + Math.Abs(offset));
-                Process process = gateway.Start("-console");
-                Environment.SetEnvironmentVariable("TZ", zone);
+                Process process = gateway.Start("-console", "Etc/GMT" + (offset > 0 ? "-" : "+") + Math.Abs(offset));
                 try
                 {
                     gateway.WaitForPort();

@@ -19,7 +19,7 @@ namespace Tests
             return dir;
         }
 
-        // A new database file made from the stand-in's schema and seed; also named in OEM_CLIENT_DB.
+        // A new database file made from the stand-in's schema and seed.
         public static string NewDatabase()
         {
             string file = Path.Combine(Path.GetTempPath(), "oem-" + Guid.NewGuid().ToString("N") + ".db");
@@ -31,14 +31,15 @@ namespace Tests
                     using (SqliteCommand command = new SqliteCommand(File.ReadAllText(Path.Combine(folder, script)), connection))
                         command.ExecuteNonQuery();
             }
-            Environment.SetEnvironmentVariable("OEM_CLIENT_DB", file);
             return file;
         }
 
-        public static string Run(string program, string arguments)
+        public static string Run(string program, string arguments, string database = null)
         {
             ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, program) + "\" " + arguments);
             start.UseShellExecute = false;
+            if (database != null)
+                start.EnvironmentVariables["OEM_CLIENT_DB"] = database;
             start.RedirectStandardOutput = true;
             using (Process process = Process.Start(start))
             {

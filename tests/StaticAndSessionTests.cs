@@ -28,6 +28,11 @@ namespace Tests
             return gateway.Send("GET", path, null, out body).StatusCode;
         }
 
+        static void Until(Stopwatch watch, double seconds)
+        {
+            Thread.Sleep(TimeSpan.FromSeconds(Math.Max(0, seconds - watch.Elapsed.TotalSeconds)));
+        }
+
         static string Code(JObject result)
         {
             return (string)GatewayHost.Rows(result)[0]["Code"];
@@ -76,7 +81,7 @@ namespace Tests
         [Fact]
         public void SessionsExpireAfterTheTimeoutLogOffClearsTheCookieAndThePolledDevicesLeaveTheExpiry()
         {
-            using (GatewayHost gateway = new GatewayHost(config => GatewayHost.Setting(config, "SessionTimeout", "4")))
+            using (GatewayHost gateway = new GatewayHost(config => GatewayHost.Setting(config, "SessionTimeout", "8")))
             {
                 Uri site = new Uri(gateway.Url("/"));
                 gateway.Logon("Reception", "desk");
@@ -87,17 +92,17 @@ namespace Tests
                 // Polling the devices does not keep the session.
                 gateway.Logon("Reception", "desk");
                 Stopwatch watch = Stopwatch.StartNew();
-                Thread.Sleep(2000);
+                Thread.Sleep(3000);
                 Assert.Null(Code(gateway.Command("net2.getdevices")));
-                Thread.Sleep(TimeSpan.FromSeconds(4.5) - watch.Elapsed);
+                Until(watch, 8.5);
                 Assert.Equal("102", Code(gateway.Command("net2.getdevices")));
 
                 // Any other request does.
                 gateway.Logon("Reception", "desk");
                 watch.Restart();
-                Thread.Sleep(2500);
+                Thread.Sleep(4000);
                 Assert.Null(Code(gateway.Command("net2.getdepartments")));
-                Thread.Sleep(TimeSpan.FromSeconds(5) - watch.Elapsed);
+                Until(watch, 9.5);
                 Assert.Null(Code(gateway.Command("net2.getdepartments")));
             }
         }

@@ -57,6 +57,8 @@ namespace ServiceControl
                     Process.Start("kill", pid.ToString()).WaitForExit();
                     for (int i = 0; i < 100 && Running(lockFile) > 0; i++)
                         Thread.Sleep(100);
+                    if (Running(lockFile) > 0)
+                        return Fail(1053, "The service " + name + " did not stop.");
                     File.Delete(lockFile);
                     return Done("STOP_PENDING");
             }
