@@ -13,7 +13,7 @@ namespace App.AccessControl
 
 		public MainService()
 		{
-			this.ServiceName = Assembly.GetExecutingAssembly().GetName().Name;
+			this.ServiceName = ServiceManager.Name();
 		}
 
 		/// <summary>The program's name and version.</summary>

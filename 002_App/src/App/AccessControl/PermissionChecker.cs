@@ -25,7 +25,7 @@ namespace App.AccessControl
 			}
 			foreach (DataRow row in users.Tables[0].Rows)
 			{
-				if (pin.Equals(row["PIN"] as string) && (int)row["UserID"] != userId)
+				if (pin.Equals(row["PIN"] as string) && (int)row[Strings.Messages.b()] != userId)
 				{
 					return true;
 				}

@@ -11,7 +11,7 @@ namespace App.AccessControl
 	/// </summary>
 	public static class ServiceManager
 	{
-		private static string Name()
+		internal static string Name()
 		{
 			return Assembly.GetExecutingAssembly().GetName().Name;
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using App.AccessControl;
 
 namespace Gateway.Requests
@@ -18,14 +19,14 @@ namespace Gateway.Requests
         public override DataSet GetDataSet()
         {
             DateTime since = Options.GetDate(Strings.Messages.ER());
-            string filter = string.Format(System.Globalization.CultureInfo.InvariantCulture, "EventDate >= '{0:yyyy-MM-dd HH:mm:ss}'", since);
+            string filter = string.Format(Strings.Messages.ThirdTextConditionFormat(), QueryBuilder.Quote(since.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)));
             if (Options.GetParameterOrDefault(Strings.Messages.Param2(), Strings.Messages.DefaultValue()).Length > 0)
             {
-                filter += " AND DoorID = " + Options.GetInt(Strings.Messages.Param2());
+                filter += " AND " + string.Format(Strings.Messages.SecondNumberConditionFormat(), Options.GetInt(Strings.Messages.Param2()));
             }
             if (Options.GetParameterOrDefault(Strings.Messages.Param3(), Strings.Messages.DefaultValue()).Length > 0)
             {
-                filter += " AND UserID = " + Options.GetInt(Strings.Messages.Param3());
+                filter += " AND " + string.Format(Strings.Messages.FirstNumberConditionFormat(), Options.GetInt(Strings.Messages.Param3()));
             }
             return Store.GetEvents(filter).EventsDataSource;
         }
