@@ -4,7 +4,6 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using Mono.Data.Sqlite;
 using Xunit;
 
 namespace Tests
@@ -50,16 +49,6 @@ namespace Tests
             string body, location;
             Assert.Equal(HttpStatusCode.Found, Open("logon.html", "p1=" + name + "&p2=" + password, out body, out location));
             return location;
-        }
-
-        string Db(string sql)
-        {
-            using (SqliteConnection connection = new SqliteConnection("Data Source=" + gateway.Database))
-            {
-                connection.Open();
-                using (SqliteCommand command = new SqliteCommand(sql, connection))
-                    return Convert.ToString(command.ExecuteScalar());
-            }
         }
 
         static double Seconds(Stopwatch watch)
@@ -154,14 +143,14 @@ namespace Tests
                 string confirm = Page("door.html", "p1=3&" + mode[0] + "=1");
                 Assert.Contains("<input type=\"hidden\" name=\"p1\" value=\"3\">", confirm);
                 Assert.Contains("<input type=\"hidden\" name=\"" + mode[0] + "\" value=\"1\">", confirm);
-                Assert.Equal("0", Db("SELECT COUNT(*) FROM DeviceCommands WHERE Device = 'Door' AND Value = " + mode[1]));
+                Assert.Equal("0", CommandTests.Db(gateway, "SELECT COUNT(*) FROM DeviceCommands WHERE Device = 'Door' AND Value = @p0", mode[1]));
                 Assert.Contains("<h1>Yard gate</h1>", Page("door.html", "p1=3&" + mode[0] + "=1&confirm=1"));
-                Assert.Equal(mode[1], Db("SELECT OpenTime FROM Doors WHERE DoorID = 3"));
+                Assert.Equal(mode[1], CommandTests.Db(gateway, "SELECT OpenTime FROM Doors WHERE DoorID = 3"));
             }
-            Assert.Equal("2", Db("SELECT COUNT(*) FROM Events WHERE EventType = 20 AND DoorID = 3"));
-            Assert.Equal("False", Db("SELECT Silenced FROM Events WHERE EventID = 6"));
+            Assert.Equal("2", CommandTests.Db(gateway, "SELECT COUNT(*) FROM Events WHERE EventType = 20 AND DoorID = 3"));
+            Assert.Equal("False", CommandTests.Db(gateway, "SELECT Silenced FROM Events WHERE EventID = 6"));
             Page("door.html", "p1=3&silence=1");
-            Assert.Equal("True", Db("SELECT Silenced FROM Events WHERE EventID = 6"));
+            Assert.Equal("True", CommandTests.Db(gateway, "SELECT Silenced FROM Events WHERE EventID = 6"));
         }
 
         [Fact]
@@ -182,9 +171,9 @@ namespace Tests
             string fields = "board0=1&name0=Plant+room+board&relayname0=Siren&relay0=0&on0=true&switch0=1";
             string confirm = Page("relays.html", fields);
             Assert.Contains("<input type=\"hidden\" name=\"switch0\" value=\"1\">", confirm);
-            Assert.Equal("False", Db("SELECT OutputActive FROM IoBoardOutputs WHERE RelayIndex = 0"));
+            Assert.Equal("False", CommandTests.Db(gateway, "SELECT OutputActive FROM IoBoardOutputs WHERE RelayIndex = 0"));
             Assert.Contains("<td>Siren</td><td>true</td>", Page("relays.html", fields + "&confirm=1"));
-            Assert.Equal("True", Db("SELECT OutputActive FROM IoBoardOutputs WHERE RelayIndex = 0"));
+            Assert.Equal("True", CommandTests.Db(gateway, "SELECT OutputActive FROM IoBoardOutputs WHERE RelayIndex = 0"));
         }
 
         [Fact]

@@ -8,15 +8,18 @@ namespace Paxton.Net2.OemClientLibrary
     {
         public DoorsView ViewDoors()
         {
-            DoorsSet doors = new DoorsSet();
-            doors.Merge(Read("Doors", "SELECT * FROM Doors"));
-            return new DoorsView(doors);
+            return ViewDoors("SELECT * FROM Doors");
         }
 
         public DoorsView ViewDoors(int doorId)
         {
+            return ViewDoors("SELECT * FROM Doors WHERE DoorID = @p0", doorId);
+        }
+
+        private DoorsView ViewDoors(string sql, params object[] values)
+        {
             DoorsSet doors = new DoorsSet();
-            doors.Merge(Read("Doors", "SELECT * FROM Doors WHERE DoorID = @p0", doorId));
+            doors.Merge(Read("Doors", sql, values));
             return new DoorsView(doors);
         }
 
@@ -87,11 +90,12 @@ namespace Paxton.Net2.OemClientLibrary
         public bool AddEventRecord(EventViewEnums.Net2EventTypes eventType, EventViewEnums.Net2EventSubTypes eventSubType, int doorId,
             short reader, string details, int userId, string userName, int cardNumber, int ioBoardId, int input, int alarm)
         {
-            if (Insert("INSERT INTO Events (EventDate, EventType, EventSubType, DoorID, UserID, CardNumber, Details, Alarm) " +
+            if (Execute("INSERT INTO Events (EventDate, EventType, EventSubType, DoorID, UserID, CardNumber, Details, Alarm) " +
                 "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)",
                 DateTime.Now, (int)eventType, (int)eventSubType, doorId, userId, cardNumber, details, alarm != 0) < 0)
                 return false;
-            RaiseAccessEvent();
+            if (Net2AccessEvent != null)
+                Net2AccessEvent(this, EventArgs.Empty);
             return true;
         }
 

@@ -27,7 +27,7 @@ namespace Paxton.Net2.OemClientLibrary
             string middleName, string surname, string telephone, string extension, string pin, object picture,
             DateTime activationDate, int reserved1, int reserved2, bool active, string fax, DateTime expiryDate, string[] customFields)
         {
-            return Insert("INSERT INTO Users (AccessLevelID, DepartmentID, AntiPassback, AlarmUser, FirstName, MiddleName, Surname, " +
+            return Execute("INSERT INTO Users (AccessLevelID, DepartmentID, AntiPassback, AlarmUser, FirstName, MiddleName, Surname, " +
                 "Telephone, Extension, PIN, ActivationDate, Active, Fax, ExpiryDate, Notes) " +
                 "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14)",
                 accessLevelId, departmentId, antiPassback, alarmUser, firstName, middleName, surname, telephone, extension, pin,
@@ -49,8 +49,8 @@ namespace Paxton.Net2.OemClientLibrary
 
         public bool PurgeUser(int userId)
         {
-            return Atomic(() => Change(string.Format("User {0} is unknown", userId), "DELETE FROM Users WHERE UserID = @p0", userId)
-                && Execute("DELETE FROM Cards WHERE UserID = @p0; DELETE FROM VehicleRegistrations WHERE UserID = @p0", userId) >= 0);
+            return Delete("User {0} is unknown", "DELETE FROM Users WHERE UserID = @p0",
+                "DELETE FROM Cards WHERE UserID = @p0; DELETE FROM VehicleRegistrations WHERE UserID = @p0", userId);
         }
 
         public DepartmentsView ViewDepartments()
@@ -60,7 +60,7 @@ namespace Paxton.Net2.OemClientLibrary
 
         public bool AddDepartment(string name)
         {
-            return Insert("INSERT INTO Departments (Name) VALUES (@p0)", name) > 0;
+            return Execute("INSERT INTO Departments (Name) VALUES (@p0)", name) > 0;
         }
 
         public bool UpdateDepartment(int departmentId, string name)
@@ -72,8 +72,8 @@ namespace Paxton.Net2.OemClientLibrary
         // The department's users are left in no department.
         public bool DeleteDepartment(int departmentId)
         {
-            return Atomic(() => Change(string.Format("Department {0} is unknown", departmentId), "DELETE FROM Departments WHERE DepartmentID = @p0", departmentId)
-                && Execute("UPDATE Users SET DepartmentID = 0 WHERE DepartmentID = @p0", departmentId) >= 0);
+            return Delete("Department {0} is unknown", "DELETE FROM Departments WHERE DepartmentID = @p0",
+                "UPDATE Users SET DepartmentID = 0 WHERE DepartmentID = @p0", departmentId);
         }
 
         public AccessLevelsView ViewAccessLevels()
@@ -110,8 +110,8 @@ namespace Paxton.Net2.OemClientLibrary
 
         public bool DeleteAccessLevel(int accessLevelId)
         {
-            return Atomic(() => Change(string.Format("Access level {0} is unknown", accessLevelId), "DELETE FROM AccessLevels WHERE AccessLevelID = @p0", accessLevelId)
-                && Execute("DELETE FROM AccessLevelDetails WHERE AccessLevelID = @p0", accessLevelId) >= 0);
+            return Delete("Access level {0} is unknown", "DELETE FROM AccessLevels WHERE AccessLevelID = @p0",
+                "DELETE FROM AccessLevelDetails WHERE AccessLevelID = @p0", accessLevelId);
         }
 
         // Rows with time zone 0 open nothing and are not kept.
@@ -172,8 +172,7 @@ namespace Paxton.Net2.OemClientLibrary
 
         public bool DeleteTimezone(int timezoneId)
         {
-            return Atomic(() => Change(string.Format("Time zone {0} is unknown", timezoneId), "DELETE FROM Timezones WHERE TimezoneID = @p0", timezoneId)
-                && Execute("DELETE FROM Timeslots WHERE TimezoneID = @p0", timezoneId) >= 0);
+            return Delete("Time zone {0} is unknown", "DELETE FROM Timezones WHERE TimezoneID = @p0", "DELETE FROM Timeslots WHERE TimezoneID = @p0", timezoneId);
         }
 
         // The slots replace the time zone's slots.

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Net;
+using System.Net.Sockets;
 using Mono.Data.Sqlite;
 
 namespace Paxton.Net2.OemClientLibrary
@@ -64,10 +65,11 @@ namespace Paxton.Net2.OemClientLibrary
         public int GetOperatorLevel(int userId)
         {
             DataTable table = Query("SELECT Level FROM Operators WHERE OperatorID = @p0", userId);
-            if (table == null || table.Rows.Count == 0)
+            if (table == null)
+                return -1;
+            if (table.Rows.Count == 0)
             {
-                if (table != null)
-                    LastErrorMessage = string.Format("Operator {0} is unknown", userId);
+                LastErrorMessage = string.Format("Operator {0} is unknown", userId);
                 return -1;
             }
             return Convert.ToInt32(table.Rows[0][0]);
@@ -93,10 +95,9 @@ namespace Paxton.Net2.OemClientLibrary
         {
             if (connection != null)
                 return connection;
-            SqliteConnection opened;
             try
             {
-                opened = connection = Connect();
+                connection = Connect();
             }
             catch (Exception)
             {
@@ -108,7 +109,7 @@ namespace Paxton.Net2.OemClientLibrary
             if (lost && Net2ServerReconnected != null)
                 Net2ServerReconnected(this, new Net2OemReconnectedEventArgs(true));
             lost = false;
-            return opened;
+            return connection;
         }
 
         private SqliteConnection Connect()
@@ -142,8 +143,9 @@ namespace Paxton.Net2.OemClientLibrary
                     if (IPAddress.IsLoopback(address))
                         return true;
             }
-            catch (Exception)
+            catch (SocketException)
             {
+                return false;
             }
             return false;
         }
@@ -222,6 +224,12 @@ namespace Paxton.Net2.OemClientLibrary
             return table == null ? -1 : Convert.ToInt32(table.Rows[0][0]);
         }
 
+        // Deletes the row with the id (error when there is none) and what belongs to it, in one transaction.
+        internal bool Delete(string error, string sql, string children, int id)
+        {
+            return Atomic(() => Change(string.Format(error, id), sql, id) && Execute(children, id) >= 0);
+        }
+
         // Runs the steps as one transaction: all of their changes or none.
         internal bool Atomic(Func<bool> steps)
         {
@@ -237,13 +245,6 @@ namespace Paxton.Net2.OemClientLibrary
                 Execute(done ? "COMMIT" : "ROLLBACK");
             }
             return done;
-        }
-
-        // Tells the subscribers of Net2AccessEvent that an event was recorded.
-        internal void RaiseAccessEvent()
-        {
-            if (Net2AccessEvent != null)
-                Net2AccessEvent(this, EventArgs.Empty);
         }
 
         // The server's integer columns are 32-bit; SQLite gives 64-bit values for its INTEGER
