@@ -130,10 +130,6 @@ namespace App.AccessControl
 			{
 				return value;
 			}
-			if (text == "1" || text == "0")
-			{
-				return text == "1";
-			}
 			throw Invalid(name, "true or false");
 		}
 

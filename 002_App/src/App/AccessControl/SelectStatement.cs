@@ -2,23 +2,18 @@ using System.Collections.Generic;
 
 namespace App.AccessControl
 {
-	/// <summary>A SELECT built from a base query, conditions joined by AND, and an ordering.</summary>
-	public class SelectStatement
+	/// <summary>A SELECT built from a base query, its conditions as ProcedureCommand joins them, and an ordering.</summary>
+	public class SelectStatement : ProcedureCommand
 	{
-		private string m_sQuery;
-
-		private List<string> m_aConditions = new List<string>();
-
 		private List<string> m_aOrder = new List<string>();
 
-		public SelectStatement(string query)
+		public SelectStatement(string query) : base(query)
 		{
-			this.m_sQuery = query;
 		}
 
 		public void AddWhere(string condition)
 		{
-			this.m_aConditions.Add(condition);
+			this.AddParam(condition);
 		}
 
 		public void AddOrderBy(string order)
@@ -28,11 +23,7 @@ namespace App.AccessControl
 
 		public override string ToString()
 		{
-			string text = this.m_sQuery;
-			if (this.m_aConditions.Count > 0)
-			{
-				text += " WHERE " + string.Join(" AND ", this.m_aConditions.ToArray());
-			}
+			string text = base.ToString().TrimEnd();
 			if (this.m_aOrder.Count > 0)
 			{
 				text += " ORDER BY " + string.Join(", ", this.m_aOrder.ToArray());
