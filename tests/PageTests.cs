@@ -158,7 +158,7 @@ namespace Tests
         {
             LogOn();
             Assert.DoesNotContain("<table", Page("ioboards.html"));
-            Assert.Contains("<a href=\"relays.html?p1=1&amp;p2=Plant+room+board\">Plant room board</a></td><td>1</td><td>true</td>", Page("ioboards.html", ""));
+            Assert.Contains("<a href=\"relays.html?p1=1&amp;p2=Plant+room+board\">Plant room board</a></td><td>1</td><td>True</td>", Page("ioboards.html", ""));
         }
 
         [Fact]
@@ -166,13 +166,13 @@ namespace Tests
         {
             LogOn();
             string relays = Page("relays.html?p1=1&p2=Plant+room+board");
-            Assert.Contains("<td>Fire panel</td><td>false</td><td>1</td><td>Siren</td><td>false</td><td>0</td>", relays);
+            Assert.Contains("<td>Fire panel</td><td>False</td><td>1</td><td>Siren</td><td>False</td><td>0</td>", relays);
             Assert.Contains("<button type=\"submit\" name=\"switch0\" value=\"1\">Switch on</button>", relays);
             string fields = "board0=1&name0=Plant+room+board&relayname0=Siren&relay0=0&on0=true&switch0=1";
             string confirm = Page("relays.html", fields);
             Assert.Contains("<input type=\"hidden\" name=\"switch0\" value=\"1\">", confirm);
             Assert.Equal("False", CommandTests.Db(gateway, "SELECT OutputActive FROM IoBoardOutputs WHERE RelayIndex = 0"));
-            Assert.Contains("<td>Siren</td><td>true</td>", Page("relays.html", fields + "&confirm=1"));
+            Assert.Contains("<td>Siren</td><td>True</td>", Page("relays.html", fields + "&confirm=1"));
             Assert.Equal("True", CommandTests.Db(gateway, "SELECT OutputActive FROM IoBoardOutputs WHERE RelayIndex = 0"));
         }
 
@@ -210,6 +210,18 @@ namespace Tests
             string user = Page("user.html?p1=2");
             Assert.Contains("<h1>Carl Dunn</h1>", user);
             Assert.Contains("<th>Notes</th><td>Part time</td>", user);
+        }
+
+        [Fact]
+        public void AUsersRecordShowsWhatTheDatabaseHoldsEscapedInAPageThatDeclaresUtf8()
+        {
+            LogOn();
+            CommandTests.Db(gateway, "INSERT INTO Users (UserID, FirstName, Surname, DepartmentID, ActivationDate, ExpiryDate, Notes) " +
+                "VALUES (90, @p0, 'Berg', 2, '2024-01-01 00:00:00', '2030-12-31 00:00:00', @p1)", "\u00c5sa", "Key <safe> & \"code\"");
+            string user = Page("user.html?p1=90");
+            Assert.Contains("<meta charset=\"utf-8\">", user);
+            Assert.Contains("<h1>&#197;sa Berg</h1>", user);
+            Assert.Contains("<th>Notes</th><td>Key &lt;safe&gt; &amp; &quot;code&quot;</td>", user);
         }
 
         [Fact]
