@@ -1,5 +1,7 @@
 extern alias certbinding;
 using System.Diagnostics;
+using System.IO;
+using System.Net;
 using Xunit;
 using Crypto = certbinding::App.AccessControl.Crypto;
 
@@ -64,6 +66,22 @@ namespace Tests
                 Assert.Contains("running", running);
                 Assert.Contains("stopped", afterStop);
                 Assert.Contains("not installed", gateway.Run("-status").Substring(removed.Length));
+
+                // A service whose process died without its clean-up starts again; removing a running one stops it.
+                gateway.Run("-install");
+                gateway.Run("-start");
+                gateway.WaitForPort();
+                using (Process service = Process.GetProcessById(int.Parse(File.ReadAllText(Path.Combine(gateway.Dir, "Gateway.lock")))))
+                {
+                    service.Kill();
+                    service.WaitForExit();
+                }
+                gateway.Run("-start");
+                gateway.WaitForPort();
+                gateway.Send("GET", "/missing.html", null, out body);
+                Assert.Contains("404", body);
+                gateway.Run("-uninstall");
+                Assert.Throws<WebException>(() => gateway.Send("GET", "/", null, out body));
             }
         }
     }

@@ -4,7 +4,8 @@
 // this program); a started service runs under mono-service, whose lock file NAME.lock beside that file
 // holds its process id (it runs in a session of its own, apart from the caller's terminal):
 //   create NAME binPath= PROGRAM start= auto    installs        delete NAME    uninstalls
-//   start NAME    runs PROGRAM under mono-service                stop NAME      ends it
+//   start NAME    runs PROGRAM under mono-service, first removing a lock that no live process holds
+//   stop NAME     ends it
 //   query NAME    prints the state (RUNNING or STOPPED); exit code 1060 when NAME is not installed
 using System;
 using System.Collections.Generic;
@@ -46,6 +47,7 @@ namespace ServiceControl
                 case "start":
                     if (pid > 0)
                         return Fail(1056, "The service " + name + " is already running.");
+                    File.Delete(lockFile);
                     string program = service.Substring(name.Length + 1);
                     Process.Start("setsid", "mono-service -l:" + lockFile + " -d:" + Path.GetDirectoryName(program) + " " + program).WaitForExit();
                     for (int i = 0; i < 100 && Running(lockFile) <= 0; i++)
@@ -65,13 +67,20 @@ namespace ServiceControl
             return Fail(87, "Unknown command " + args[0] + ".");
         }
 
-        // The process id in the lock file when that process is alive, else 0.
+        // The process id in the lock file when that process is alive (neither gone nor ended awaiting its parent), else 0.
         static int Running(string lockFile)
         {
             int pid;
             if (!File.Exists(lockFile) || !int.TryParse(File.ReadAllText(lockFile).Trim(), out pid))
                 return 0;
-            return Directory.Exists("/proc/" + pid) ? pid : 0;
+            try
+            {
+                return File.ReadAllText("/proc/" + pid + "/stat").Contains(") Z ") ? 0 : pid;
+            }
+            catch (IOException)
+            {
+                return 0;
+            }
         }
 
         static int Done(string text)

@@ -18,7 +18,8 @@ namespace App.AccessControl
 
 		private static int Run(string command, out string output)
 		{
-			string tool = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Strings.Messages.ServiceTool());
+			string folder = Environment.SystemDirectory;
+			string tool = Path.Combine(folder.Length > 0 ? folder : AppDomain.CurrentDomain.BaseDirectory, Strings.Messages.ServiceTool());
 			ProcessStartInfo info = new ProcessStartInfo(File.Exists(tool) ? tool : Strings.Messages.ServiceTool(), command);
 			info.UseShellExecute = false;
 			info.RedirectStandardOutput = true;
@@ -61,6 +62,10 @@ namespace App.AccessControl
 
 		public static void C()
 		{
+			if (a())
+			{
+				D();
+			}
 			Act("delete " + Name());
 		}
 
