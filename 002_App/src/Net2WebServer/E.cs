@@ -20,7 +20,7 @@ namespace Net2WebServer
         /// <summary>The template rendered with the model's properties as its variables.</summary>
         public string A(string name, object model)
         {
-            return Render(name, Hash.FromAnonymousObject(model));
+            return Render(name, Hash.FromAnonymousObject(model, true));
         }
 
         public string e(string name)

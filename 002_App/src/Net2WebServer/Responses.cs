@@ -1,6 +1,6 @@
 namespace Net2WebServer
 {
-    // The page models: one property per type argument, read by the templates under the property's name.
+    // The page models: one property per type argument (inherited ones included), read by the templates under the property's name.
 
     public class ErrorResponse<T1>
     {
@@ -44,16 +44,11 @@ namespace Net2WebServer
         public T2 Name { get; private set; }
     }
 
-    public class KeyedDataResponse<T1, T2>
+    public class KeyedDataResponse<T1, T2> : KeyedStringResponse<T1, T2>
     {
-        public KeyedDataResponse(T1 data, T2 name)
+        public KeyedDataResponse(T1 data, T2 name) : base(data, name)
         {
-            Data = data;
-            Name = name;
         }
-
-        public T1 Data { get; private set; }
-        public T2 Name { get; private set; }
     }
 
     public class DataSetValidResponse<T1, T2>
@@ -92,43 +87,30 @@ namespace Net2WebServer
         public T2 ReadOnly { get; private set; }
     }
 
-    public class DataSetNameResponse<T1, T2>
+    public class DataSetNameResponse<T1, T2> : KeyedStringResponse<T1, T2>
     {
-        public DataSetNameResponse(T1 data, T2 name)
+        public DataSetNameResponse(T1 data, T2 name) : base(data, name)
         {
-            Data = data;
-            Name = name;
         }
-
-        public T1 Data { get; private set; }
-        public T2 Name { get; private set; }
     }
 
-    public class DataSetMessageResponse<T1, T2, T3>
+    public class DataSetMessageResponse<T1, T2, T3> : DataSetValidResponse<T1, T3>
     {
-        public DataSetMessageResponse(T1 data, T2 message, T3 canSwitch)
+        public DataSetMessageResponse(T1 data, T2 message, T3 canSwitch) : base(data, canSwitch)
         {
-            Data = data;
             Message = message;
-            CanSwitch = canSwitch;
         }
 
-        public T1 Data { get; private set; }
         public T2 Message { get; private set; }
-        public T3 CanSwitch { get; private set; }
     }
 
-    public class DataSetFlagStringResponse<T1, T2, T3>
+    public class DataSetFlagStringResponse<T1, T2, T3> : DataSetFlagResponse<T1, T2>
     {
-        public DataSetFlagStringResponse(T1 data, T2 registerEnabled, T3 message)
+        public DataSetFlagStringResponse(T1 data, T2 registerEnabled, T3 message) : base(data, registerEnabled)
         {
-            Data = data;
-            RegisterEnabled = registerEnabled;
             Message = message;
         }
 
-        public T1 Data { get; private set; }
-        public T2 RegisterEnabled { get; private set; }
         public T3 Message { get; private set; }
     }
 
@@ -160,20 +142,14 @@ namespace Net2WebServer
         public T3 Users { get; private set; }
     }
 
-    public class DictionaryDataSetResponse<T1, T2, T3, T4>
+    public class DictionaryDataSetResponse<T1, T2, T3, T4> : DictionaryResponse<T2, T3, T4>
     {
-        public DictionaryDataSetResponse(T1 data, T2 filter, T3 doors, T4 users)
+        public DictionaryDataSetResponse(T1 data, T2 filter, T3 doors, T4 users) : base(filter, doors, users)
         {
             Data = data;
-            Filter = filter;
-            Doors = doors;
-            Users = users;
         }
 
         public T1 Data { get; private set; }
-        public T2 Filter { get; private set; }
-        public T3 Doors { get; private set; }
-        public T4 Users { get; private set; }
     }
 
     public class StringListResponse<T1, T2, T3, T4>
@@ -192,22 +168,14 @@ namespace Net2WebServer
         public T4 Title { get; private set; }
     }
 
-    public class RedirectResponse<T1, T2, T3, T4, T5>
+    public class RedirectResponse<T1, T2, T3, T4, T5> : StringListResponse<T1, T2, T4, T5>
     {
-        public RedirectResponse(T1 page, T2 url, T3 ids, T4 key, T5 title)
+        public RedirectResponse(T1 page, T2 url, T3 ids, T4 key, T5 title) : base(page, url, key, title)
         {
-            Page = page;
-            Url = url;
             Ids = ids;
-            Key = key;
-            Title = title;
         }
 
-        public T1 Page { get; private set; }
-        public T2 Url { get; private set; }
         public T3 Ids { get; private set; }
-        public T4 Key { get; private set; }
-        public T5 Title { get; private set; }
     }
 
     public class PageSettingsResponse<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14, T15>

@@ -27,36 +27,36 @@ namespace Strings
         public static string CountNotSupported() { return "Cards of type 7 cannot be changed."; }
         public static string D() { return ItemIdColumn(); }
         public static string DA() { return "Request parameters: "; }
-        public static string DB() { return "command"; }
+        public static string DB() { return App.AccessControl.RequestHandler.CommandField; }
         public static string DC() { return "The session has no user."; }
-        public static string DD() { return "net2.getioboards"; }
-        public static string DE() { return "net2.createaccesslevel"; }
-        public static string DF() { return "net2.createdepartment"; }
-        public static string DG() { return "net2.createuser"; }
-        public static string DH() { return "net2.deleteaccesslevel"; }
-        public static string DI() { return "net2.deletedepartment"; }
-        public static string DJ() { return "net2.deleteuser"; }
-        public static string DK() { return "net2.getaccesslevels"; }
-        public static string DL() { return "net2.getcards"; }
-        public static string DM() { return "net2.getevents"; }
-        public static string DN() { return "net2.getdevicesex"; }
-        public static string DO() { return "net2.getsitegraphicicons"; }
-        public static string DP() { return "net2.getusers"; }
-        public static string DQ() { return "crc.logoff"; }
-        public static string DR() { return "net2.modifycard"; }
-        public static string DS() { return "net2.modifytimezone"; }
-        public static string DT() { return "net2.silencealarm"; }
-        public static string DU() { return "crc.getuserrights"; }
-        public static string DV() { return "/net2images"; }
-        public static string DW() { return "net2.getoperators"; }
+        public static string DD() { return App.AccessControl.RequestHandler.GetIoBoardsCommand; }
+        public static string DE() { return App.AccessControl.RequestHandler.CreateAccessLevelCommand; }
+        public static string DF() { return App.AccessControl.RequestHandler.CreateDepartmentCommand; }
+        public static string DG() { return App.AccessControl.RequestHandler.CreateUserCommand; }
+        public static string DH() { return App.AccessControl.RequestHandler.DeleteAccessLevelCommand; }
+        public static string DI() { return App.AccessControl.RequestHandler.DeleteDepartmentCommand; }
+        public static string DJ() { return App.AccessControl.RequestHandler.DeleteUserCommand; }
+        public static string DK() { return App.AccessControl.RequestHandler.GetAccessLevelsCommand; }
+        public static string DL() { return App.AccessControl.RequestHandler.GetCardsCommand; }
+        public static string DM() { return App.AccessControl.RequestHandler.GetEventsCommand; }
+        public static string DN() { return App.AccessControl.RequestHandler.GetDevicesExCommand; }
+        public static string DO() { return App.AccessControl.RequestHandler.GetSiteGraphicIconsCommand; }
+        public static string DP() { return App.AccessControl.RequestHandler.GetUsersCommand; }
+        public static string DQ() { return App.AccessControl.RequestHandler.LogoffCommand; }
+        public static string DR() { return App.AccessControl.RequestHandler.ModifyCardCommand; }
+        public static string DS() { return App.AccessControl.RequestHandler.ModifyTimezoneCommand; }
+        public static string DT() { return App.AccessControl.RequestHandler.SilenceAlarmCommand; }
+        public static string DU() { return App.AccessControl.RequestHandler.GetUserRightsCommand; }
+        public static string DV() { return App.AccessControl.RequestHandler.ImagesRoot; }
+        public static string DW() { return App.AccessControl.RequestHandler.GetOperatorsCommand; }
         public static string DX() { return "No handler for command {0}."; }
         public static string DY() { return "Access denied: {0}"; }
         public static string DZ() { return "The evaluation period is over; command refused."; }
-        public static string Da() { return "target"; }
-        public static string Db() { return "session"; }
-        public static string Dc() { return "net2.getioboardstatus"; }
-        public static string Dd() { return "crc.getemployeepresence"; }
-        public static string De() { return "net2.createcard"; }
+        public static string Da() { return App.AccessControl.RequestHandler.TargetField; }
+        public static string Db() { return App.AccessControl.RequestHandler.SessionField; }
+        public static string Dc() { return App.AccessControl.RequestHandler.GetIoBoardStatusCommand; }
+        public static string Dd() { return App.AccessControl.RequestHandler.GetEmployeePresenceCommand; }
+        public static string De() { return App.AccessControl.RequestHandler.CreateCardCommand; }
         public static string DefaultIoBoardId() { return "1"; }
         public static string DefaultIoBoardName() { return "I/O board"; }
         public static string DefaultValue() { return ""; }
@@ -66,23 +66,23 @@ namespace Strings
         public static string DepartmentsAccessDenied() { return "You may not view departments."; }
         public static string DepartmentsDenied() { return "You may not rename departments."; }
         public static string DetailNotFoundFormat() { return "No details were found for {0}."; }
-        public static string Df() { return "net2.createtimezone"; }
-        public static string Dg() { return "net2.controldoor"; }
-        public static string Dh() { return "net2.deletecard"; }
-        public static string Di() { return "net2.deletetimezone"; }
+        public static string Df() { return App.AccessControl.RequestHandler.CreateTimezoneCommand; }
+        public static string Dg() { return App.AccessControl.RequestHandler.ControlDoorCommand; }
+        public static string Dh() { return App.AccessControl.RequestHandler.DeleteCardCommand; }
+        public static string Di() { return App.AccessControl.RequestHandler.DeleteTimezoneCommand; }
         public static string DisposingSchedulerMessage() { return "Stopping the timers"; }
-        public static string Dj() { return "net2.getaccessleveldetail"; }
-        public static string Dk() { return "crc.getsitegraphics"; }
-        public static string Dl() { return "net2.getcardtypes"; }
-        public static string Dm() { return "net2.getdepartments"; }
-        public static string Dn() { return "net2.getcameraurls"; }
-        public static string Do() { return "net2.gettimezones"; }
-        public static string Dp() { return "crc.logon"; }
-        public static string Dq() { return "net2.modifyaccesslevel"; }
-        public static string Dr() { return "net2.modifydepartment"; }
-        public static string Ds() { return "net2.modifyuser"; }
-        public static string Dt() { return "net2.querydb"; }
-        public static string Du() { return "net2.setioboardstatus"; }
+        public static string Dj() { return App.AccessControl.RequestHandler.GetAccessLevelDetailCommand; }
+        public static string Dk() { return App.AccessControl.RequestHandler.GetSiteGraphicsCommand; }
+        public static string Dl() { return App.AccessControl.RequestHandler.GetCardTypesCommand; }
+        public static string Dm() { return App.AccessControl.RequestHandler.GetDepartmentsCommand; }
+        public static string Dn() { return App.AccessControl.RequestHandler.GetCameraUrlsCommand; }
+        public static string Do() { return App.AccessControl.RequestHandler.GetTimezonesCommand; }
+        public static string Dp() { return App.AccessControl.RequestHandler.LogonCommand; }
+        public static string Dq() { return App.AccessControl.RequestHandler.ModifyAccessLevelCommand; }
+        public static string Dr() { return App.AccessControl.RequestHandler.ModifyDepartmentCommand; }
+        public static string Ds() { return App.AccessControl.RequestHandler.ModifyUserCommand; }
+        public static string Dt() { return App.AccessControl.RequestHandler.QueryDbCommand; }
+        public static string Du() { return App.AccessControl.RequestHandler.SetIoBoardStatusCommand; }
         public static string Dv() { return "Unknown command {0}."; }
         public static string Dw() { return "Not logged on."; }
         public static string Dx() { return "The command returned no data."; }
@@ -211,21 +211,21 @@ namespace Strings
         public static string OsCompatibilityWarningFormat() { return "{0} is not a tested operating system"; }
         public static string OsInfoFormat() { return "Operating system: {0}"; }
         public static string OsPrefix() { return "Windows"; }
-        public static string OsUnknown() { return "Unknown"; }
-        public static string OsWin2000() { return "2000"; }
-        public static string OsWin2003() { return "2003/2003R2/XP64"; }
-        public static string OsWin7() { return "7/2008R2"; }
-        public static string OsWin8() { return "8/2012"; }
-        public static string OsWin81() { return "8.1/2012R2"; }
-        public static string OsWin95() { return "95"; }
-        public static string OsWin98() { return "98"; }
-        public static string OsWin98SE() { return "98SE"; }
-        public static string OsWinMe() { return "Me"; }
-        public static string OsWinNT351() { return "NT 3.51"; }
-        public static string OsWinNT4() { return "NT 4.0"; }
-        public static string OsWinVista() { return "Vista/2008"; }
-        public static string OsWinXP() { return "XP"; }
-        public static string P() { return "sethro"; }
+        public static string OsUnknown() { return App.AccessControl.OsInfo.Unknown; }
+        public static string OsWin2000() { return App.AccessControl.OsInfo.Windows2000; }
+        public static string OsWin2003() { return App.AccessControl.OsInfo.Windows2003; }
+        public static string OsWin7() { return App.AccessControl.OsInfo.Windows7; }
+        public static string OsWin8() { return App.AccessControl.OsInfo.Windows8; }
+        public static string OsWin81() { return App.AccessControl.OsInfo.Windows81; }
+        public static string OsWin95() { return App.AccessControl.OsInfo.Windows95; }
+        public static string OsWin98() { return App.AccessControl.OsInfo.Windows98; }
+        public static string OsWin98SE() { return App.AccessControl.OsInfo.Windows98SE; }
+        public static string OsWinMe() { return App.AccessControl.OsInfo.WindowsMe; }
+        public static string OsWinNT351() { return App.AccessControl.OsInfo.WindowsNT351; }
+        public static string OsWinNT4() { return App.AccessControl.OsInfo.WindowsNT40; }
+        public static string OsWinVista() { return App.AccessControl.OsInfo.WindowsVista; }
+        public static string OsWinXP() { return App.AccessControl.OsInfo.WindowsXP; }
+        public static string P() { return App.AccessControl.CookieHandler.SessionName; }
         public static string PanelVersionFormat() { return "Server version {0}"; }
         public static string Param1() { return "p1"; }
         public static string Param10() { return "p10"; }
@@ -279,7 +279,7 @@ namespace Strings
         public static string cV() { return "Session {0} renewed until {1}"; }
         public static string cW() { return System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "OperatorLevel.exe"); }
         public static string cX() { return App.Messages.MessageTable.OperatorLevelFormat().Substring(0, 15); }
-        public static string cY() { return "net2.getdevices"; }
+        public static string cY() { return App.AccessControl.RequestHandler.GetDevicesCommand; }
         public static string cZ() { return "The evaluation period is over."; }
         public static string ct() { return "Session {0} not found"; }
         public static string cu() { return "Sessions do not expire; {0} open"; }
@@ -317,7 +317,7 @@ namespace Strings
         public static string dc() { return "File not found: {0}"; }
         public static string dd() { return "{0} Forbidden: {1}"; }
         public static string de() { return "/net2html/version.html"; }
-        public static string df() { return "/net2html"; }
+        public static string df() { return App.AccessControl.RequestHandler.HtmlRoot; }
         public static string dg() { return "logon.html"; }
         public static string dh() { return "logoff.html"; }
         public static string di() { return "events.html"; }
@@ -332,7 +332,7 @@ namespace Strings
         public static string dr() { return "{0} Internal server error"; }
         public static string ds() { return "/net2images/"; }
         public static string dt() { return "The image table has no image data."; }
-        public static string du() { return "/mobile"; }
+        public static string du() { return App.AccessControl.RequestHandler.MobileRoot; }
         public static string dv() { return "/index.html"; }
         public static string dw() { return "Address {0} is not allowed."; }
         public static string dx() { return "Forbidden: "; }

@@ -22,11 +22,11 @@ namespace Gateway.Requests
             string filter = string.Format(Strings.Messages.ThirdTextConditionFormat(), QueryBuilder.Quote(since.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)));
             if (Options.GetParameterOrDefault(Strings.Messages.Param2(), Strings.Messages.DefaultValue()).Length > 0)
             {
-                filter += " AND " + string.Format(Strings.Messages.SecondNumberConditionFormat(), Options.GetInt(Strings.Messages.Param2()));
+                filter += Strings.Messages.Separator() + Strings.Messages.ParamSeparator() + string.Format(Strings.Messages.SecondNumberConditionFormat(), Options.GetInt(Strings.Messages.Param2()));
             }
             if (Options.GetParameterOrDefault(Strings.Messages.Param3(), Strings.Messages.DefaultValue()).Length > 0)
             {
-                filter += " AND " + string.Format(Strings.Messages.FirstNumberConditionFormat(), Options.GetInt(Strings.Messages.Param3()));
+                filter += Strings.Messages.Separator() + Strings.Messages.ParamSeparator() + string.Format(Strings.Messages.FirstNumberConditionFormat(), Options.GetInt(Strings.Messages.Param3()));
             }
             return Store.GetEvents(filter).EventsDataSource;
         }
