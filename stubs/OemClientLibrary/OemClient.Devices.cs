@@ -20,7 +20,7 @@ namespace Paxton.Net2.OemClientLibrary
         {
             DoorsSet doors = new DoorsSet();
             doors.Merge(Read("Doors", sql, values));
-            return new DoorsView(doors);
+            return new DoorsView { DoorsDataSource = doors };
         }
 
         // Sets the door's mode and open time (0: back to normal) and records the command.
@@ -80,7 +80,7 @@ namespace Paxton.Net2.OemClientLibrary
         // The condition and order are SQL over the columns of EventsView; null (and LastErrorMessage) on failure.
         public IEvents ViewEvents(int maxRows, string whereCondition, string orderBy)
         {
-            DataSet events = Fill("SELECT * FROM EventsView WHERE " + whereCondition + " ORDER BY " + orderBy + " LIMIT @p0", new object[] { maxRows });
+            DataSet events = Fill("SELECT * FROM EventsView WHERE " + whereCondition + " ORDER BY " + orderBy + " LIMIT @p0", maxRows);
             if (events == null)
                 return null;
             events.Tables[0].TableName = "Events";

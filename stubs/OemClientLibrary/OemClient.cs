@@ -20,14 +20,16 @@ namespace Paxton.Net2.OemClientLibrary
         private readonly string host;
         private readonly int port;
         private SqliteConnection connection;
-        private bool lost;
 
         public delegate void Net2ServerReconnectedHandler(object sender, Net2OemReconnectedEventArgs e);
         public delegate void Net2ServerDisconnectedHandler(object sender, Net2OemDisconnectedEventArgs e);
         public delegate void Net2AcuEventHandler(object sender, EventArgs e);
 
+        // A database file never loses its server, so these two are never raised.
+#pragma warning disable 0067
         public event Net2ServerReconnectedHandler Net2ServerReconnected;
         public event Net2ServerDisconnectedHandler Net2ServerDisconnected;
+#pragma warning restore 0067
         public event Net2AcuEventHandler Net2AccessEvent;
 
         public OemClient(string host, int port)
@@ -86,30 +88,13 @@ namespace Paxton.Net2.OemClientLibrary
 
         public DataSet QueryDb(string sql)
         {
-            return Fill(sql, new object[0]);
+            return Fill(sql);
         }
 
-        // Opens the database that stands for the server at host:port; the server must be this machine.
-        // A failed open tells the subscribers that the server is lost, the next good one that it is back.
+        // Opens the database that stands for the server at host:port once; the server must be this machine.
         private SqliteConnection Open()
         {
-            if (connection != null)
-                return connection;
-            try
-            {
-                connection = Connect();
-            }
-            catch (Exception)
-            {
-                if (!lost && Net2ServerDisconnected != null)
-                    Net2ServerDisconnected(this, new Net2OemDisconnectedEventArgs());
-                lost = true;
-                throw;
-            }
-            if (lost && Net2ServerReconnected != null)
-                Net2ServerReconnected(this, new Net2OemReconnectedEventArgs(true));
-            lost = false;
-            return connection;
+            return connection ?? (connection = Connect());
         }
 
         private SqliteConnection Connect()
@@ -159,13 +144,13 @@ namespace Paxton.Net2.OemClientLibrary
         }
 
         // Runs a query with @p0, @p1 ... parameters; null (and LastErrorMessage) on failure.
-        internal DataTable Query(string sql, params object[] values)
+        private DataTable Query(string sql, params object[] values)
         {
             DataSet result = Fill(sql, values);
             return result == null || result.Tables.Count == 0 ? null : result.Tables[0];
         }
 
-        internal DataSet Fill(string sql, object[] values)
+        private DataSet Fill(string sql, params object[] values)
         {
             try
             {
@@ -184,7 +169,7 @@ namespace Paxton.Net2.OemClientLibrary
         }
 
         // Runs a query; throws with LastErrorMessage when it fails, else names its first table.
-        internal DataSet Read(string table, string sql, params object[] values)
+        private DataSet Read(string table, string sql, params object[] values)
         {
             DataSet result = Fill(sql, values);
             if (result == null)
@@ -194,7 +179,7 @@ namespace Paxton.Net2.OemClientLibrary
         }
 
         // Runs a statement with @p0, @p1 ... parameters; the rows changed, or -1 (and LastErrorMessage) on failure.
-        internal int Execute(string sql, params object[] values)
+        private int Execute(string sql, params object[] values)
         {
             try
             {
@@ -209,7 +194,7 @@ namespace Paxton.Net2.OemClientLibrary
         }
 
         // Runs a statement that must change a row; when it changes none, error is the LastErrorMessage.
-        internal bool Change(string error, string sql, params object[] values)
+        private bool Change(string error, string sql, params object[] values)
         {
             int rows = Execute(sql, values);
             if (rows == 0)
@@ -218,20 +203,20 @@ namespace Paxton.Net2.OemClientLibrary
         }
 
         // Runs an INSERT; the new row's id, or -1 (and LastErrorMessage) on failure.
-        internal int Insert(string sql, params object[] values)
+        private int Insert(string sql, params object[] values)
         {
             DataTable table = Query(sql + "; SELECT last_insert_rowid()", values);
             return table == null ? -1 : Convert.ToInt32(table.Rows[0][0]);
         }
 
         // Deletes the row with the id (error when there is none) and what belongs to it, in one transaction.
-        internal bool Delete(string error, string sql, string children, int id)
+        private bool Delete(string error, string sql, string children, int id)
         {
             return Atomic(() => Change(string.Format(error, id), sql, id) && Execute(children, id) >= 0);
         }
 
         // Runs the steps as one transaction: all of their changes or none.
-        internal bool Atomic(Func<bool> steps)
+        private bool Atomic(Func<bool> steps)
         {
             if (Execute("BEGIN") < 0)
                 return false;

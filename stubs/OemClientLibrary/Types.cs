@@ -7,11 +7,6 @@ namespace Paxton.Net2.OemClientLibrary
 {
     public class Net2OemReconnectedEventArgs : EventArgs
     {
-        public Net2OemReconnectedEventArgs(bool reAuthenticationRequired)
-        {
-            ReAuthenticationRequired = reAuthenticationRequired;
-        }
-
         public bool ReAuthenticationRequired { get; private set; }
     }
 
@@ -93,12 +88,7 @@ namespace Paxton.Net2.OemClientLibrary
 
     public class DoorsView
     {
-        internal DoorsView(DoorsSet doors)
-        {
-            DoorsDataSource = doors;
-        }
-
-        public DoorsSet DoorsDataSource { get; private set; }
+        public DoorsSet DoorsDataSource { get; internal set; }
 
         public IEnumerable<IDoorView> DoorsList()
         {
@@ -235,10 +225,7 @@ namespace Paxton.Net2.OemClientLibrary
 
             public TimeslotsRow AddTimeslotsRow(int timeslotId, int timezoneId, DateTime startTime, DateTime endTime, short days)
             {
-                TimeslotsRow row = (TimeslotsRow)NewRow();
-                row.ItemArray = new object[] { timeslotId, timezoneId, startTime, endTime, days };
-                Rows.Add(row);
-                return row;
+                return (TimeslotsRow)Rows.Add(timeslotId, timezoneId, startTime, endTime, days);
             }
 
             protected override Type GetRowType()
@@ -285,10 +272,7 @@ namespace Paxton.Net2.OemClientLibrary
 
             public CardRow AddCardRow(int userId, int cardNumber, bool active, DateTime activationDate, int cardType, DateTime expiryDate, string firstName, string surname)
             {
-                CardRow row = (CardRow)NewRow();
-                row.ItemArray = new object[] { userId, cardNumber, active, activationDate, cardType, expiryDate, firstName, surname };
-                Rows.Add(row);
-                return row;
+                return (CardRow)Rows.Add(userId, cardNumber, active, activationDate, cardType, expiryDate, firstName, surname);
             }
 
             protected override Type GetRowType()

@@ -50,16 +50,12 @@ namespace ServiceControl
                     File.Delete(lockFile);
                     string program = service.Substring(name.Length + 1);
                     Process.Start("setsid", "mono-service -l:" + lockFile + " -d:" + Path.GetDirectoryName(program) + " " + program).WaitForExit();
-                    for (int i = 0; i < 100 && Running(lockFile) <= 0; i++)
-                        Thread.Sleep(100);
-                    return Running(lockFile) > 0 ? Done("START_PENDING") : Fail(1053, "The service " + name + " did not start.");
+                    return WaitFor(lockFile, true) ? Done("START_PENDING") : Fail(1053, "The service " + name + " did not start.");
                 case "stop":
                     if (pid <= 0)
                         return Fail(1062, "The service " + name + " has not been started.");
                     Process.Start("kill", pid.ToString()).WaitForExit();
-                    for (int i = 0; i < 100 && Running(lockFile) > 0; i++)
-                        Thread.Sleep(100);
-                    if (Running(lockFile) > 0)
+                    if (!WaitFor(lockFile, false))
                         return Fail(1053, "The service " + name + " did not stop.");
                     File.Delete(lockFile);
                     return Done("STOP_PENDING");
@@ -81,6 +77,14 @@ namespace ServiceControl
             {
                 return 0;
             }
+        }
+
+        // Waits up to 10 s for the service to be running (or not); whether it is.
+        static bool WaitFor(string lockFile, bool running)
+        {
+            for (int i = 0; i < 100 && (Running(lockFile) > 0) != running; i++)
+                Thread.Sleep(100);
+            return (Running(lockFile) > 0) == running;
         }
 
         static int Done(string text)
