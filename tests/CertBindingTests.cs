@@ -24,9 +24,8 @@ namespace Tests
         static string Stage()
         {
             string dir = Path.Combine(Path.GetTempPath(), "cert-" + Guid.NewGuid().ToString("N"));
+            GatewayHost.Copy(StandIn.Bin, dir);
             Directory.CreateDirectory(Path.Combine(dir, "store"));
-            foreach (string file in Directory.GetFiles(StandIn.Bin))
-                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
             File.WriteAllText(Path.Combine(dir, "Gateway.exe.config"), Config);
             return dir;
         }
@@ -35,16 +34,11 @@ namespace Tests
         {
             ProcessStartInfo start = new ProcessStartInfo("xvfb-run", "-a unshare -rm sh -c \"mount --bind store /usr/share/.mono && exec mono " + command + "\"");
             start.WorkingDirectory = dir;
-            start.UseShellExecute = false;
-            start.RedirectStandardOutput = true;
             start.EnvironmentVariables["TMPDIR"] = dir;
             start.EnvironmentVariables["SSL_BINDINGS"] = Path.Combine(dir, "bindings.txt");
-            using (Process process = Process.Start(start))
-            {
-                output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                return process.ExitCode;
-            }
+            int exitCode;
+            output = StandIn.Run(start, out exitCode);
+            return exitCode;
         }
 
         static string Query(string dir)

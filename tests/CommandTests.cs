@@ -4,17 +4,13 @@ using System.Threading;
 using Mono.Data.Sqlite;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static Tests.GatewayHost;
 
 namespace Tests
 {
     // The gateway's JSON commands posted to a running gateway, checked against its database.
     public class CommandTests
     {
-        static int Code(JObject result)
-        {
-            return (int)result["Table1"][0]["Code"];
-        }
-
         // One value read from (or a statement run on) the gateway's database.
         internal static string Db(GatewayHost gateway, string sql, params object[] values)
         {

@@ -161,6 +161,12 @@ namespace Tests
             return (JArray)((JProperty)result.First).Value;
         }
 
+        // The result code of an answer; null for an answer with data.
+        public static int? Code(JObject result)
+        {
+            return (int?)Rows(result)[0]["Code"];
+        }
+
         // Logs on with the log-on command; the session cookie is kept for later requests.
         public JObject Logon(string name = "Engineer", string password = "secret")
         {
@@ -169,7 +175,7 @@ namespace Tests
             return result;
         }
 
-        static void Copy(string from, string to)
+        internal static void Copy(string from, string to)
         {
             Directory.CreateDirectory(to);
             foreach (string file in Directory.GetFiles(from))

@@ -28,7 +28,7 @@ namespace Tests
             GatewayHost gateway = new GatewayHost();
             using (gateway)
             {
-                Assert.Equal(0, (int)gateway.Logon("Reception", "desk")["Table1"][0]["Code"]);
+                Assert.Equal(0, GatewayHost.Code(gateway.Logon("Reception", "desk")));
                 Assert.Equal("Office", (string)GatewayHost.Rows(gateway.Command("net2.getdepartments"))[0]["Name"]);
                 Assert.Contains("evaluation", gateway.Output);
             }

@@ -37,14 +37,22 @@ namespace Tests
         public static string Run(string program, string arguments, string database = null)
         {
             ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, program) + "\" " + arguments);
-            start.UseShellExecute = false;
             if (database != null)
                 start.EnvironmentVariables["OEM_CLIENT_DB"] = database;
+            int exitCode;
+            return Run(start, out exitCode);
+        }
+
+        // Runs the process to its end: its output and exit code.
+        public static string Run(ProcessStartInfo start, out int exitCode)
+        {
+            start.UseShellExecute = false;
             start.RedirectStandardOutput = true;
             using (Process process = Process.Start(start))
             {
                 string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
+                exitCode = process.ExitCode;
                 return output;
             }
         }

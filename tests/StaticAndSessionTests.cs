@@ -4,8 +4,8 @@ using System.IO;
 using System.Net;
 using System.Threading;
 using System.Xml;
-using Newtonsoft.Json.Linq;
 using Xunit;
+using static Tests.GatewayHost;
 
 namespace Tests
 {
@@ -31,11 +31,6 @@ namespace Tests
         static void Until(Stopwatch watch, double seconds)
         {
             Thread.Sleep(TimeSpan.FromSeconds(Math.Max(0, seconds - watch.Elapsed.TotalSeconds)));
-        }
-
-        static string Code(JObject result)
-        {
-            return (string)GatewayHost.Rows(result)[0]["Code"];
         }
 
         [Fact]
@@ -95,7 +90,7 @@ namespace Tests
                 Thread.Sleep(3000);
                 Assert.Null(Code(gateway.Command("net2.getdevices")));
                 Until(watch, 8.5);
-                Assert.Equal("102", Code(gateway.Command("net2.getdevices")));
+                Assert.Equal(102, Code(gateway.Command("net2.getdevices")));
 
                 // Any other request does.
                 gateway.Logon("Reception", "desk");
