@@ -20,10 +20,11 @@ namespace Tests
             + "<add key='Port' value='8443'/></appSettings><log4net><appender name='ErrorLog'/><appender name='AccessLog'/></log4net></configuration>";
 
         // A copy of bin/ with that settings file, its own temp folder, bindings file and Mono machine store
-        // (store/, mounted over /usr/share/.mono for each run so the machine's store is left alone).
+        // (store/, mounted over /usr/share/.mono for each run so the machine's store is left alone), in a
+        // folder named like the tool, as an install folder may be.
         static string Stage()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "cert-" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "CertBinding-" + Guid.NewGuid().ToString("N"));
             GatewayHost.Copy(StandIn.Bin, dir);
             Directory.CreateDirectory(Path.Combine(dir, "store"));
             File.WriteAllText(Path.Combine(dir, "Gateway.exe.config"), Config);
@@ -112,6 +113,8 @@ namespace Tests
                     settings.GetMaxConnections().ToString(), settings.GetLogPath(), settings.GetLogFileName(), settings.GetSiteDirectory(),
                     settings.GetRootDirectory(), settings.GetPassword(), settings.GetServerName(), settings.GetServerBanner() });
             Assert.True(settings.IsEnabled() && settings.IsServiceInstalled());
+            settings.SetServiceInstalled(false);
+            Assert.False(settings.IsServiceInstalled());
             Assert.Equal(new[] { "127.0.0.1", "::1" }, settings.GetHostList());
         }
     }

@@ -308,8 +308,21 @@ namespace CertBinding
 
         public void SetServiceInstalled(bool value)
         {
-            // Always writes table string 22, so after this call IsServiceInstalled returns true.
-            this.WriteValue(Resources.StringTable.GetString21(), Resources.StringTable.GetString22());
+            // true writes table string 22, so IsServiceInstalled returns true; false removes the
+            // entry, so it returns false.
+            if (value)
+            {
+                this.WriteValue(Resources.StringTable.GetString21(), Resources.StringTable.GetString22());
+            }
+            else
+            {
+                XmlNode root = document.SelectSingleNode(Resources.StringTable.GetString29());
+                XmlNode entry = root == null ? null : root.SelectSingleNode(string.Format(Resources.StringTable.GetString31(), Resources.StringTable.GetString21()));
+                if (entry != null)
+                {
+                    root.RemoveChild(entry);
+                }
+            }
         }
 
         public string GetEncryptionKey()
@@ -406,11 +419,10 @@ namespace CertBinding
         {
             string location = Assembly.GetExecutingAssembly().Location;
             string fileName = Path.GetFileNameWithoutExtension(location);
-            // Replaces the executable's file-name stem with table string 25. String.Replace
-            // changes every occurrence, so for a location like dir\Tool\Tool.exe both the folder
-            // and the file name change. The extension is kept, and GetAssemblyVersion loads the
-            // result.
-            assemblyPath = location.Replace(fileName, Resources.StringTable.GetString25());
+            // Replaces the executable's file-name stem with table string 25 in the file name
+            // alone, so the folder, even one named like the tool, stays. The extension is kept,
+            // and GetAssemblyVersion loads the result.
+            assemblyPath = Path.Combine(Path.GetDirectoryName(location), Path.GetFileName(location).Replace(fileName, Resources.StringTable.GetString25()));
             // The settings file path is that assembly path with table string 26 appended.
             configPath = assemblyPath + Resources.StringTable.GetString26();
             try
