@@ -174,6 +174,9 @@ namespace Tests
             Assert.Equal("False", CommandTests.Db(gateway, "SELECT OutputActive FROM IoBoardOutputs WHERE RelayIndex = 0"));
             Assert.Contains("<td>Siren</td><td>True</td>", Page("relays.html", fields + "&confirm=1"));
             Assert.Equal("True", CommandTests.Db(gateway, "SELECT OutputActive FROM IoBoardOutputs WHERE RelayIndex = 0"));
+            // The confirm step names the form's slot, not the relay it switches.
+            Assert.Contains("<input type=\"hidden\" name=\"switch0\" value=\"1\">",
+                Page("relays.html", "board0=1&name0=Plant+room+board&relayname0=Yard+lights&relay0=1&on0=false&switch0=1"));
         }
 
         [Fact]

@@ -103,6 +103,7 @@ namespace App.AccessControl
             password = operatorPassword;
 
             // Dispose of any existing connection
+            connected = false;
             CloseClient();
 
             client = new OemClient(host, port);
@@ -766,9 +767,14 @@ namespace App.AccessControl
                     Connect(userId, password);
                     connected = true;
                 }
-                catch
+                catch (Exception ex)
                 {
+                    Log.Error(ex.Message, ex);
                 }
+            }
+            else
+            {
+                connected = true;
             }
         }
 

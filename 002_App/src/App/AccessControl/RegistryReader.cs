@@ -10,17 +10,19 @@ namespace App.AccessControl
 
         public static string ReadValue(string subKey, string valueName)
         {
-            RegistryKey key = Registry.LocalMachine.OpenSubKey(RootKey + Messages.ak() + subKey, false);
-            if (key == null)
-                throw new RegistryException(string.Format(Messages.aL(), subKey));
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(RootKey + Messages.ak() + subKey, false))
+            {
+                if (key == null)
+                    throw new RegistryException(string.Format(Messages.aL(), subKey));
 
-            object value = key.GetValue(valueName);
-            if (value == null)
-                throw new RegistryException(string.Format(Messages.al(), valueName, subKey));
-            if (!(value is string))
-                throw new RegistryException(string.Format(Messages.aM(), valueName, subKey));
+                object value = key.GetValue(valueName);
+                if (value == null)
+                    throw new RegistryException(string.Format(Messages.al(), valueName, subKey));
+                if (!(value is string))
+                    throw new RegistryException(string.Format(Messages.aM(), valueName, subKey));
 
-            return (string)key.GetValue(valueName);
+                return (string)key.GetValue(valueName);
+            }
         }
 
         public static string ReadValueOrDefault(string subKey, string valueName, string defaultValue)

@@ -375,7 +375,8 @@ namespace App.AccessControl
 				}
 			}
 
-			return result.ToString();
+			// Parent-directory segments are dropped, so a file path built from the URL stays inside its folder.
+			return String.Join("/", Array.FindAll(result.ToString().Split('/'), segment => segment != ".."));
 		}
 
 		private Byte[] ReadFile(string path)
@@ -555,17 +556,24 @@ namespace App.AccessControl
                     {
                         string imageName = url.Replace(Strings.Messages.ds(), Strings.Messages.p()).Replace("'", "''");
 
-                        DataSet ds = client.QueryDb(String.Format(Strings.Messages.dS(), imageName));
+                        DataSet ds;
+                        lock (client)
+                        {
+                            ds = client.QueryDb(String.Format(Strings.Messages.dS(), imageName));
+                        }
 
                         if ((ds.Tables.Count == 0) || (!ds.Tables[0].Columns.Contains(Strings.Messages.dT())))
                         {
                             throw new Exception(Strings.Messages.dt());
                         }
 
-                        DataRow row = ds.Tables[0].Rows[0];
-                        DataColumn column = ds.Tables[0].Columns[0];
+                        if (ds.Tables[0].Rows.Count > 0)
+                        {
+                            DataRow row = ds.Tables[0].Rows[0];
+                            DataColumn column = ds.Tables[0].Columns[0];
 
-                        content = ((byte[])row[column]);
+                            content = ((byte[])row[column]);
+                        }
 
                     }
                     else

@@ -75,7 +75,7 @@ namespace App.AccessControl
 			lock (obj)
 			{
 				System.Timers.Timer timer = new System.Timers.Timer(p_fInterval);
-				timer.AutoReset = true;
+				timer.AutoReset = false;
 				timer.Elapsed += new ElapsedEventHandler(this.OnOnceElapsed);
 				this.m_aOnce.Add(timer, new TimerScheduler.TimerEntry(p_aDelegate, p_oState));
 				timer.Enabled = true;
@@ -127,7 +127,11 @@ namespace App.AccessControl
 		private void OnRepeatingElapsed(object p_oSender, ElapsedEventArgs p_aParameters)
 		{
 			System.Timers.Timer timer = (System.Timers.Timer)p_oSender;
-			TimerScheduler.TimerEntry entry = this.m_aRepeating[timer];
+			TimerScheduler.TimerEntry entry;
+			lock (this.m_aLock)
+			{
+				entry = this.m_aRepeating[timer];
+			}
 			if (entry != null && entry.GetCallback() != null)
 			{
 				this.Invoke(entry.GetCallback(), entry.GetState());
@@ -137,7 +141,11 @@ namespace App.AccessControl
 		private void OnOnceElapsed(object p_oSender, ElapsedEventArgs p_aParameters)
 		{
 			System.Timers.Timer timer = (System.Timers.Timer)p_oSender;
-			TimerScheduler.TimerEntry entry = this.m_aOnce[timer];
+			TimerScheduler.TimerEntry entry;
+			lock (this.m_aLock)
+			{
+				entry = this.m_aOnce[timer];
+			}
 			if (entry != null && entry.GetCallback() != null)
 			{
 				this.Invoke(entry.GetCallback(), entry.GetState());

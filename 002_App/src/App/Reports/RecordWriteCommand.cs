@@ -49,15 +49,15 @@ namespace App.Reports
 			}
 
 			var checker = new PermissionChecker(Store);
-			// This check runs before the lock and before any update, so a rejected PIN leaves the
-			// user unchanged, and the result carries the PIN as its argument.
-			if (checker.IsInUse(pin, userId))
-			{
-				return new ResultBuilder(1043, Strings.Messages.GeneralMessage(), new object[] { pin }).GetDataSet();
-			}
-
 			lock (Store)
 			{
+				// This check runs under the lock and before any update, so a rejected PIN leaves the
+				// user unchanged, and the result carries the PIN as its argument.
+				if (checker.IsInUse(pin, userId))
+				{
+					return new ResultBuilder(1043, Strings.Messages.GeneralMessage(), new object[] { pin }).GetDataSet();
+				}
+
 				if (!Store.UpdateUser(userId, accessLevelId, departmentId, antiPassback, alarmUser, firstName, middleName, surname, telephone, extension,
 					pin, activationDate, active, fax, expiryDate, notes))
 				{

@@ -45,7 +45,10 @@ namespace Gateway.Requests
                 {
                     throw new AddressBlockedException(string.Format(Strings.Messages.fi(), text2));
                 }
-                list = Store.QueryIntColumn(text);
+                lock (Store)
+                {
+                    list = Store.QueryIntColumn(text);
+                }
                 if (list == null)
                 {
                     throw new DataNotFoundException(Strings.Messages.Fb());

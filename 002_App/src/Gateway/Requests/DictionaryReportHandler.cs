@@ -16,8 +16,12 @@ namespace Gateway.Requests
         public byte[] RenderDictionaryReport()
         {
             E builder = E.A();
-            Dictionary<int, string> doorNames = Ch.GetDoorNames();
-            Dictionary<int, string> userNames = Ch.GetUserNames();
+            Dictionary<int, string> doorNames, userNames;
+            lock (Ch)
+            {
+                doorNames = Ch.GetDoorNames();
+                userNames = Ch.GetUserNames();
+            }
 
             if (CH.a() == Messages.dX())
             {

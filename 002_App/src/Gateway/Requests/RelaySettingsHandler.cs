@@ -156,6 +156,7 @@ namespace Gateway.Requests
             string strBoardKey, strNameKey, strRelayNameKey, strRelayKey, strStateKey;
             int iBoardID;
             int iIndex = FindRelaySlot();
+            string strSlotKey = string.Format(Messages.eo(), iIndex);
             bool bSwitchOn;
             try
             {
@@ -184,7 +185,7 @@ namespace Gateway.Requests
                     string.Format(Messages.eU(), strState, strRelayName, strName),
                     strState, iBoardID, strName, strRelayName, iIndex, bSwitchOn,
                     strBoardKey, strNameKey, strRelayNameKey, strRelayKey, strStateKey,
-                    string.Format(Messages.eo(), iIndex))));
+                    strSlotKey)));
             }
 
             System.Data.DataSet doorDataSet = null;

@@ -167,13 +167,13 @@ namespace Gateway.Requests
                 // PermissionChecker is built over Store and asked whether sText6 is in use. If it
                 // is, code 1043 with sText6 is returned and AddUser is never called.
                 App.AccessControl.PermissionChecker oChecker = new App.AccessControl.PermissionChecker(Store);
-                if (oChecker.IsInUse(sText6, -1))
-                {
-                    return new ResultBuilder(1043, Strings.Messages.DefaultValue(), new object[] {sText6}).GetDataSet();
-                }
-
                 lock (Store)
                 {
+                    if (oChecker.IsInUse(sText6, -1))
+                    {
+                        return new ResultBuilder(1043, Strings.Messages.DefaultValue(), new object[] {sText6}).GetDataSet();
+                    }
+
                     if (false == Store.AddUser(iFirstId, iSecondId, bFirstFlag, bSecondFlag, sText1, sText2, sText3,
                                                sText4, sText5, sText6, dtFirstDate, bThirdFlag, sText7, dtSecondDate,
                                                sText8))
@@ -601,7 +601,10 @@ namespace Gateway.Requests
                 {
                     throw new AddressBlockedException(string.Format(Strings.Messages.AddressBlockedFormat(), sAddress));
                 }
-                return Store.QueryDefaultTable();
+                lock (Store)
+                {
+                    return Store.QueryDefaultTable();
+                }
             }
             catch (Exception ex)
             {

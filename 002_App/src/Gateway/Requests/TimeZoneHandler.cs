@@ -20,7 +20,11 @@ namespace Gateway.Requests
             if (CH.a() == Messages.dX())
             {
                 E builder = E.A();
-                System.Data.DataSet defaultDataSet = Ch.QueryDefaultTable();
+                System.Data.DataSet defaultDataSet;
+                lock (Ch)
+                {
+                    defaultDataSet = Ch.QueryDefaultTable();
+                }
                 if (defaultDataSet == null || defaultDataSet.Tables.Count < 1 || defaultDataSet.Tables[0].Rows.Count < 1)
                 {
                     return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.FB())));
