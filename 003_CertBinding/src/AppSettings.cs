@@ -4,7 +4,8 @@
  * ReadValue, or fixed XPath locations through ReadPathValue. Each getter catches every exception
  * and returns a fallback from the string table or a fixed number, so a missing file, node or
  * malformed value never reaches callers. Setters go through WriteValue, WritePathValue or
- * WriteHostList, which create missing elements and change only the in-memory document. Nothing
+ * WriteHostList, which create missing elements and change only the in-memory document
+ * (SetServiceInstalled(false) removes its entry from that document instead). Nothing
  * reaches disk until SaveDocument is called, and callers obtain the object only through
  * GetInstance.
  */
