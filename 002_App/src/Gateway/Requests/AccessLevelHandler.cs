@@ -5,27 +5,27 @@ using Messages = Strings.Messages;
 
 namespace Gateway.Requests
 {
-    public class AccessLevelHandler : h
+    public class AccessLevelHandler : PageHandler
     {
         public AccessLevelHandler(string sDirectory, Net2Client net2Client, IDataRepository repository, IEntryLookup lookup)
             : base(sDirectory, net2Client, repository, lookup)
         {
         }
 
-        private byte[] Redirect(E builder, string strModeKey, string strTitlePrefix, int iGroupID, System.Data.DataSet dataSetAccessAreaGroup)
+        private byte[] Redirect(TemplateRenderer renderer, string strModeKey, string strTitlePrefix, int iGroupID, System.Data.DataSet dataSetAccessAreaGroup)
         {
             string[] ids = new string[] { iGroupID.ToString() };
             string strTitle = string.Concat(strTitlePrefix, dataSetAccessAreaGroup.Tables[0].Rows[0][Messages.CM()]);
-            return A(builder.A(Messages.Ez(), new RedirectResponse<string, string, string[], string, string>(Messages.dL(), string.Concat(Messages.eA(), iGroupID), ids, strModeKey, strTitle)));
+            return ToBytes(renderer.Render(Messages.Ez(), new RedirectResponse<string, string, string[], string, string>(Messages.dL(), string.Concat(Messages.eA(), iGroupID), ids, strModeKey, strTitle)));
         }
 
         private string SendDoorCommand(int iGroupID, byte command, string strSuccessMessage, string strErrorMessage)
         {
             try
             {
-                lock (Ch)
+                lock (Client)
                 {
-                    Ch.ControlDoor(iGroupID, command);
+                    Client.ControlDoor(iGroupID, command);
                 }
                 return strSuccessMessage;
             }
@@ -37,73 +37,73 @@ namespace Gateway.Requests
 
         public byte[] RenderAccessLevel()
         {
-            E builder = E.A();
-            if (!CI.Contains(EntryKind.Code36))
-                return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.EV())));
+            TemplateRenderer renderer = TemplateRenderer.GetInstance();
+            if (!Rights.Contains(EntryKind.Code36))
+                return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.EV())));
 
             int iGroupID;
             try
             {
-                iGroupID = CH.GetInt(Messages.ER());
+                iGroupID = Parameters.GetInt(Messages.ER());
             }
             catch (DataAccessException ex)
             {
-                return A(builder.A(Messages.Er(), new ErrorResponse<string>(ex.Message)));
+                return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(ex.Message)));
             }
 
             System.Data.DataSet dataSetAccessAreaGroup;
-            lock (Ch)
+            lock (Client)
             {
-                dataSetAccessAreaGroup = Ch.GetDoors(iGroupID);
+                dataSetAccessAreaGroup = Client.GetDoors(iGroupID);
             }
             if (dataSetAccessAreaGroup == null || dataSetAccessAreaGroup.Tables.Count < 1 || dataSetAccessAreaGroup.Tables[0].Rows.Count < 1)
-                return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.Ev())));
+                return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.Ev())));
 
             bool bRegisterEnabled = (((int)dataSetAccessAreaGroup.Tables[0].Rows[0][Messages.EW()] & 0x00010) != 0x00000);
 
-            if (CH.a() == Messages.dX())
+            if (Parameters.a() == Messages.dX())
             {
-                return A(builder.A(Cg, new DataSetFlagResponse<DataSetDrop, bool>(new DataSetDrop(dataSetAccessAreaGroup, Messages.p()), bRegisterEnabled)));
+                return ToBytes(renderer.Render(PageName, new DataSetFlagResponse<DataSetDrop, bool>(new DataSetDrop(dataSetAccessAreaGroup, Messages.p()), bRegisterEnabled)));
             }
 
             string strRegisterMessage;
-            if (CH.b().ContainsKey(Messages.Ew()))
+            if (Parameters.b().ContainsKey(Messages.Ew()))
             {
-                if (!CI.Contains(EntryKind.Code114))
-                    return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.EY())));
+                if (!Rights.Contains(EntryKind.Code114))
+                    return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.EY())));
 
-                lock (Ch)
+                lock (Client)
                 {
-                    if (Ch.SilenceAlarms(new int[] { iGroupID }))
+                    if (Client.SilenceAlarms(new int[] { iGroupID }))
                         strRegisterMessage = Messages.EX();
                     else
                         strRegisterMessage = Messages.Ex();
                 }
             }
-            else if (CH.b().ContainsKey(Messages.Ey()))
+            else if (Parameters.b().ContainsKey(Messages.Ey()))
             {
-                if (!CI.Contains(EntryKind.Code90))
-                    return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.eC())));
-                if (!CH.b().ContainsKey(Messages.EZ()))
-                    return Redirect(builder, Messages.Ey(), Messages.ea(), iGroupID, dataSetAccessAreaGroup);
+                if (!Rights.Contains(EntryKind.Code90))
+                    return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.eC())));
+                if (!Parameters.b().ContainsKey(Messages.EZ()))
+                    return Redirect(renderer, Messages.Ey(), Messages.ea(), iGroupID, dataSetAccessAreaGroup);
 
                 strRegisterMessage = SendDoorCommand(iGroupID, 1, Messages.eB(), Messages.eb());
             }
-            else if (CH.b().ContainsKey(Messages.ec()))
+            else if (Parameters.b().ContainsKey(Messages.ec()))
             {
-                if (!CI.Contains(EntryKind.Code102))
-                    return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.ee())));
-                if (!CH.b().ContainsKey(Messages.EZ()))
-                    return Redirect(builder, Messages.ec(), Messages.eD(), iGroupID, dataSetAccessAreaGroup);
+                if (!Rights.Contains(EntryKind.Code102))
+                    return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.ee())));
+                if (!Parameters.b().ContainsKey(Messages.EZ()))
+                    return Redirect(renderer, Messages.ec(), Messages.eD(), iGroupID, dataSetAccessAreaGroup);
 
                 strRegisterMessage = SendDoorCommand(iGroupID, 2, Messages.ed(), Messages.eE());
             }
-            else if (CH.b().ContainsKey(Messages.eF()))
+            else if (Parameters.b().ContainsKey(Messages.eF()))
             {
-                if (!CI.Contains(EntryKind.Code101))
-                    return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.eH())));
-                if (!CH.b().ContainsKey(Messages.EZ()))
-                    return Redirect(builder, Messages.eF(), Messages.ef(), iGroupID, dataSetAccessAreaGroup);
+                if (!Rights.Contains(EntryKind.Code101))
+                    return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.eH())));
+                if (!Parameters.b().ContainsKey(Messages.EZ()))
+                    return Redirect(renderer, Messages.eF(), Messages.ef(), iGroupID, dataSetAccessAreaGroup);
 
                 strRegisterMessage = SendDoorCommand(iGroupID, 0, Messages.eG(), Messages.eg());
             }
@@ -111,7 +111,7 @@ namespace Gateway.Requests
             {
                 strRegisterMessage = Messages.eh();
             }
-            return A(builder.A(Cg, new DataSetFlagStringResponse<DataSetDrop, bool, string>(new DataSetDrop(dataSetAccessAreaGroup, Messages.p()), bRegisterEnabled, strRegisterMessage)));
+            return ToBytes(renderer.Render(PageName, new DataSetFlagStringResponse<DataSetDrop, bool, string>(new DataSetDrop(dataSetAccessAreaGroup, Messages.p()), bRegisterEnabled, strRegisterMessage)));
         }
     }
 }

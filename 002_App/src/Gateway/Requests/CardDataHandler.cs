@@ -5,7 +5,7 @@ using Messages = Strings.Messages;
 
 namespace Gateway.Requests
 {
-    public class CardDataHandler : h
+    public class CardDataHandler : PageHandler
     {
         public CardDataHandler(string sDirectory, Net2Client net2Client, IDataRepository repository, IEntryLookup lookup)
             : base(sDirectory, net2Client, repository, lookup)
@@ -14,27 +14,27 @@ namespace Gateway.Requests
 
         public byte[] RenderCardData()
         {
-            E builder = E.A();
-            if (!CI.Contains(EntryKind.Code31))
-                return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.ey())));
+            TemplateRenderer renderer = TemplateRenderer.GetInstance();
+            if (!Rights.Contains(EntryKind.Code31))
+                return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.ey())));
 
             int iFilterID;
             try
             {
-                iFilterID = CH.GetInt(Messages.ER());
+                iFilterID = Parameters.GetInt(Messages.ER());
             }
             catch (DataAccessException ex)
             {
-                return A(builder.A(Messages.Er(), new ErrorResponse<string>(ex.Message)));
+                return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(ex.Message)));
             }
 
             System.Data.DataSet userDataSet;
-            lock (Ch)
+            lock (Client)
             {
-                userDataSet = Ch.GetUsersFiltered(iFilterID);
+                userDataSet = Client.GetUsersFiltered(iFilterID);
             }
-            bool bEditable = CI.Contains(EntryKind.Code34) && CI.Contains(EntryKind.Code35);
-            return A(builder.A(Cg, new DataSetNegatedResponse<DataSetDrop, bool>(new DataSetDrop(userDataSet), !bEditable)));
+            bool bEditable = Rights.Contains(EntryKind.Code34) && Rights.Contains(EntryKind.Code35);
+            return ToBytes(renderer.Render(PageName, new DataSetNegatedResponse<DataSetDrop, bool>(new DataSetDrop(userDataSet), !bEditable)));
         }
     }
 }

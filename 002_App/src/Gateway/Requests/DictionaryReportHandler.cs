@@ -6,7 +6,7 @@ using Messages = Strings.Messages;
 
 namespace Gateway.Requests
 {
-    public class DictionaryReportHandler : h
+    public class DictionaryReportHandler : PageHandler
     {
         public DictionaryReportHandler(string sDirectory, Net2Client net2Client, IDataRepository repository, IEntryLookup lookup)
             : base(sDirectory, net2Client, repository, lookup)
@@ -15,48 +15,48 @@ namespace Gateway.Requests
 
         public byte[] RenderDictionaryReport()
         {
-            E builder = E.A();
+            TemplateRenderer renderer = TemplateRenderer.GetInstance();
             Dictionary<int, string> doorNames, userNames;
-            lock (Ch)
+            lock (Client)
             {
-                doorNames = Ch.GetDoorNames();
-                userNames = Ch.GetUserNames();
+                doorNames = Client.GetDoorNames();
+                userNames = Client.GetUserNames();
             }
 
-            if (CH.a() == Messages.dX())
+            if (Parameters.a() == Messages.dX())
             {
-                if (!CI.Contains(EntryKind.Code30))
-                    return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.FA())));
+                if (!Rights.Contains(EntryKind.Code30))
+                    return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.FA())));
 
                 Dictionary<string, string> settings;
-                if (CH.b().Count <= 0)
+                if (Parameters.b().Count <= 0)
                 {
                     settings = new Dictionary<string, string>();
-                    settings[Messages.ER()] = t.A(-1440d);
+                    settings[Messages.ER()] = FormDate.MinutesFromNow(-1440d);
                 }
                 else
                 {
-                    settings = CH.b();
+                    settings = Parameters.b();
                 }
-                return A(builder.A(Cg, new DictionaryResponse<Dictionary<string, string>, DictionaryDrop<int, string>, DictionaryDrop<int, string>>(settings, new DictionaryDrop<int, string>(doorNames), new DictionaryDrop<int, string>(userNames))));
+                return ToBytes(renderer.Render(PageName, new DictionaryResponse<Dictionary<string, string>, DictionaryDrop<int, string>, DictionaryDrop<int, string>>(settings, new DictionaryDrop<int, string>(doorNames), new DictionaryDrop<int, string>(userNames))));
             }
 
-            if (!CI.Contains(EntryKind.Code30))
-                return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.FA())));
+            if (!Rights.Contains(EntryKind.Code30))
+                return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.FA())));
 
             System.Data.DataSet reportDataSet;
             try
             {
-                lock (Ch)
+                lock (Client)
                 {
-                    reportDataSet = new SecondaryDataBuilder(Ch, CH, CI).GetDataSet();
+                    reportDataSet = new SecondaryDataBuilder(Client, Parameters, Rights).GetDataSet();
                 }
             }
             catch (DataAccessException ex)
             {
-                return A(builder.A(Messages.Er(), new ErrorResponse<string>(ex.Message)));
+                return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(ex.Message)));
             }
-            return A(builder.A(Cg, new DictionaryDataSetResponse<DataSetDrop, Dictionary<string, string>, DictionaryDrop<int, string>, DictionaryDrop<int, string>>(new DataSetDrop(reportDataSet, Messages.p()), CH.b(), new DictionaryDrop<int, string>(doorNames), new DictionaryDrop<int, string>(userNames))));
+            return ToBytes(renderer.Render(PageName, new DictionaryDataSetResponse<DataSetDrop, Dictionary<string, string>, DictionaryDrop<int, string>, DictionaryDrop<int, string>>(new DataSetDrop(reportDataSet, Messages.p()), Parameters.b(), new DictionaryDrop<int, string>(doorNames), new DictionaryDrop<int, string>(userNames))));
         }
     }
 }

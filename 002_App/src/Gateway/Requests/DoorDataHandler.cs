@@ -5,7 +5,7 @@ using Messages = Strings.Messages;
 
 namespace Gateway.Requests
 {
-    public class DoorDataHandler : h
+    public class DoorDataHandler : PageHandler
     {
             public DoorDataHandler(string sDirectory, Net2Client net2Client, IDataRepository repository, IEntryLookup lookup)
                 : base(sDirectory, net2Client, repository, lookup)
@@ -14,28 +14,28 @@ namespace Gateway.Requests
 
             public byte[] RenderDoorData()
             {
-                E builder = E.A();
-                if (!CI.Contains(EntryKind.Code31))
-                    return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.ez())));
+                TemplateRenderer renderer = TemplateRenderer.GetInstance();
+                if (!Rights.Contains(EntryKind.Code31))
+                    return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.ez())));
 
                 int iDepartmentID;
                 try
                 {
-                    iDepartmentID = CH.GetInt(Messages.ER());
+                    iDepartmentID = Parameters.GetInt(Messages.ER());
                 }
                 catch (DataAccessException ex)
                 {
-                    return A(builder.A(Messages.Er(), new ErrorResponse<string>(ex.Message)));
+                    return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(ex.Message)));
                 }
 
                 string strDepartmentName;
                 System.Data.DataSet userDataSet;
-                lock (Ch)
+                lock (Client)
                 {
-                    strDepartmentName = Ch.GetDepartmentName(iDepartmentID);
-                    userDataSet = Ch.GetUsersSorted(iDepartmentID);
+                    strDepartmentName = Client.GetDepartmentName(iDepartmentID);
+                    userDataSet = Client.GetUsersSorted(iDepartmentID);
                 }
-                return A(builder.A(Cg, new DataSetNameResponse<DataSetDrop, string>(new DataSetDrop(userDataSet, Messages.eZ()), strDepartmentName)));
+                return ToBytes(renderer.Render(PageName, new DataSetNameResponse<DataSetDrop, string>(new DataSetDrop(userDataSet, Messages.eZ()), strDepartmentName)));
             }
         }
     }

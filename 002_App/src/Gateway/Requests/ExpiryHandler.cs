@@ -5,7 +5,7 @@ using Messages = Strings.Messages;
 
 namespace Gateway.Requests
 {
-    public class ExpiryHandler : h
+    public class ExpiryHandler : PageHandler
     {
         public ExpiryHandler(string sDirectory, Net2Client net2Client, IDataRepository repository, IEntryLookup lookup)
             : base(sDirectory, net2Client, repository, lookup)
@@ -14,15 +14,15 @@ namespace Gateway.Requests
 
         public byte[] RenderExpiry()
         {
-            E builder = E.A();
-            if (!CI.Contains(EntryKind.Code31))
-                return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.ex())));
+            TemplateRenderer renderer = TemplateRenderer.GetInstance();
+            if (!Rights.Contains(EntryKind.Code31))
+                return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.ex())));
 
-            if (CH.a() == Messages.dX() && !CH.b().ContainsKey(Messages.eX()))
-                return A(builder.e(Cg));
+            if (Parameters.a() == Messages.dX() && !Parameters.b().ContainsKey(Messages.eX()))
+                return ToBytes(renderer.Render(PageName));
 
-            System.Data.DataSet expiryDataSet = new DataSetLoader(CH, CI).GetDataSet();
-            return A(builder.A(Cg, new DataSetExpiryResponse<DataSetDrop, bool, string>(new DataSetDrop(expiryDataSet, Messages.D()), CH.b().ContainsKey(Messages.eX()), t.A(0d))));
+            System.Data.DataSet expiryDataSet = new DataSetLoader(Parameters, Rights).GetDataSet();
+            return ToBytes(renderer.Render(PageName, new DataSetExpiryResponse<DataSetDrop, bool, string>(new DataSetDrop(expiryDataSet, Messages.D()), Parameters.b().ContainsKey(Messages.eX()), FormDate.MinutesFromNow(0d))));
         }
     }
 }

@@ -5,7 +5,7 @@ using Messages = Strings.Messages;
 
 namespace Gateway.Requests
 {
-    public class LogDataHandler : h
+    public class LogDataHandler : PageHandler
     {
         public LogDataHandler(string sDirectory, Net2Client net2Client, IDataRepository repository, IEntryLookup lookup)
             : base(sDirectory, net2Client, repository, lookup)
@@ -14,17 +14,17 @@ namespace Gateway.Requests
 
         public byte[] RenderLogData()
         {
-            E builder = E.A();
-            if (CI.Contains(EntryKind.Code33))
+            TemplateRenderer renderer = TemplateRenderer.GetInstance();
+            if (Rights.Contains(EntryKind.Code33))
             {
                 System.Data.DataSet timezoneDataSet;
-                lock (Ch)
+                lock (Client)
                 {
-                    timezoneDataSet = Ch.GetTimezones();
+                    timezoneDataSet = Client.GetTimezones();
                 }
-                return A(builder.A(Cg, new DataSetResponse<DataSetDrop>(new DataSetDrop(timezoneDataSet, Messages.CM()))));
+                return ToBytes(renderer.Render(PageName, new DataSetResponse<DataSetDrop>(new DataSetDrop(timezoneDataSet, Messages.CM()))));
             }
-            return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.eY())));
+            return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.eY())));
         }
     }
 }

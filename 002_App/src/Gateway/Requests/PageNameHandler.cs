@@ -5,7 +5,7 @@ using Messages = Strings.Messages;
 
 namespace Gateway.Requests
 {
-    public class PageNameHandler : h
+    public class PageNameHandler : PageHandler
     {
         public PageNameHandler(string sDirectory, Net2Client net2Client, IDataRepository repository, IEntryLookup lookup)
             : base(sDirectory, net2Client, repository, lookup)
@@ -14,28 +14,28 @@ namespace Gateway.Requests
 
         public byte[] RenderPageName()
         {
-            E builder = E.A();
-            if (!CI.Contains(EntryKind.Code35))
-                return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.EU())));
+            TemplateRenderer renderer = TemplateRenderer.GetInstance();
+            if (!Rights.Contains(EntryKind.Code35))
+                return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.EU())));
 
             int iAccessLevelID;
             try
             {
-                iAccessLevelID = CH.GetInt(Messages.ER());
+                iAccessLevelID = Parameters.GetInt(Messages.ER());
             }
             catch (DataAccessException ex)
             {
-                return A(builder.A(Messages.Er(), new ErrorResponse<string>(ex.Message)));
+                return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(ex.Message)));
             }
 
             string strAccessLevelName;
             System.Data.DataSet dataSetDetails;
-            lock (Ch)
+            lock (Client)
             {
-                strAccessLevelName = Ch.GetAccessLevelName(iAccessLevelID);
-                dataSetDetails = Ch.GetAccessLevelDetails(iAccessLevelID);
+                strAccessLevelName = Client.GetAccessLevelName(iAccessLevelID);
+                dataSetDetails = Client.GetAccessLevelDetails(iAccessLevelID);
             }
-            return A(builder.A(Cg, new KeyedStringResponse<DataSetDrop, string>(new DataSetDrop(dataSetDetails, Messages.Et()), strAccessLevelName)));
+            return ToBytes(renderer.Render(PageName, new KeyedStringResponse<DataSetDrop, string>(new DataSetDrop(dataSetDetails, Messages.Et()), strAccessLevelName)));
         }
     }
 }

@@ -5,7 +5,7 @@ using Messages = Strings.Messages;
 
 namespace Gateway.Requests
 {
-    public class ReaderDataHandler : h
+    public class ReaderDataHandler : PageHandler
     {
         public ReaderDataHandler(string sDirectory, Net2Client net2Client, IDataRepository repository, IEntryLookup lookup)
             : base(sDirectory, net2Client, repository, lookup)
@@ -14,21 +14,21 @@ namespace Gateway.Requests
 
         public byte[] RenderReaderData()
         {
-            E builder = E.A();
-            if (CH.a() == Messages.dX())
+            TemplateRenderer renderer = TemplateRenderer.GetInstance();
+            if (Parameters.a() == Messages.dX())
             {
-                if (CI.Contains(EntryKind.Code36))
-                    return A(builder.e(Cg));
-                return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.EV())));
+                if (Rights.Contains(EntryKind.Code36))
+                    return ToBytes(renderer.Render(PageName));
+                return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.EV())));
             }
 
             System.Data.DataSet doorDataSet;
-            lock (Ch)
+            lock (Client)
             {
-                doorDataSet = Ch.GetAllDoors();
+                doorDataSet = Client.GetAllDoors();
             }
-            bool bAllModes = CI.Contains(EntryKind.Code89) && CI.Contains(EntryKind.Code90) && CI.Contains(EntryKind.Code101) && CI.Contains(EntryKind.Code102);
-            return A(builder.A(Cg, new DataSetNegatedResponse<DataSetDrop, bool>(new DataSetDrop(doorDataSet, Messages.CM()), !bAllModes)));
+            bool bAllModes = Rights.Contains(EntryKind.Code89) && Rights.Contains(EntryKind.Code90) && Rights.Contains(EntryKind.Code101) && Rights.Contains(EntryKind.Code102);
+            return ToBytes(renderer.Render(PageName, new DataSetNegatedResponse<DataSetDrop, bool>(new DataSetDrop(doorDataSet, Messages.CM()), !bAllModes)));
         }
     }
 }

@@ -4,7 +4,7 @@ using Messages = Strings.Messages;
 
 namespace Gateway.Requests
 {
-    public class RedirectHandler : h
+    public class RedirectHandler : PageHandler
     {
         public RedirectHandler(string sDirectory, Net2Client net2Client, IDataRepository repository, IEntryLookup lookup)
             : base(sDirectory, net2Client, repository, lookup)
@@ -13,12 +13,12 @@ namespace Gateway.Requests
 
         public byte[] RenderRedirect()
         {
-            E builder = E.A();
-            if (CH.a() == Messages.dX())
+            TemplateRenderer renderer = TemplateRenderer.GetInstance();
+            if (Parameters.a() == Messages.dX())
             {
-                return A(builder.A(Messages.Ez(), new StringListResponse<string, string, string, string>(Messages.dh(), Messages.dI(), Messages.dh(), Messages.Fa())));
+                return ToBytes(renderer.Render(Messages.Ez(), new StringListResponse<string, string, string, string>(Messages.dh(), Messages.dI(), Messages.dh(), Messages.Fa())));
             }
-            new SessionResetHandler(CH).GetDataSet();
+            new SessionResetHandler(Parameters).GetDataSet();
             throw new AccessDeniedException2(Messages.dg());
         }
     }

@@ -7,7 +7,7 @@ using Messages = Strings.Messages;
 
 namespace Gateway.Requests
 {
-    internal class RelaySettingsHandler : h
+    internal class RelaySettingsHandler : PageHandler
     {
         public RelaySettingsHandler(string sDirectory, Net2Client net2Client, IDataRepository repository, IEntryLookup lookup)
             : base(sDirectory, net2Client, repository, lookup)
@@ -31,10 +31,10 @@ namespace Gateway.Requests
             System.Data.DataSet inDataSet;
             System.Data.DataSet outDataSet;
 
-            lock (Ch)
+            lock (Client)
             {
-                inDataSet = Ch.GetIoBoardInputs(doorID);
-                outDataSet = Ch.GetIoBoardOutputs(doorID);
+                inDataSet = Client.GetIoBoardInputs(doorID);
+                outDataSet = Client.GetIoBoardOutputs(doorID);
             }
             if (inDataSet != null && inDataSet.Tables.Count == 1 && inDataSet.Tables[0].Rows.Count > 0)
             {
@@ -111,28 +111,28 @@ namespace Gateway.Requests
 
         private byte[] Doors()
         {
-            E builder = E.A();
-            if (!(CI.Contains(EntryKind.Code38) && CI.Contains(EntryKind.Code39) && CI.Contains(EntryKind.Code37)))
-                return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.eO())));
+            TemplateRenderer renderer = TemplateRenderer.GetInstance();
+            if (!(Rights.Contains(EntryKind.Code38) && Rights.Contains(EntryKind.Code39) && Rights.Contains(EntryKind.Code37)))
+                return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.eO())));
 
             int iBoardID;
             string strName;
             try
             {
-                iBoardID = CH.GetInt(Messages.ER());
-                strName = CH.GetString(Messages.eN());
+                iBoardID = Parameters.GetInt(Messages.ER());
+                strName = Parameters.GetString(Messages.eN());
             }
             catch (DataAccessException ex)
             {
-                return A(builder.A(Messages.Er(), new ErrorResponse<string>(ex.Message)));
+                return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(ex.Message)));
             }
 
             System.Data.DataSet doorDataSet = Door(iBoardID, strName);
             if (doorDataSet == null || doorDataSet.Tables.Count < 1 || doorDataSet.Tables[0].Rows.Count < 1)
-                return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.en())));
+                return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.en())));
 
-            bool bValid = CI.Contains(EntryKind.Code37) && CI.Contains(EntryKind.Code38) && CI.Contains(EntryKind.Code39);
-            return A(builder.A(Cg, new DataSetValidResponse<DataSetDrop, bool>(new DataSetDrop(doorDataSet, Messages.p()), bValid)));
+            bool bValid = Rights.Contains(EntryKind.Code37) && Rights.Contains(EntryKind.Code38) && Rights.Contains(EntryKind.Code39);
+            return ToBytes(renderer.Render(PageName, new DataSetValidResponse<DataSetDrop, bool>(new DataSetDrop(doorDataSet, Messages.p()), bValid)));
         }
 
         private int FindRelaySlot()
@@ -140,7 +140,7 @@ namespace Gateway.Requests
             for (int iSlot = 0; iSlot < 20; iSlot++)
             {
                 string strKey = string.Format(Messages.eo(), iSlot);
-                if (CH.Has(strKey))
+                if (Parameters.Has(strKey))
                     return iSlot;
             }
             return -1;
@@ -148,9 +148,9 @@ namespace Gateway.Requests
 
         private byte[] SwitchRelay()
         {
-            E builder = E.A();
-            if (!CI.Contains(EntryKind.Code29))
-                return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.eP())));
+            TemplateRenderer renderer = TemplateRenderer.GetInstance();
+            if (!Rights.Contains(EntryKind.Code29))
+                return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.eP())));
 
             string strName, strRelayName;
             string strBoardKey, strNameKey, strRelayNameKey, strRelayKey, strStateKey;
@@ -165,21 +165,21 @@ namespace Gateway.Requests
                 strRelayNameKey = string.Format(Messages.eq(), iIndex);
                 strRelayKey = string.Format(Messages.eR(), iIndex);
                 strStateKey = string.Format(Messages.er(), iIndex);
-                iBoardID = CH.GetInt(strBoardKey);
-                strName = CH.GetString(strNameKey);
-                strRelayName = CH.GetString(strRelayNameKey);
-                iIndex = CH.GetInt(strRelayKey);
-                bSwitchOn = CH.GetBool(strStateKey);
+                iBoardID = Parameters.GetInt(strBoardKey);
+                strName = Parameters.GetString(strNameKey);
+                strRelayName = Parameters.GetString(strRelayNameKey);
+                iIndex = Parameters.GetInt(strRelayKey);
+                bSwitchOn = Parameters.GetBool(strStateKey);
             }
             catch (DataAccessException ex)
             {
-                return A(builder.A(Messages.Er(), new ErrorResponse<string>(ex.Message)));
+                return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(ex.Message)));
             }
 
-            if (!CH.b().ContainsKey(Messages.EZ()))
+            if (!Parameters.b().ContainsKey(Messages.EZ()))
             {
                 string strState = bSwitchOn ? Messages.es() : Messages.eS();
-                return A(builder.A(Messages.eT(), new PageSettingsResponse<string, string, string, string, int, string, string, int, bool, string, string, string, string, string, string>(
+                return ToBytes(renderer.Render(Messages.eT(), new PageSettingsResponse<string, string, string, string, int, string, string, int, bool, string, string, string, string, string, string>(
                     Messages.dK(),
                     string.Format(Messages.et(), iBoardID, strName),
                     string.Format(Messages.eU(), strState, strRelayName, strName),
@@ -193,9 +193,9 @@ namespace Gateway.Requests
             try
             {
                 List<IoBoardRelaySetting> settingList;
-                lock (Ch)
+                lock (Client)
                 {
-                    settingList = Ch.GetRelaySettings(iBoardID);
+                    settingList = Client.GetRelaySettings(iBoardID);
                 }
 
                 // Switch the configured relay line
@@ -205,9 +205,9 @@ namespace Gateway.Requests
 
                 // Send the relay instruction to the IO board
                 bool bSent;
-                lock (Ch)
+                lock (Client)
                 {
-                    bSent = Ch.ActivateBoardRelays(iBoardID, settingList);
+                    bSent = Client.ActivateBoardRelays(iBoardID, settingList);
                 }
                 if (bSent)
                     strMessage = string.Format(Messages.eu(), bSwitchOn ? Messages.es() : Messages.eS(), strRelayName);
@@ -221,12 +221,12 @@ namespace Gateway.Requests
             {
                 strMessage = Messages.ev();
             }
-            return A(builder.A(Cg, new DataSetMessageResponse<DataSetDrop, string, bool>(new DataSetDrop(doorDataSet, Messages.p()), strMessage, CI.Contains(EntryKind.Code29))));
+            return ToBytes(renderer.Render(PageName, new DataSetMessageResponse<DataSetDrop, string, bool>(new DataSetDrop(doorDataSet, Messages.p()), strMessage, Rights.Contains(EntryKind.Code29))));
         }
 
         public byte[] RenderRelay()
         {
-            if (CH.a() == Messages.dX())
+            if (Parameters.a() == Messages.dX())
                 return Doors();
             return SwitchRelay();
         }

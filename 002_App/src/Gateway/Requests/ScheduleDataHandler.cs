@@ -5,7 +5,7 @@ using Messages = Strings.Messages;
 
 namespace Gateway.Requests
 {
-    public class ScheduleDataHandler : h
+    public class ScheduleDataHandler : PageHandler
     {
         public ScheduleDataHandler(string sDirectory, Net2Client net2Client, IDataRepository repository, IEntryLookup lookup)
             : base(sDirectory, net2Client, repository, lookup)
@@ -14,17 +14,17 @@ namespace Gateway.Requests
 
         public byte[] RenderScheduleData()
         {
-            E builder = E.A();
-            if (CI.Contains(EntryKind.Code53))
+            TemplateRenderer renderer = TemplateRenderer.GetInstance();
+            if (Rights.Contains(EntryKind.Code53))
             {
                 System.Data.DataSet departmentDataSet;
-                lock (Ch)
+                lock (Client)
                 {
-                    departmentDataSet = Ch.GetDepartments();
+                    departmentDataSet = Client.GetDepartments();
                 }
-                return A(builder.A(Cg, new DataSetResponse<DataSetDrop>(new DataSetDrop(departmentDataSet, Messages.CM()))));
+                return ToBytes(renderer.Render(PageName, new DataSetResponse<DataSetDrop>(new DataSetDrop(departmentDataSet, Messages.CM()))));
             }
-            return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.eW())));
+            return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.eW())));
         }
     }
 }

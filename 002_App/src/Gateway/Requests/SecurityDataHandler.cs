@@ -5,7 +5,7 @@ using Messages = Strings.Messages;
 
 namespace Gateway.Requests
 {
-    public class SecurityDataHandler : h
+    public class SecurityDataHandler : PageHandler
     {
         public SecurityDataHandler(string sDirectory, Net2Client net2Client, IDataRepository repository, IEntryLookup lookup)
             : base(sDirectory, net2Client, repository, lookup)
@@ -14,16 +14,16 @@ namespace Gateway.Requests
 
         public byte[] RenderSecurityData()
         {
-            E builder = E.A();
-            if (!(CI.Contains(EntryKind.Code34) && CI.Contains(EntryKind.Code35)))
-                return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.Eu())));
+            TemplateRenderer renderer = TemplateRenderer.GetInstance();
+            if (!(Rights.Contains(EntryKind.Code34) && Rights.Contains(EntryKind.Code35)))
+                return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.Eu())));
 
             System.Data.DataSet dataSetAccessLevels;
-            lock (Ch)
+            lock (Client)
             {
-                dataSetAccessLevels = Ch.GetAccessLevels();
+                dataSetAccessLevels = Client.GetAccessLevels();
             }
-            return A(builder.A(Cg, new DataSetResponse<DataSetDrop>(new DataSetDrop(dataSetAccessLevels, Messages.CM()))));
+            return ToBytes(renderer.Render(PageName, new DataSetResponse<DataSetDrop>(new DataSetDrop(dataSetAccessLevels, Messages.CM()))));
         }
     }
 }

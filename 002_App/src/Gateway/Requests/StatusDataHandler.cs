@@ -5,7 +5,7 @@ using Messages = Strings.Messages;
 
 namespace Gateway.Requests
 {
-    internal class StatusDataHandler : h
+    internal class StatusDataHandler : PageHandler
     {
         public StatusDataHandler(string sDirectory, Net2Client net2Client, IDataRepository repository, IEntryLookup lookup)
             : base(sDirectory, net2Client, repository, lookup)
@@ -14,20 +14,20 @@ namespace Gateway.Requests
 
         public byte[] RenderStatusData()
         {
-            E builder = E.A();
-            if (CH.a() == Messages.dX())
+            TemplateRenderer renderer = TemplateRenderer.GetInstance();
+            if (Parameters.a() == Messages.dX())
             {
-                if (CI.Contains(EntryKind.Code38) && CI.Contains(EntryKind.Code39) && CI.Contains(EntryKind.Code37))
-                    return A(builder.e(Cg));
-                return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.ew())));
+                if (Rights.Contains(EntryKind.Code38) && Rights.Contains(EntryKind.Code39) && Rights.Contains(EntryKind.Code37))
+                    return ToBytes(renderer.Render(PageName));
+                return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.ew())));
             }
 
             System.Data.DataSet ioBoardDataSet;
-            lock (Ch)
+            lock (Client)
             {
-                ioBoardDataSet = Ch.GetIoBoardsWithState();
+                ioBoardDataSet = Client.GetIoBoardsWithState();
             }
-            return A(builder.A(Cg, new DataSetResponse<DataSetDrop>(new DataSetDrop(ioBoardDataSet, Messages.CM()))));
+            return ToBytes(renderer.Render(PageName, new DataSetResponse<DataSetDrop>(new DataSetDrop(ioBoardDataSet, Messages.CM()))));
         }
     }
 }

@@ -6,7 +6,7 @@ using Messages = Strings.Messages;
 
 namespace Gateway.Requests
 {
-    public class StatusSummaryHandler : h
+    public class StatusSummaryHandler : PageHandler
     {
         public StatusSummaryHandler(string sDirectory, Net2Client net2Client, IDataRepository repository, IEntryLookup lookup)
             : base(sDirectory, net2Client, repository, lookup)
@@ -15,33 +15,33 @@ namespace Gateway.Requests
 
         public byte[] RenderStatusSummary()
         {
-            E builder = E.A();
+            TemplateRenderer renderer = TemplateRenderer.GetInstance();
             Dictionary<string, string> statusList = new Dictionary<string, string>();
 
-            bool bEnabled = CI.Contains(EntryKind.Code35) && CI.Contains(EntryKind.Code34);
+            bool bEnabled = Rights.Contains(EntryKind.Code35) && Rights.Contains(EntryKind.Code34);
             string strState = bEnabled ? Messages.Fc() : Messages.FC();
             statusList.Add(Messages.FD(), strState);
 
-            strState = CI.Contains(EntryKind.Code36) ? Messages.Fc() : Messages.FC();
+            strState = Rights.Contains(EntryKind.Code36) ? Messages.Fc() : Messages.FC();
             statusList.Add(Messages.Fd(), strState);
 
-            bEnabled = CI.Contains(EntryKind.Code38) && CI.Contains(EntryKind.Code39) && CI.Contains(EntryKind.Code37);
+            bEnabled = Rights.Contains(EntryKind.Code38) && Rights.Contains(EntryKind.Code39) && Rights.Contains(EntryKind.Code37);
             strState = bEnabled ? Messages.Fc() : Messages.FC();
             statusList.Add(Messages.FE(), strState);
 
-            strState = CI.Contains(EntryKind.Code30) ? Messages.Fc() : Messages.FC();
+            strState = Rights.Contains(EntryKind.Code30) ? Messages.Fc() : Messages.FC();
             statusList.Add(Messages.Fe(), strState);
 
-            strState = CI.Contains(EntryKind.Code31) ? Messages.Fc() : Messages.FC();
+            strState = Rights.Contains(EntryKind.Code31) ? Messages.Fc() : Messages.FC();
             statusList.Add(Messages.FF(), strState);
 
-            strState = CI.Contains(EntryKind.Code33) ? Messages.Fc() : Messages.FC();
+            strState = Rights.Contains(EntryKind.Code33) ? Messages.Fc() : Messages.FC();
             statusList.Add(Messages.Ff(), strState);
 
-            strState = CI.Contains(EntryKind.Code31) ? Messages.Fc() : Messages.FC();
+            strState = Rights.Contains(EntryKind.Code31) ? Messages.Fc() : Messages.FC();
             statusList.Add(Messages.FG(), strState);
 
-            return A(builder.A(Cg, new DictionaryOnlyResponse<Dictionary<string, string>>(statusList)));
+            return ToBytes(renderer.Render(PageName, new DictionaryOnlyResponse<Dictionary<string, string>>(statusList)));
         }
     }
 }

@@ -5,7 +5,7 @@ using Messages = Strings.Messages;
 
 namespace Gateway.Requests
 {
-    public class TimeZoneHandler : h
+    public class TimeZoneHandler : PageHandler
     {
         private ColumnIndexResolver columnResolver;
 
@@ -17,23 +17,23 @@ namespace Gateway.Requests
 
         public byte[] RenderTimeZone()
         {
-            if (CH.a() == Messages.dX())
+            if (Parameters.a() == Messages.dX())
             {
-                E builder = E.A();
+                TemplateRenderer renderer = TemplateRenderer.GetInstance();
                 System.Data.DataSet defaultDataSet;
-                lock (Ch)
+                lock (Client)
                 {
-                    defaultDataSet = Ch.QueryDefaultTable();
+                    defaultDataSet = Client.QueryDefaultTable();
                 }
                 if (defaultDataSet == null || defaultDataSet.Tables.Count < 1 || defaultDataSet.Tables[0].Rows.Count < 1)
                 {
-                    return A(builder.A(Messages.Er(), new ErrorResponse<string>(Messages.FB())));
+                    return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.FB())));
                 }
-                return A(builder.A(Cg, new DataSetResponse<DataSetDrop>(new DataSetDrop(defaultDataSet, Messages.p()))));
+                return ToBytes(renderer.Render(PageName, new DataSetResponse<DataSetDrop>(new DataSetDrop(defaultDataSet, Messages.p()))));
             }
 
-            new SessionResetHandler(CH).GetDataSet();
-            ClientAccessHandler clientAccess = new ClientAccessHandler(Ch, CH, CI, this.columnResolver);
+            new SessionResetHandler(Parameters).GetDataSet();
+            ClientAccessHandler clientAccess = new ClientAccessHandler(Client, Parameters, Rights, this.columnResolver);
             clientAccess.GetDataSet();
             if (clientAccess.IsAuthorized())
                 throw new AccessDeniedException2(Messages.dI());

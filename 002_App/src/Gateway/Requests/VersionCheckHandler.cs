@@ -4,7 +4,7 @@ using Messages = Strings.Messages;
 
 namespace Gateway.Requests
 {
-    internal class VersionCheckHandler : h
+    internal class VersionCheckHandler : PageHandler
     {
         public VersionCheckHandler(string sDirectory, Net2Client net2Client, IDataRepository repository, IEntryLookup lookup)
             : base(sDirectory, net2Client, repository, lookup)
@@ -13,10 +13,10 @@ namespace Gateway.Requests
 
         public byte[] RenderVersionCheck()
         {
-            if (CH.a() == Messages.dX())
+            if (Parameters.a() == Messages.dX())
             {
-                E builder = E.A();
-                return A(builder.e(Cg));
+                TemplateRenderer renderer = TemplateRenderer.GetInstance();
+                return ToBytes(renderer.Render(PageName));
             }
             throw new AccessDeniedException2(Messages.dg());
         }

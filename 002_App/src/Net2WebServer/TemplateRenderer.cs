@@ -6,29 +6,29 @@ using DotLiquid;
 namespace Net2WebServer
 {
     /// <summary>Renders the Liquid templates of the HTML folder, each parsed once.</summary>
-    public sealed class E
+    public sealed class TemplateRenderer
     {
-        private static readonly E instance = new E();
+        private static readonly TemplateRenderer instance = new TemplateRenderer();
 
         private readonly Dictionary<string, Template> templates = new Dictionary<string, Template>();
 
-        public static E A()
+        public static TemplateRenderer GetInstance()
         {
             return instance;
         }
 
         /// <summary>The template rendered with the model's properties as its variables.</summary>
-        public string A(string name, object model)
+        public string Render(string name, object model)
         {
-            return Render(name, Hash.FromAnonymousObject(model, true));
+            return RenderValues(name, Hash.FromAnonymousObject(model, true));
         }
 
-        public string e(string name)
+        public string Render(string name)
         {
-            return Render(name, new Hash());
+            return RenderValues(name, new Hash());
         }
 
-        private string Render(string name, Hash values)
+        private string RenderValues(string name, Hash values)
         {
             Template template;
             lock (templates)
