@@ -90,7 +90,7 @@ namespace App.AccessControl
         private void EnsureConnected()
         {
             if (!connected)
-                throw new Gateway.Requests.aL(Messages.Cc());
+                throw new Gateway.Requests.NotConnectedException(Messages.Cc());
         }
 
 
@@ -111,7 +111,7 @@ namespace App.AccessControl
 
             // Create a user to represent the calling user, and attempt an authentication
             if (client.AuthenticateUser(operatorId, operatorPassword) == null)
-                throw new V(string.Format(Messages.CD(), operatorId, GetLastError()));
+                throw new ServerException(string.Format(Messages.CD(), operatorId, GetLastError()));
 
             Log.Debug(Messages.Cd());
 
@@ -171,7 +171,7 @@ namespace App.AccessControl
         {
             DataSet result = client.QueryDb(Messages.Cf());
             if (result == null || result.Tables.Count <= 0 || !result.Tables[0].Columns.Contains(Messages.CG()))
-                throw new V(Messages.Cg());
+                throw new ServerException(Messages.Cg());
 
             DataRow row = result.Tables[0].Rows[0];
             DataColumn column = result.Tables[0].Columns[0];
@@ -180,7 +180,7 @@ namespace App.AccessControl
             string[] parts = versionText.Split(new char[] { '.' });
 
             if (parts.Length < 2)
-                throw new V(Messages.CH() + versionText);
+                throw new ServerException(Messages.CH() + versionText);
 
             int versionCode;
             try
@@ -189,7 +189,7 @@ namespace App.AccessControl
             }
             catch
             {
-                throw new V(Messages.Ch());
+                throw new ServerException(Messages.Ch());
             }
 
             return versionCode;
@@ -203,7 +203,7 @@ namespace App.AccessControl
             // First, get the database schema version.
             databaseVersion = ReadDatabaseVersion();
             if (databaseVersion < MinimumVersionCode)
-                throw new V(string.Format(Messages.CI(), FormatVersion(MinimumVersionCode), GetPanelVersionText()));
+                throw new ServerException(string.Format(Messages.CI(), FormatVersion(MinimumVersionCode), GetPanelVersionText()));
         
             // Also, check our dll number
             Assembly assembly = Assembly.GetAssembly(client.GetType());
@@ -211,7 +211,7 @@ namespace App.AccessControl
             {
                 libraryVersion = ToVersionCode(assembly.GetName().Version);
                 if (libraryVersion > databaseVersion)
-                    throw new V(string.Format(Messages.Ci(), GetLibraryVersionText(), GetPanelVersionText()));
+                    throw new ServerException(string.Format(Messages.Ci(), GetLibraryVersionText(), GetPanelVersionText()));
 
             }
         } 
@@ -311,7 +311,7 @@ namespace App.AccessControl
                 !doors.Tables[0].Columns.Contains(Messages.Cj()) ||
                 !doors.Tables[0].Columns.Contains(Messages.CK()))
             {
-                throw new V(Messages.Ck());
+                throw new ServerException(Messages.Ck());
             }
 
             int doorAddress = 0;
@@ -325,12 +325,12 @@ namespace App.AccessControl
             }
 
             if (doorAddress <= 0)
-                throw new V(Messages.CL() + doorId);
+                throw new ServerException(Messages.CL() + doorId);
 
 
             // Try to control the door.
             if (!client.ControlDoorEx(doorId, (byte)Net2AcuDoorModes.DoorNormal, openTime, (uint)doorAddress, (byte) 0))
-                throw new V(Messages.Cl() + doorId);
+                throw new ServerException(Messages.Cl() + doorId);
 
             // Add door opened event; this event is always generated in Net2.
             if (openTime > 0)
@@ -495,7 +495,7 @@ namespace App.AccessControl
             string query = string.Format(Messages.Cp(), departmentId);
             DataSet result = QueryDb(query);
             if (result == null || result.Tables.Count < 1 || result.Tables[0].Rows.Count < 1)
-                throw new V(string.Format(Messages.CQ(), departmentId));
+                throw new ServerException(string.Format(Messages.CQ(), departmentId));
 
             return (string)result.Tables[0].Rows[0][0];
         }
@@ -593,7 +593,7 @@ namespace App.AccessControl
             string query = string.Format(Messages.CR(), levelId);
             DataSet result = QueryDb(query);
             if (result == null || result.Tables.Count < 1 || result.Tables[0].Rows.Count < 1)
-                throw new V(string.Format(Messages.Cr(), levelId));
+                throw new ServerException(string.Format(Messages.Cr(), levelId));
 
             return (string)result.Tables[0].Rows[0][0];
         }
@@ -802,7 +802,7 @@ namespace App.AccessControl
             if (events == null)
             {
                 Log.Debug(GetLastError());
-                throw new V(Messages.CV());
+                throw new ServerException(Messages.CV());
             }
 
             return events;
@@ -830,7 +830,7 @@ namespace App.AccessControl
 
             DataSet result = client.QueryDb(string.Format(Messages.Cv(), listType));
             if (result == null || result.Tables.Count < 1)
-                throw new V(Messages.CW());
+                throw new ServerException(Messages.CW());
 
             List<int> ids = new List<int>();
             DataColumn column = result.Tables[0].Columns[0];

@@ -452,11 +452,11 @@ namespace App.AccessControl
                 if (!IsTokenValid(token) && url != Strings.Messages.dE() && url != Strings.Messages.de() && url != Strings.Messages.dF())
                 {
                     Thread.Sleep(new System.TimeSpan(0, 0, 3));
-                    throw new AccessDeniedException2(Strings.Messages.dE());
+                    throw new RedirectException(Strings.Messages.dE());
                 }
                 else if (url == Strings.Messages.df())
                 {
-                    throw new AccessDeniedException2(Strings.Messages.dG());
+                    throw new RedirectException(Strings.Messages.dG());
                 }
 
                 if (cache.C(page))
@@ -509,9 +509,9 @@ namespace App.AccessControl
                 Thread.Sleep(new System.TimeSpan(0, 0, 3));
                 context.Response.Redirect(Strings.Messages.dP());
             }
-            catch (AccessDeniedException2 redirect)
+            catch (RedirectException redirect)
             {
-                context.Response.Redirect(redirect.GetMessageText());
+                context.Response.Redirect(redirect.GetUrl());
             }
             catch (ForbiddenException forbidden)
             {

@@ -6,7 +6,6 @@ namespace App.AccessControl
 	{
 		private DataSet m_aDataSet = new DataSet();
 
-		[System.Runtime.CompilerServices.SpecialName]
 		public DataSet GetDataSet()
 		{
 			return this.m_aDataSet;

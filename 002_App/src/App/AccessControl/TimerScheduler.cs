@@ -13,13 +13,11 @@ namespace App.AccessControl
 
 			private object m_oState;
 
-			[System.Runtime.CompilerServices.SpecialName]
 			public TimerScheduler.ScheduledCallback GetCallback()
 			{
 				return this.m_aCallback;
 			}
 
-			[System.Runtime.CompilerServices.SpecialName]
 			public object GetState()
 			{
 				return this.m_oState;

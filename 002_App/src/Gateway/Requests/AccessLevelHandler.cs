@@ -29,7 +29,7 @@ namespace Gateway.Requests
                 }
                 return strSuccessMessage;
             }
-            catch (V)
+            catch (ServerException)
             {
                 return strErrorMessage;
             }

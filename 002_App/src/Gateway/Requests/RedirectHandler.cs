@@ -19,7 +19,7 @@ namespace Gateway.Requests
                 return ToBytes(renderer.Render(Messages.Ez(), new StringListResponse<string, string, string, string>(Messages.dh(), Messages.dI(), Messages.dh(), Messages.Fa())));
             }
             new SessionResetHandler(Parameters).GetDataSet();
-            throw new AccessDeniedException2(Messages.dg());
+            throw new RedirectException(Messages.dg());
         }
     }
 }

@@ -217,7 +217,7 @@ namespace Gateway.Requests
                 System.Threading.Thread.Sleep(3000);
                 doorDataSet = Door(iBoardID, strName);
             }
-            catch (V)
+            catch (ServerException)
             {
                 strMessage = Messages.ev();
             }

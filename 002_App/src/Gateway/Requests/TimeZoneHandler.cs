@@ -36,7 +36,7 @@ namespace Gateway.Requests
             ClientAccessHandler clientAccess = new ClientAccessHandler(Client, Parameters, Rights, this.columnResolver);
             clientAccess.GetDataSet();
             if (clientAccess.IsAuthorized())
-                throw new AccessDeniedException2(Messages.dI());
+                throw new RedirectException(Messages.dI());
             throw new DataNotFoundException(Messages.Fb());
         }
     }

@@ -18,7 +18,7 @@ namespace Gateway.Requests
                 TemplateRenderer renderer = TemplateRenderer.GetInstance();
                 return ToBytes(renderer.Render(PageName));
             }
-            throw new AccessDeniedException2(Messages.dg());
+            throw new RedirectException(Messages.dg());
         }
     }
 }
