@@ -14,8 +14,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using System.Reflection;
-using Net2WebServer;
-using A;
 
 namespace CertBinding
 {
@@ -255,9 +253,9 @@ namespace CertBinding
             try
             {
                 string value = ReadValue(Resources.StringTable.GetString17());
-                // The stored text is passed to encoder.a before being returned; if either the read
+                // The stored text is passed to encoder.Decode before being returned; if either the read
                 // or that call throws, table string 18 is returned.
-                value = encoder.a(value);
+                value = encoder.Decode(value);
                 return value;
             }
             catch
@@ -268,9 +266,9 @@ namespace CertBinding
 
         public void SetPassword(string value)
         {
-            // Stores the result of encoder.A, not the plain argument; GetPassword applies
-            // encoder.a to whatever is stored.
-            this.WriteValue(Resources.StringTable.GetString17(), encoder.A(value));
+            // Stores the result of encoder.Encode, not the plain argument; GetPassword applies
+            // encoder.Decode to whatever is stored.
+            this.WriteValue(Resources.StringTable.GetString17(), encoder.Encode(value));
         }
 
         public string GetRootDirectory()
@@ -330,8 +328,8 @@ namespace CertBinding
         {
             try
             {
-                // Returns what encoder.a yields with no argument, or table string 23 if it throws.
-                return encoder.a();
+                // Returns what encoder.GetEncodingKey yields, or table string 23 if it throws.
+                return encoder.GetEncodingKey();
             }
             catch
             {

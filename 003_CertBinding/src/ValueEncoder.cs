@@ -2,11 +2,7 @@
  * Encodes the settings' secrets with the gateway's own Crypto (linked into this project), so the
  * gateway decodes what this tool writes when both use the same key.
  */
-namespace Net2WebServer
-{
-}
-
-namespace A
+namespace CertBinding
 {
     public class ValueEncoder : App.AccessControl.Crypto
     {
@@ -14,17 +10,17 @@ namespace A
         {
         }
 
-        public string A(string plain)
+        public string Encode(string plain)
         {
             return Encrypt(plain);
         }
 
-        public string a(string encoded)
+        public string Decode(string encoded)
         {
             return Decrypt(encoded);
         }
 
-        public string a()
+        public string GetEncodingKey()
         {
             return GetKey();
         }

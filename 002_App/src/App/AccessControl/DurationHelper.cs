@@ -13,7 +13,7 @@ namespace App.AccessControl
 				return "; Max-Age=0";
 			}
 			int timeout = SharedGateway.GetInstance().GetTimeout();
-			return JsonHelper.c(token) + (timeout > 0 ? "; Max-Age=" + timeout : string.Empty);
+			return JsonHelper.Md5Hex(token) + (timeout > 0 ? "; Max-Age=" + timeout : string.Empty);
 		}
 	}
 }

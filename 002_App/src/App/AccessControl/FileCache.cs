@@ -12,7 +12,7 @@ namespace App.AccessControl
 
 		private Dictionary<string, byte[]> m_aFiles = new Dictionary<string, byte[]>();
 
-		public static FileCache A()
+		public static FileCache GetInstance()
 		{
 			return FileCache.s_aInstance;
 		}
@@ -27,7 +27,7 @@ namespace App.AccessControl
 				foreach (string path in Directory.GetFiles(root, "*", SearchOption.AllDirectories))
 				{
 					string name = path.Substring(root.Length).Replace(Path.DirectorySeparatorChar, '/').TrimStart('/');
-					if (!this.C(name))
+					if (!this.IsTemplatePage(name))
 					{
 						files[name] = File.ReadAllBytes(path);
 					}
@@ -40,13 +40,13 @@ namespace App.AccessControl
 		}
 
 		/// <summary>The page name of a URL under the HTML root.</summary>
-		public string d(string url)
+		public string GetPageName(string url)
 		{
 			return url.Substring(Strings.Messages.df().Length).TrimStart('/');
 		}
 
 		/// <summary>Whether the page is one of the template pages.</summary>
-		public bool C(string page)
+		public bool IsTemplatePage(string page)
 		{
 			return page == Strings.Messages.dg() || page == Strings.Messages.dh() || page == Strings.Messages.dI() || page == Strings.Messages.di()
 				|| page == Strings.Messages.dJ() || page == Strings.Messages.dj() || page == Strings.Messages.dK() || page == Strings.Messages.dk()
@@ -56,12 +56,12 @@ namespace App.AccessControl
 		}
 
 		/// <summary>Whether the template page's file is in the HTML folder.</summary>
-		public bool c(string page)
+		public bool IsTemplateFile(string page)
 		{
 			return File.Exists(Path.Combine(ServerSettings.GetInstance().GetHtmlPath(), page));
 		}
 
-		public bool D(string page)
+		public bool HasFile(string page)
 		{
 			lock (this)
 			{
@@ -69,7 +69,7 @@ namespace App.AccessControl
 			}
 		}
 
-		public byte[] ha(string page)
+		public byte[] GetFile(string page)
 		{
 			lock (this)
 			{

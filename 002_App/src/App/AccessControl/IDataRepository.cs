@@ -60,13 +60,13 @@ namespace App.AccessControl
 		}
 
 		/// <summary>Whether the request's parameters could be read.</summary>
-		public bool C()
+		public bool IsValid()
 		{
 			return this.valid;
 		}
 
 		/// <summary>All parameters as one line, for the log.</summary>
-		public string B()
+		public string ToLogString()
 		{
 			List<string> pairs = new List<string>();
 			foreach (KeyValuePair<string, string> pair in this.values)
@@ -76,7 +76,7 @@ namespace App.AccessControl
 			return string.Join("&", pairs.ToArray());
 		}
 
-		public Dictionary<string, string> b()
+		public Dictionary<string, string> GetAll()
 		{
 			return this.values;
 		}
@@ -112,7 +112,7 @@ namespace App.AccessControl
 			return value;
 		}
 
-		public byte c(string name)
+		public byte GetByte(string name)
 		{
 			byte value;
 			if (!byte.TryParse(this.GetString(name), NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
@@ -148,24 +148,24 @@ namespace App.AccessControl
 			return new DataAccessException(string.Format("The parameter {0} (\"{1}\") must be {2}.", name, this.values[name], kind));
 		}
 
-		public HttpListenerContext A()
+		public HttpListenerContext GetContext()
 		{
 			return this.context;
 		}
 
 		/// <summary>The request's HTTP method in capitals.</summary>
-		public string a()
+		public string GetHttpMethod()
 		{
 			return this.context.Request.HttpMethod.ToUpperInvariant();
 		}
 
 		/// <summary>The session token.</summary>
-		public string c()
+		public string GetSessionToken()
 		{
 			return this.token;
 		}
 
-		public void A(string sessionToken)
+		public void SetSessionToken(string sessionToken)
 		{
 			this.token = sessionToken;
 		}

@@ -27,7 +27,7 @@ namespace App.AccessControl
 			}
 		}
 
-		public static IpFilter A()
+		public static IpFilter GetInstance()
 		{
 			lock (IpFilter.s_aLock)
 			{
@@ -40,13 +40,13 @@ namespace App.AccessControl
 		}
 
 		/// <summary>Whether a host list is set.</summary>
-		public bool B()
+		public bool HasHosts()
 		{
 			return this.m_aHosts.Count > 0;
 		}
 
 		/// <summary>Whether the address is in the host list.</summary>
-		public bool A(byte[] address)
+		public bool IsAllowed(byte[] address)
 		{
 			return this.m_aHosts.Exists(host => host.Equals(new IPAddress(address)));
 		}

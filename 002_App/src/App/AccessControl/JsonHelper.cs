@@ -8,18 +8,18 @@ namespace App.AccessControl
 	public static class JsonHelper
 	{
 		/// <summary>The DataSet as JSON: an object with one array of row objects per table.</summary>
-		public static string A(DataSet dataSet)
+		public static string Serialize(DataSet dataSet)
 		{
 			return JsonConvert.SerializeObject(dataSet);
 		}
 
-		public static string a(double milliseconds)
+		public static string FormatDuration(double milliseconds)
 		{
 			return ServerHelper.FormatDuration(milliseconds);
 		}
 
 		/// <summary>The MD5 hash of the text as 32 hexadecimal digits.</summary>
-		public static string c(string text)
+		public static string Md5Hex(string text)
 		{
 			using (MD5 md5 = MD5.Create())
 			{

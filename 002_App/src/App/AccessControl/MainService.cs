@@ -17,7 +17,7 @@ namespace App.AccessControl
 		}
 
 		/// <summary>The program's name and version.</summary>
-		public static string a()
+		public static string GetNameAndVersion()
 		{
 			AssemblyName name = Assembly.GetExecutingAssembly().GetName();
 			return name.Name + " " + name.Version;

@@ -17,7 +17,7 @@ namespace App.AccessControl
                 {
                     if (args[0] == Strings.Messages.dz())
                     {
-                        Console.WriteLine(MainService.a());
+                        Console.WriteLine(MainService.GetNameAndVersion());
                         Console.WriteLine(Strings.Messages.EA());
                         Console.WriteLine(Strings.Messages.Ea());
                         Console.WriteLine(Strings.Messages.EB());
@@ -46,7 +46,7 @@ namespace App.AccessControl
                     else if (args[0] == Strings.Messages.EE())
                     {
                         Console.WriteLine(Strings.Messages.Ee());
-                        if (ServiceManager.A())
+                        if (ServiceManager.IsInstalled())
                         {
                             Console.WriteLine(Strings.Messages.EF());
                         }
@@ -54,7 +54,7 @@ namespace App.AccessControl
                         {
                             try
                             {
-                                ServiceManager.b();
+                                ServiceManager.Install();
                             }
                             catch (Exception ex)
                             {
@@ -65,7 +65,7 @@ namespace App.AccessControl
                     else if (args[0] == Strings.Messages.EG())
                     {
                         Console.WriteLine(Strings.Messages.Eg());
-                        if (!ServiceManager.A())
+                        if (!ServiceManager.IsInstalled())
                         {
                             Console.WriteLine(Strings.Messages.EH());
                         }
@@ -73,7 +73,7 @@ namespace App.AccessControl
                         {
                             try
                             {
-                                ServiceManager.C();
+                                ServiceManager.Uninstall();
                             }
                             catch (Exception ex)
                             {
@@ -84,11 +84,11 @@ namespace App.AccessControl
                     else if (args[0] == Strings.Messages.EI())
                     {
                         Console.WriteLine(Strings.Messages.Ei());
-                        if (!ServiceManager.A())
+                        if (!ServiceManager.IsInstalled())
                         {
                             Console.WriteLine(Strings.Messages.EJ());
                         }
-                        else if (ServiceManager.a())
+                        else if (ServiceManager.IsRunning())
                         {
                             Console.WriteLine(Strings.Messages.Ej());
                         }
@@ -96,7 +96,7 @@ namespace App.AccessControl
                         {
                             try
                             {
-                                ServiceManager.c();
+                                ServiceManager.Start();
                             }
                             catch (Exception ex)
                             {
@@ -107,11 +107,11 @@ namespace App.AccessControl
                     else if (args[0] == Strings.Messages.Ek())
                     {
                         Console.WriteLine(Strings.Messages.EL());
-                        if (!ServiceManager.A())
+                        if (!ServiceManager.IsInstalled())
                         {
                             Console.WriteLine(Strings.Messages.EJ());
                         }
-                        else if (!ServiceManager.a())
+                        else if (!ServiceManager.IsRunning())
                         {
                             Console.WriteLine(Strings.Messages.El());
                         }
@@ -119,7 +119,7 @@ namespace App.AccessControl
                         {
                             try
                             {
-                                ServiceManager.D();
+                                ServiceManager.Stop();
                             }
                             catch (Exception ex)
                             {
@@ -131,11 +131,11 @@ namespace App.AccessControl
                     {
                         Console.WriteLine(Strings.Messages.EN());
                         string status;
-                        if (!ServiceManager.A())
+                        if (!ServiceManager.IsInstalled())
                         {
                             status = Strings.Messages.En();
                         }
-                        else if (!ServiceManager.a())
+                        else if (!ServiceManager.IsRunning())
                         {
                             status = Strings.Messages.EO();
                         }

@@ -181,23 +181,23 @@ namespace App.AccessControl
 
                 IDataRepository parameters = new IDataRepository(context);
 
-                if (!parameters.C())
+                if (!parameters.IsValid())
                 {
                     throw new Exception(Strings.Messages.cz());
                 }
 
-                log.Debug(Strings.Messages.DA() + parameters.B());
+                log.Debug(Strings.Messages.DA() + parameters.ToLogString());
 
                 page = parameters.GetString(Strings.Messages.Da());
                 request = parameters.GetString(Strings.Messages.DB());
-                parameters.A(parameters.GetParameterOrDefault(Strings.Messages.Db(), Strings.Messages.p()));
+                parameters.SetSessionToken(parameters.GetParameterOrDefault(Strings.Messages.Db(), Strings.Messages.p()));
 
                 IDataSetSource handler = null;
 
-                if (ValidateSession(parameters.c(), request))
+                if (ValidateSession(parameters.GetSessionToken(), request))
                 {
 
-				    IEntryLookup user = GetUser(parameters.c());
+				    IEntryLookup user = GetUser(parameters.GetSessionToken());
 
 				    if (user == null) { throw new Exception(Strings.Messages.DC()); }
 
@@ -354,7 +354,7 @@ namespace App.AccessControl
 
             if (ds != null)
             {
-                WriteText(string.Format(Strings.Messages.dC(), page, JsonHelper.A(ds)));
+                WriteText(string.Format(Strings.Messages.dC(), page, JsonHelper.Serialize(ds)));
             }
         }
 
@@ -436,9 +436,9 @@ namespace App.AccessControl
 
         private void HandleHtml(string url)
         {
-            FileCache cache = FileCache.A();
+            FileCache cache = FileCache.GetInstance();
 
-            string page = cache.d(url);
+            string page = cache.GetPageName(url);
             string token;
 
             Byte[] content = null;
@@ -459,16 +459,16 @@ namespace App.AccessControl
                     throw new RedirectException(Strings.Messages.dG());
                 }
 
-                if (cache.C(page))
+                if (cache.IsTemplatePage(page))
                 {
-                    if (cache.c(page))
+                    if (cache.IsTemplateFile(page))
                     {
                         IDataRepository parameters = new IDataRepository(context);
-                        parameters.A(FindSession(token));
+                        parameters.SetSessionToken(FindSession(token));
 
-                        if (parameters.a() == Strings.Messages.Q() && page != Strings.Messages.dg())
+                        if (parameters.GetHttpMethod() == Strings.Messages.Q() && page != Strings.Messages.dg())
                         {
-                            if (!IsSameClient(parameters.c()))
+                            if (!IsSameClient(parameters.GetSessionToken()))
                             {
                                 Uri referrer = context.Request.UrlReferrer;
                                 Exception ex = new ForbiddenException(String.Format(Strings.Messages.dH(), referrer != null ? referrer.Host : string.Empty));
@@ -476,7 +476,7 @@ namespace App.AccessControl
                             }
                         }
 
-                        IEntryLookup user = GetUser(parameters.c());
+                        IEntryLookup user = GetUser(parameters.GetSessionToken());
 
                         if (page == Strings.Messages.dg()) content = new TimeZoneHandler(page, client, parameters, user, resolver).RenderTimeZone();
                         else if (page == Strings.Messages.dh()) content = new RedirectHandler(page, client, parameters, user).RenderRedirect();
@@ -497,9 +497,9 @@ namespace App.AccessControl
                         else if (page == Strings.Messages.dP()) content = new VersionCheckHandler(page, client, parameters, user).RenderVersionCheck();
                     }
                 }
-                else if (cache.D(page))
+                else if (cache.HasFile(page))
                 {
-                    content = cache.ha(page);
+                    content = cache.GetFile(page);
                 }
 
                 WriteBytes(content);
@@ -524,7 +524,7 @@ namespace App.AccessControl
                 int status = (int)HttpStatusCode.Forbidden;
 
                 context.Response.StatusCode = status;
-                WriteText(string.Format(Strings.Messages.dQ(), status, JsonHelper.a(10800000d)));
+                WriteText(string.Format(Strings.Messages.dQ(), status, JsonHelper.FormatDuration(10800000d)));
             }
             catch (AccessDeniedException denied)
             {
@@ -615,13 +615,13 @@ namespace App.AccessControl
 
             try
             {
-                IpFilter filter = IpFilter.A();
+                IpFilter filter = IpFilter.GetInstance();
 
-                if (filter.B())
+                if (filter.HasHosts())
                 {
                     IPAddress address = context.Request.RemoteEndPoint.Address;
 
-                    if (!filter.A(address.GetAddressBytes()))
+                    if (!filter.IsAllowed(address.GetAddressBytes()))
                     {
                         string message = String.Format(Strings.Messages.dw(), address.ToString());
                         WriteForbidden(message);

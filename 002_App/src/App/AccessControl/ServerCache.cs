@@ -5,7 +5,7 @@ namespace App.AccessControl
 		/// <summary>Fills the cache of static files from the HTML folder.</summary>
 		public static void Initialise()
 		{
-			FileCache.A().Load();
+			FileCache.GetInstance().Load();
 		}
 	}
 }

@@ -42,39 +42,39 @@ namespace App.AccessControl
 		}
 
 		/// <summary>Whether the service is installed.</summary>
-		public static bool A()
+		public static bool IsInstalled()
 		{
 			string output;
 			return Run("query " + Name(), out output) == 0;
 		}
 
 		/// <summary>Whether the service is running.</summary>
-		public static bool a()
+		public static bool IsRunning()
 		{
 			string output;
 			return Run("query " + Name(), out output) == 0 && output.Contains("RUNNING");
 		}
 
-		public static void b()
+		public static void Install()
 		{
 			Act("create " + Name() + " binPath= \"" + Assembly.GetExecutingAssembly().Location + "\" start= auto");
 		}
 
-		public static void C()
+		public static void Uninstall()
 		{
-			if (a())
+			if (IsRunning())
 			{
-				D();
+				Stop();
 			}
 			Act("delete " + Name());
 		}
 
-		public static void c()
+		public static void Start()
 		{
 			Act("start " + Name());
 		}
 
-		public static void D()
+		public static void Stop()
 		{
 			Act("stop " + Name());
 		}

@@ -65,7 +65,7 @@ namespace App.AccessControl
 			session.Title = token;
 			session.Started = GetExpiry();
 
-			session.Author = JsonHelper.c(token);
+			session.Author = JsonHelper.Md5Hex(token);
 
 			session.Location = clientAddress;
 			session.Reference = user;

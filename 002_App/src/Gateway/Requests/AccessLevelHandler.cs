@@ -61,13 +61,13 @@ namespace Gateway.Requests
 
             bool bRegisterEnabled = (((int)dataSetAccessAreaGroup.Tables[0].Rows[0][Messages.EW()] & 0x00010) != 0x00000);
 
-            if (Parameters.a() == Messages.dX())
+            if (Parameters.GetHttpMethod() == Messages.dX())
             {
                 return ToBytes(renderer.Render(PageName, new DataSetFlagResponse<DataSetDrop, bool>(new DataSetDrop(dataSetAccessAreaGroup, Messages.p()), bRegisterEnabled)));
             }
 
             string strRegisterMessage;
-            if (Parameters.b().ContainsKey(Messages.Ew()))
+            if (Parameters.GetAll().ContainsKey(Messages.Ew()))
             {
                 if (!Rights.Contains(EntryKind.Code114))
                     return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.EY())));
@@ -80,29 +80,29 @@ namespace Gateway.Requests
                         strRegisterMessage = Messages.Ex();
                 }
             }
-            else if (Parameters.b().ContainsKey(Messages.Ey()))
+            else if (Parameters.GetAll().ContainsKey(Messages.Ey()))
             {
                 if (!Rights.Contains(EntryKind.Code90))
                     return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.eC())));
-                if (!Parameters.b().ContainsKey(Messages.EZ()))
+                if (!Parameters.GetAll().ContainsKey(Messages.EZ()))
                     return Redirect(renderer, Messages.Ey(), Messages.ea(), iGroupID, dataSetAccessAreaGroup);
 
                 strRegisterMessage = SendDoorCommand(iGroupID, 1, Messages.eB(), Messages.eb());
             }
-            else if (Parameters.b().ContainsKey(Messages.ec()))
+            else if (Parameters.GetAll().ContainsKey(Messages.ec()))
             {
                 if (!Rights.Contains(EntryKind.Code102))
                     return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.ee())));
-                if (!Parameters.b().ContainsKey(Messages.EZ()))
+                if (!Parameters.GetAll().ContainsKey(Messages.EZ()))
                     return Redirect(renderer, Messages.ec(), Messages.eD(), iGroupID, dataSetAccessAreaGroup);
 
                 strRegisterMessage = SendDoorCommand(iGroupID, 2, Messages.ed(), Messages.eE());
             }
-            else if (Parameters.b().ContainsKey(Messages.eF()))
+            else if (Parameters.GetAll().ContainsKey(Messages.eF()))
             {
                 if (!Rights.Contains(EntryKind.Code101))
                     return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.eH())));
-                if (!Parameters.b().ContainsKey(Messages.EZ()))
+                if (!Parameters.GetAll().ContainsKey(Messages.EZ()))
                     return Redirect(renderer, Messages.eF(), Messages.ef(), iGroupID, dataSetAccessAreaGroup);
 
                 strRegisterMessage = SendDoorCommand(iGroupID, 0, Messages.eG(), Messages.eg());

@@ -39,7 +39,7 @@ namespace Gateway.Requests
             {
                 text = Options.GetString(Strings.Messages.ER());
                 password = Options.GetString(Strings.Messages.eN());
-                text2 = Options.A().Request.RemoteEndPoint.Address.ToString();
+                text2 = Options.GetContext().Request.RemoteEndPoint.Address.ToString();
                 throttle = RequestThrottle.GetInstance();
                 if (throttle.IsThrottled(text2))
                 {
@@ -87,7 +87,7 @@ namespace Gateway.Requests
                         System.Threading.Monitor.Exit(val2);
                     }
                 }
-                new CookieHandler(Options.A()).AddCookie(Strings.Messages.P(), text3);
+                new CookieHandler(Options.GetContext()).AddCookie(Strings.Messages.P(), text3);
                 authorized = true;
             }
             catch (Exception ex)

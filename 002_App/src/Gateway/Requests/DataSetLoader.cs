@@ -31,7 +31,7 @@ namespace Gateway.Requests
                 try
                 {
                     System.Threading.Monitor.Enter(val = manager, ref flag);
-                    dataSet = manager.BuildDataSet(repository.c(), exception_only);
+                    dataSet = manager.BuildDataSet(repository.GetSessionToken(), exception_only);
                 }
                 finally
                 {

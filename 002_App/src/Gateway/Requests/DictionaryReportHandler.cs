@@ -23,20 +23,20 @@ namespace Gateway.Requests
                 userNames = Client.GetUserNames();
             }
 
-            if (Parameters.a() == Messages.dX())
+            if (Parameters.GetHttpMethod() == Messages.dX())
             {
                 if (!Rights.Contains(EntryKind.Code30))
                     return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.FA())));
 
                 Dictionary<string, string> settings;
-                if (Parameters.b().Count <= 0)
+                if (Parameters.GetAll().Count <= 0)
                 {
                     settings = new Dictionary<string, string>();
                     settings[Messages.ER()] = FormDate.MinutesFromNow(-1440d);
                 }
                 else
                 {
-                    settings = Parameters.b();
+                    settings = Parameters.GetAll();
                 }
                 return ToBytes(renderer.Render(PageName, new DictionaryResponse<Dictionary<string, string>, DictionaryDrop<int, string>, DictionaryDrop<int, string>>(settings, new DictionaryDrop<int, string>(doorNames), new DictionaryDrop<int, string>(userNames))));
             }
@@ -56,7 +56,7 @@ namespace Gateway.Requests
             {
                 return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(ex.Message)));
             }
-            return ToBytes(renderer.Render(PageName, new DictionaryDataSetResponse<DataSetDrop, Dictionary<string, string>, DictionaryDrop<int, string>, DictionaryDrop<int, string>>(new DataSetDrop(reportDataSet, Messages.p()), Parameters.b(), new DictionaryDrop<int, string>(doorNames), new DictionaryDrop<int, string>(userNames))));
+            return ToBytes(renderer.Render(PageName, new DictionaryDataSetResponse<DataSetDrop, Dictionary<string, string>, DictionaryDrop<int, string>, DictionaryDrop<int, string>>(new DataSetDrop(reportDataSet, Messages.p()), Parameters.GetAll(), new DictionaryDrop<int, string>(doorNames), new DictionaryDrop<int, string>(userNames))));
         }
     }
 }

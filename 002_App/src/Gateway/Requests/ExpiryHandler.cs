@@ -18,11 +18,11 @@ namespace Gateway.Requests
             if (!Rights.Contains(EntryKind.Code31))
                 return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.ex())));
 
-            if (Parameters.a() == Messages.dX() && !Parameters.b().ContainsKey(Messages.eX()))
+            if (Parameters.GetHttpMethod() == Messages.dX() && !Parameters.GetAll().ContainsKey(Messages.eX()))
                 return ToBytes(renderer.Render(PageName));
 
             System.Data.DataSet expiryDataSet = new DataSetLoader(Parameters, Rights).GetDataSet();
-            return ToBytes(renderer.Render(PageName, new DataSetExpiryResponse<DataSetDrop, bool, string>(new DataSetDrop(expiryDataSet, Messages.D()), Parameters.b().ContainsKey(Messages.eX()), FormDate.MinutesFromNow(0d))));
+            return ToBytes(renderer.Render(PageName, new DataSetExpiryResponse<DataSetDrop, bool, string>(new DataSetDrop(expiryDataSet, Messages.D()), Parameters.GetAll().ContainsKey(Messages.eX()), FormDate.MinutesFromNow(0d))));
         }
     }
 }

@@ -20,7 +20,7 @@ namespace Gateway.Requests
             if (Policy.Contains(EntryKind.Code101) && Policy.Contains(EntryKind.Code90) && Policy.Contains(EntryKind.Code102))
             {
                 num = Options.GetInt(Strings.Messages.ER());
-                num2 = Options.c(Strings.Messages.eN());
+                num2 = Options.GetByte(Strings.Messages.eN());
                 flag = false;
                 try
                 {

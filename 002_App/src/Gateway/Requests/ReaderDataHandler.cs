@@ -15,7 +15,7 @@ namespace Gateway.Requests
         public byte[] RenderReaderData()
         {
             TemplateRenderer renderer = TemplateRenderer.GetInstance();
-            if (Parameters.a() == Messages.dX())
+            if (Parameters.GetHttpMethod() == Messages.dX())
             {
                 if (Rights.Contains(EntryKind.Code36))
                     return ToBytes(renderer.Render(PageName));

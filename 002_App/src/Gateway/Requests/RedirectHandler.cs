@@ -14,7 +14,7 @@ namespace Gateway.Requests
         public byte[] RenderRedirect()
         {
             TemplateRenderer renderer = TemplateRenderer.GetInstance();
-            if (Parameters.a() == Messages.dX())
+            if (Parameters.GetHttpMethod() == Messages.dX())
             {
                 return ToBytes(renderer.Render(Messages.Ez(), new StringListResponse<string, string, string, string>(Messages.dh(), Messages.dI(), Messages.dh(), Messages.Fa())));
             }

@@ -176,7 +176,7 @@ namespace Gateway.Requests
                 return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(ex.Message)));
             }
 
-            if (!Parameters.b().ContainsKey(Messages.EZ()))
+            if (!Parameters.GetAll().ContainsKey(Messages.EZ()))
             {
                 string strState = bSwitchOn ? Messages.es() : Messages.eS();
                 return ToBytes(renderer.Render(Messages.eT(), new PageSettingsResponse<string, string, string, string, int, string, string, int, bool, string, string, string, string, string, string>(
@@ -226,7 +226,7 @@ namespace Gateway.Requests
 
         public byte[] RenderRelay()
         {
-            if (Parameters.a() == Messages.dX())
+            if (Parameters.GetHttpMethod() == Messages.dX())
                 return Doors();
             return SwitchRelay();
         }

@@ -19,7 +19,7 @@ namespace Gateway.Requests
             try
             {
                 System.Threading.Monitor.Enter(value = gateway, ref flag);
-                gateway.RemoveSession(repository.c());
+                gateway.RemoveSession(repository.GetSessionToken());
             }
             finally
             {
@@ -28,7 +28,7 @@ namespace Gateway.Requests
                     System.Threading.Monitor.Exit(value);
                 }
             }
-            new CookieHandler(repository.A()).AddCookie(Strings.Messages.P(), Strings.Messages.Fj());
+            new CookieHandler(repository.GetContext()).AddCookie(Strings.Messages.P(), Strings.Messages.Fj());
             return new ResultBuilder(0).GetDataSet();
         }
     }

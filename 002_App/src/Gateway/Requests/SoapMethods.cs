@@ -593,7 +593,7 @@ namespace Gateway.Requests
         {
             try
             {
-                string sAddress = Options.A().Request.RemoteEndPoint.Address.ToString();
+                string sAddress = Options.GetContext().Request.RemoteEndPoint.Address.ToString();
                 RequestThrottle oThrottle = RequestThrottle.GetInstance();
                 // A throttled address raises AddressBlockedException, which the catch below turns
                 // into a result rather than letting it leave the method.

@@ -16,7 +16,7 @@ namespace Gateway.Requests
         public override System.Data.DataSet GetDataSet()
         {
             System.Data.DataSet dataSet = LoadDataSet(Strings.Messages.fK());
-            string baseUrl = Options.A().Request.Url.GetComponents(UriComponents.SchemeAndServer, UriFormat.Unescaped);
+            string baseUrl = Options.GetContext().Request.Url.GetComponents(UriComponents.SchemeAndServer, UriFormat.Unescaped);
             int num;
             string text;
             foreach (System.Data.DataTable dataTable in dataSet.Tables)

@@ -15,7 +15,7 @@ namespace Gateway.Requests
         public byte[] RenderStatusData()
         {
             TemplateRenderer renderer = TemplateRenderer.GetInstance();
-            if (Parameters.a() == Messages.dX())
+            if (Parameters.GetHttpMethod() == Messages.dX())
             {
                 if (Rights.Contains(EntryKind.Code38) && Rights.Contains(EntryKind.Code39) && Rights.Contains(EntryKind.Code37))
                     return ToBytes(renderer.Render(PageName));

@@ -17,7 +17,7 @@ namespace Gateway.Requests
 
         public byte[] RenderTimeZone()
         {
-            if (Parameters.a() == Messages.dX())
+            if (Parameters.GetHttpMethod() == Messages.dX())
             {
                 TemplateRenderer renderer = TemplateRenderer.GetInstance();
                 System.Data.DataSet defaultDataSet;

@@ -13,7 +13,7 @@ namespace Gateway.Requests
 
         public byte[] RenderVersionCheck()
         {
-            if (Parameters.a() == Messages.dX())
+            if (Parameters.GetHttpMethod() == Messages.dX())
             {
                 TemplateRenderer renderer = TemplateRenderer.GetInstance();
                 return ToBytes(renderer.Render(PageName));
