@@ -44,12 +44,12 @@ namespace App.AccessControl
 
 		private void LogOperatingSystem()
 		{
-			OsInfo k = new OsInfo();
-			ConsoleMonitor.s_aLog.Info(string.Format(Strings.Messages.OsInfoFormat(), k.ToString()));
-			string text = k.GetName();
-			if (text != Strings.Messages.OsWinXP() && text != Strings.Messages.OsWin7() && text != Strings.Messages.OsWin8() && text != Strings.Messages.OsWin81())
+			OsInfo osInfo = new OsInfo();
+			ConsoleMonitor.s_aLog.Info(string.Format(Strings.Messages.OsInfoFormat(), osInfo));
+			string osName = osInfo.GetName();
+			if (osName != Strings.Messages.OsWinXP() && osName != Strings.Messages.OsWin7() && osName != Strings.Messages.OsWin8() && osName != Strings.Messages.OsWin81())
 			{
-				ConsoleMonitor.s_aLog.Warn(string.Format(Strings.Messages.OsCompatibilityWarningFormat(), k.ToString()));
+				ConsoleMonitor.s_aLog.Warn(string.Format(Strings.Messages.OsCompatibilityWarningFormat(), osInfo));
 			}
 		}
 
@@ -62,8 +62,7 @@ namespace App.AccessControl
 			try
 			{
 				this.m_bReloading = true;
-				DataSyncManager system = DataSyncManager.GetInstance();
-				system.Reload();
+				DataSyncManager.GetInstance().Reload();
 			}
 			finally
 			{
@@ -76,7 +75,7 @@ namespace App.AccessControl
 			ServerHelper.Initialise();
 			EvaluationTimer instance = EvaluationTimer.GetInstance();
 			ConsoleMonitor.s_aLog.Debug(string.Format(Strings.Messages.InitialisingFormat(), this.GetVersionText()));
-			bool flag = false;
+			bool failed = false;
 			try
 			{
 				ServerSettings settings = ServerSettings.GetInstance();
@@ -86,12 +85,12 @@ namespace App.AccessControl
 				{
 					ConsoleMonitor.s_aLog.Debug(string.Format(Strings.Messages.EnvironmentVariableFormat(), dictionaryEntry.Key, dictionaryEntry.Value));
 				}
-				UrlCutterSettings system = UrlCutterSettings.GetInstance();
-				if (system.IsEnabled())
+				UrlCutterSettings urlCutters = UrlCutterSettings.GetInstance();
+				if (urlCutters.IsEnabled())
 				{
-					foreach (string msg in system.GetCutters())
+					foreach (string cutter in urlCutters.GetCutters())
 					{
-						ConsoleMonitor.s_aLog.Info(string.Format(Strings.Messages.UrlCutterFormat(), msg));
+						ConsoleMonitor.s_aLog.Info(string.Format(Strings.Messages.UrlCutterFormat(), cutter));
 					}
 				}
 				else
@@ -100,13 +99,12 @@ namespace App.AccessControl
 				}
 				ConsoleMonitor.s_aLog.Info(Strings.Messages.InitialisingDatabaseMessage());
 				this.m_aClient = new Net2Client(settings.GetNet2Server(), settings.GetNet2Port());
-				string key = crypto.Decrypt(settings.GetEncryptedPassword());
-				this.m_aClient.Connect(settings.GetOperatorId(), key);
+				string password = crypto.Decrypt(settings.GetEncryptedPassword());
+				this.m_aClient.Connect(settings.GetOperatorId(), password);
 				this.m_aClient.CheckCompatibility();
 				ConsoleMonitor.s_aLog.Info(string.Format(Strings.Messages.LibraryVersionFormat(), this.m_aClient.GetLibraryVersionText()));
 				ConsoleMonitor.s_aLog.Info(string.Format(Strings.Messages.PanelVersionFormat(), this.m_aClient.GetPanelVersionText()));
-				SharedGateway y = SharedGateway.GetInstance();
-				y.SetTimeout(settings.GetQueryOptimization());
+				SharedGateway.GetInstance().SetTimeout(settings.GetQueryOptimization());
 				ServerCache.Initialise();
 				if (!ServerHelper.IsPortAllowed(settings.GetPort()))
 				{
@@ -129,8 +127,7 @@ namespace App.AccessControl
 				}
 				this.m_aListenerThread = new Thread(new ThreadStart(this.Listen));
 				this.m_aListenerThread.Start();
-				DataSyncManager system2 = DataSyncManager.GetInstance();
-				system2.Attach(this.m_aClient);
+				DataSyncManager.GetInstance().Attach(this.m_aClient);
 				ConsoleMonitor.s_aLog.Info(Strings.Messages.InitialisingSyncMessage());
 				this.m_aScheduler = new TimerScheduler();
 				this.m_aScheduler.ScheduleRepeating(10000.0, new TimerScheduler.ScheduledCallback(this.OnReloadTimer), null);
@@ -138,15 +135,15 @@ namespace App.AccessControl
 			catch (ThreadAbortException)
 			{
 				ConsoleMonitor.s_aLog.Info(Strings.Messages.ForcedShutdownMessage());
-				flag = true;
+				failed = true;
 			}
 			catch (Exception ex)
 			{
 				ConsoleMonitor.s_aLog.Fatal(ex.Message, ex);
-				flag = true;
+				failed = true;
 			}
 			ConsoleMonitor.s_aLog.Debug(Strings.Messages.InitialisationCompleteMessage());
-			return !flag;
+			return !failed;
 		}
 
 		public void Stop()
@@ -173,10 +170,6 @@ namespace App.AccessControl
 			if (this.m_aClient != null)
 			{
 				this.m_aClient.CloseClient(); // release database resources
-			}
-			if (this.m_aClient != null)
-			{
-				this.m_aClient.CloseClient();
 			}
 			ConsoleMonitor.s_aLog.Debug(Strings.Messages.TerminatedMessage());
 		}

@@ -44,7 +44,7 @@ namespace App.AccessControl
             bool throttled;
             try
             {
-                System.Threading.Monitor.Enter((object)(lockObject = attempts), ref lockTaken);
+                System.Threading.Monitor.Enter(lockObject = attempts, ref lockTaken);
                 if (!attempts.ContainsKey(key))
                 {
                     throttled = false;
@@ -52,14 +52,14 @@ namespace App.AccessControl
                 else
                 {
                     entry = attempts[key];
-                    throttled = System.DateTime.UtcNow.Subtract(entry.Timestamp).TotalSeconds < 900d && !(entry.Count < 3);
+                    throttled = System.DateTime.UtcNow.Subtract(entry.Timestamp).TotalSeconds < WindowSeconds && !(entry.Count < MaxAttempts);
                 }
             }
             finally
             {
                 if (lockTaken)
                 {
-                    System.Threading.Monitor.Exit((object)lockObject);
+                    System.Threading.Monitor.Exit(lockObject);
                 }
             }
 
@@ -75,12 +75,12 @@ namespace App.AccessControl
             System.Collections.Generic.Dictionary<string, TimedCount> lockObject = default;
             try
             {
-                System.Threading.Monitor.Enter((object)(lockObject = attempts), ref lockTaken);
+                System.Threading.Monitor.Enter(lockObject = attempts, ref lockTaken);
                 expired = new System.Collections.Generic.List<string>();
                 now = System.DateTime.UtcNow;
                 foreach (System.Collections.Generic.KeyValuePair<string, TimedCount> pair in attempts)
                 {
-                    if (now.Subtract(pair.Value.Timestamp).TotalSeconds >= 900d)
+                    if (now.Subtract(pair.Value.Timestamp).TotalSeconds >= WindowSeconds)
                     {
                         expired.Add(pair.Key);
                     }
@@ -109,7 +109,7 @@ namespace App.AccessControl
             {
                 if (lockTaken)
                 {
-                    System.Threading.Monitor.Exit((object)lockObject);
+                    System.Threading.Monitor.Exit(lockObject);
                 }
             }
         }
@@ -186,20 +186,20 @@ namespace App.AccessControl
             Net2Client clientLock = default;
             try
             {
-                System.Threading.Monitor.Enter((object)(clientLock = client), ref clientLockTaken);
+                System.Threading.Monitor.Enter(clientLock = client, ref clientLockTaken);
                 result = client.QueryDb(Strings.Messages.ItemsQuery());
             }
             finally
             {
                 if (clientLockTaken)
                 {
-                    System.Threading.Monitor.Exit((object)clientLock);
+                    System.Threading.Monitor.Exit(clientLock);
                 }
             }
 
             if (result == null || result.Tables.Count < 1)
             {
-                log.Warn((object)Strings.Messages.ItemsQueryFailed());
+                log.Warn(Strings.Messages.ItemsQueryFailed());
                 return false;
             }
 
@@ -207,7 +207,7 @@ namespace App.AccessControl
             System.Collections.Generic.Dictionary<int, SyncState> statesLock = default;
             try
             {
-                System.Threading.Monitor.Enter((object)(statesLock = states), ref statesLockTaken);
+                System.Threading.Monitor.Enter(statesLock = states, ref statesLockTaken);
                 if (!keepExisting)
                 {
                     states.Clear();
@@ -223,7 +223,7 @@ namespace App.AccessControl
                     seenIds.Add(id);
                     if (!states.ContainsKey(id))
                     {
-                        log.Debug((object)string.Format(Strings.Messages.ItemAddedFormat(), tertiaryLabel, secondaryLabel, primaryLabel, id));
+                        log.Debug(string.Format(Strings.Messages.ItemAddedFormat(), tertiaryLabel, secondaryLabel, primaryLabel, id));
                         states.Add(id, new SyncState(tertiaryLabel, secondaryLabel, primaryLabel));
                     }
                     else
@@ -239,7 +239,7 @@ namespace App.AccessControl
                 {
                     if (!seenIds.Contains(pair.Key))
                     {
-                        log.Debug((object)string.Format(Strings.Messages.ItemRemovedFormat(), pair.Value.TertiaryLabel, pair.Value.SecondaryLabel, pair.Value.PrimaryLabel, pair.Key));
+                        log.Debug(string.Format(Strings.Messages.ItemRemovedFormat(), pair.Value.TertiaryLabel, pair.Value.SecondaryLabel, pair.Value.PrimaryLabel, pair.Key));
                         states.Remove(pair.Key);
                     }
                 }
@@ -248,7 +248,7 @@ namespace App.AccessControl
             {
                 if (statesLockTaken)
                 {
-                    System.Threading.Monitor.Exit((object)statesLock);
+                    System.Threading.Monitor.Exit(statesLock);
                 }
             }
 
@@ -265,20 +265,20 @@ namespace App.AccessControl
             Net2Client clientLock = default;
             try
             {
-                System.Threading.Monitor.Enter((object)(clientLock = client), ref clientLockTaken);
+                System.Threading.Monitor.Enter(clientLock = client, ref clientLockTaken);
                 result = client.QueryDb(Strings.Messages.CountQuery());
             }
             finally
             {
                 if (clientLockTaken)
                 {
-                    System.Threading.Monitor.Exit((object)clientLock);
+                    System.Threading.Monitor.Exit(clientLock);
                 }
             }
 
             if (result == null || result.Tables.Count < 1 || result.Tables[0].Rows.Count < 1)
             {
-                log.Warn((object)Strings.Messages.CountQueryFailed());
+                log.Warn(Strings.Messages.CountQueryFailed());
                 return false;
             }
 
@@ -287,20 +287,20 @@ namespace App.AccessControl
             System.Collections.Generic.Dictionary<int, SyncState> statesLock = default;
             try
             {
-                System.Threading.Monitor.Enter((object)(statesLock = states), ref statesLockTaken);
+                System.Threading.Monitor.Enter(statesLock = states, ref statesLockTaken);
                 matches = expected == states.Count;
             }
             finally
             {
                 if (statesLockTaken)
                 {
-                    System.Threading.Monitor.Exit((object)statesLock);
+                    System.Threading.Monitor.Exit(statesLock);
                 }
             }
 
             if (!matches)
             {
-                log.Debug((object)Strings.Messages.CountMismatch());
+                log.Debug(Strings.Messages.CountMismatch());
             }
 
             return matches;
@@ -317,12 +317,12 @@ namespace App.AccessControl
             System.Collections.Generic.Dictionary<int, SyncState> lockObject = default;
             try
             {
-                System.Threading.Monitor.Enter((object)(lockObject = states), ref lockTaken);
+                System.Threading.Monitor.Enter(lockObject = states, ref lockTaken);
                 foreach (int id in ids)
                 {
                     if (!states.ContainsKey(id))
                     {
-                        log.Debug((object)string.Format(Strings.Messages.IgnoredIdFormat(), id));
+                        log.Debug(string.Format(Strings.Messages.IgnoredIdFormat(), id));
                         ignoredIds.Add(id);
                     }
                 }
@@ -331,7 +331,7 @@ namespace App.AccessControl
             {
                 if (lockTaken)
                 {
-                    System.Threading.Monitor.Exit((object)lockObject);
+                    System.Threading.Monitor.Exit(lockObject);
                 }
             }
         }
@@ -344,7 +344,7 @@ namespace App.AccessControl
             System.Collections.Generic.Dictionary<int, SyncState> lockObject = default;
             try
             {
-                System.Threading.Monitor.Enter((object)(lockObject = states), ref lockTaken);
+                System.Threading.Monitor.Enter(lockObject = states, ref lockTaken);
                 foreach (SyncRecord record in records)
                 {
                     itemId = record.ItemId;
@@ -372,7 +372,7 @@ namespace App.AccessControl
             {
                 if (lockTaken)
                 {
-                    System.Threading.Monitor.Exit((object)lockObject);
+                    System.Threading.Monitor.Exit(lockObject);
                 }
             }
 
@@ -389,7 +389,7 @@ namespace App.AccessControl
             Net2Client lockObject = default;
             try
             {
-                System.Threading.Monitor.Enter((object)(lockObject = client), ref lockTaken);
+                System.Threading.Monitor.Enter(lockObject = client, ref lockTaken);
                 primaryIds = client.GetPrimaryListIds();
                 secondaryIds = client.GetSecondaryListIds();
             }
@@ -397,24 +397,24 @@ namespace App.AccessControl
             {
                 if (lockTaken)
                 {
-                    System.Threading.Monitor.Exit((object)lockObject);
+                    System.Threading.Monitor.Exit(lockObject);
                 }
             }
 
             if (primaryIds.Count == 0 || secondaryIds.Count == 0)
             {
-                log.Warn((object)Strings.Messages.NoListIds());
+                log.Warn(Strings.Messages.NoListIds());
                 return false;
             }
 
             foreach (int primaryId in primaryIds)
             {
-                log.Debug((object)string.Format(Strings.Messages.PrimaryListIdFormat(), primaryId));
+                log.Debug(string.Format(Strings.Messages.PrimaryListIdFormat(), primaryId));
             }
 
             foreach (int secondaryId in secondaryIds)
             {
-                log.Debug((object)string.Format(Strings.Messages.SecondaryListIdFormat(), secondaryId));
+                log.Debug(string.Format(Strings.Messages.SecondaryListIdFormat(), secondaryId));
             }
 
             return true;
@@ -424,8 +424,7 @@ namespace App.AccessControl
         {
             this.LogListIds();
             this.RefreshStates(false);
-            System.Collections.Generic.List<SyncRecord> records = this.LoadRecords();
-            this.ApplyRecords(records);
+            this.ApplyRecords(this.LoadRecords());
         }
 
         private int ToInt(object value)
@@ -463,20 +462,20 @@ namespace App.AccessControl
             Net2Client lockObject = default;
             try
             {
-                System.Threading.Monitor.Enter((object)(lockObject = client), ref lockTaken);
+                System.Threading.Monitor.Enter(lockObject = client, ref lockTaken);
                 result = client.QueryDb(query);
             }
             finally
             {
                 if (lockTaken)
                 {
-                    System.Threading.Monitor.Exit((object)lockObject);
+                    System.Threading.Monitor.Exit(lockObject);
                 }
             }
 
             if (result == null || result.Tables.Count < 1)
             {
-                throw new SyncException(string.Format(Strings.Messages.RecordsQueryFailed()));
+                throw new SyncException(Strings.Messages.RecordsQueryFailed());
             }
 
             foreach (System.Data.DataRow row in result.Tables[0].Rows)
@@ -490,8 +489,7 @@ namespace App.AccessControl
 
         public void Reload()
         {
-            System.Collections.Generic.List<SyncRecord> records = this.LoadRecords();
-            this.ApplyRecords(records);
+            this.ApplyRecords(this.LoadRecords());
         }
 
         public System.Data.DataSet BuildDataSet(string requester, bool full)
@@ -519,7 +517,7 @@ namespace App.AccessControl
             System.Collections.Generic.Dictionary<int, SyncState> lockObject = default;
             try
             {
-                System.Threading.Monitor.Enter((object)(lockObject = states), ref lockTaken);
+                System.Threading.Monitor.Enter(lockObject = states, ref lockTaken);
                 foreach (System.Collections.Generic.KeyValuePair<int, SyncState> pair in states)
                 {
                     if (full || pair.Value.IsFresh(since))
@@ -535,7 +533,7 @@ namespace App.AccessControl
             {
                 if (lockTaken)
                 {
-                    System.Threading.Monitor.Exit((object)lockObject);
+                    System.Threading.Monitor.Exit(lockObject);
                 }
             }
 
