@@ -97,8 +97,8 @@ namespace Tests
             settings.SetRootDirectory("img");
             settings.SetPassword("s3cret word");
             settings.SetServiceInstalled(true);
-            settings.SetServerName("log/error.log");
-            settings.SetServerBanner("log/access.log");
+            settings.SetErrorLogFile("log/error.log");
+            settings.SetAccessLogFile("log/access.log");
             settings.SetHostList(new List<string> { "127.0.0.1", "::1" });
             settings.SaveDocument();
 
@@ -111,7 +111,7 @@ namespace Tests
             Assert.Equal(new[] { "gate.local", "8444", "server.local", "8026", "600", "log", "gate.log", "www", "img", "s3cret word", "log/error.log", "log/access.log" },
                 new[] { settings.GetHostName(), settings.GetPort().ToString(), settings.GetDefaultAddress(), settings.GetAdminPort().ToString(),
                     settings.GetMaxConnections().ToString(), settings.GetLogPath(), settings.GetLogFileName(), settings.GetSiteDirectory(),
-                    settings.GetRootDirectory(), settings.GetPassword(), settings.GetServerName(), settings.GetServerBanner() });
+                    settings.GetRootDirectory(), settings.GetPassword(), settings.GetErrorLogFile(), settings.GetAccessLogFile() });
             Assert.True(settings.IsEnabled() && settings.IsServiceInstalled());
             settings.SetServiceInstalled(false);
             Assert.False(settings.IsServiceInstalled());

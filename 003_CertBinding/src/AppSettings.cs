@@ -58,7 +58,7 @@ namespace CertBinding
             }
             catch
             {
-                return Resources.StringTable.GetString0(); ;
+                return Resources.StringTable.GetString0();
             }
         }
 
@@ -337,13 +337,13 @@ namespace CertBinding
             }
         }
 
-        public string GetServerName()
+        public string GetErrorLogFile()
         {
             try
             {
                 // Reads the value attribute of the child element under the node at the XPath in
                 // table string 40, not a named entry; table string 24 is the fallback, shared with
-                // GetServerBanner and the second DefaultValues entry.
+                // GetAccessLogFile and the second DefaultValues entry.
                 string value = ReadErrorLogPath();
                 return value;
             }
@@ -354,18 +354,18 @@ namespace CertBinding
         }
 
         /// <summary>
-        /// Writes to the same location GetServerName reads, creating the child element if absent.
+        /// Writes to the same location GetErrorLogFile reads, creating the child element if absent.
         /// </summary>
-        public void SetServerName(string value)
+        public void SetErrorLogFile(string value)
         {
             SetErrorLogPath(value);
         }
 
-        public string GetServerBanner()
+        public string GetAccessLogFile()
         {
             try
             {
-                // Same scheme as GetServerName, but at the XPath in table string 41.
+                // Same scheme as GetErrorLogFile, but at the XPath in table string 41.
                 string value = ReadAccessLogPath();
                 return value;
             }
@@ -375,7 +375,7 @@ namespace CertBinding
             }
         }
 
-        public void SetServerBanner(string value)
+        public void SetAccessLogFile(string value)
         {
             SetAccessLogPath(value);
         }
@@ -717,8 +717,8 @@ namespace CertBinding
         public const string ProductName = "Net2WebServer";
         public const string ErrorTag = "ERROR";
         /// <summary>
-        /// Five table strings exposed statically; the second equals the fallback of GetServerName
-        /// and GetServerBanner.
+        /// Five table strings exposed statically; the second equals the fallback of GetErrorLogFile
+        /// and GetAccessLogFile.
         /// </summary>
         public static string[] DefaultValues = new string[] { Resources.StringTable.GetString55(), Resources.StringTable.GetString24(), Resources.StringTable.GetString56(), Resources.StringTable.GetString57(), Resources.StringTable.GetString58() };
         /// <summary>

@@ -427,25 +427,24 @@ namespace CertBinding
         private string ParseIpAddress( string aResult )
         {
             // Uses the same scan as ParseCertificateHash, but with marker GetString312 and no
-            // replacement. The variable named hash holds the address text, and GetString52 means
-            // none was found.
-            string hash = Resources.StringTable.GetString52();
+            // replacement; GetString52 means none was found.
+            string address = Resources.StringTable.GetString52();
 
             int startIndex = aResult.IndexOf( Resources.StringTable.GetString312() );
 
             if( startIndex > 0 )
             {
-                string hashSearch = aResult.Substring( startIndex + Resources.StringTable.GetString312().Length);
+                string addressSearch = aResult.Substring( startIndex + Resources.StringTable.GetString312().Length);
 
-                int endIndex = hashSearch.IndexOf( System.Environment.NewLine );
+                int endIndex = addressSearch.IndexOf( System.Environment.NewLine );
 
                 if( endIndex > 0 )
                 {
-                    hash = hashSearch.Substring( 0, endIndex  - 1);
+                    address = addressSearch.Substring( 0, endIndex  - 1);
                 }
             }
 
-            return hash;
+            return address;
         }
 
         public bool IsBoundToCurrentCertificate()

@@ -21,7 +21,7 @@ namespace CertBinding
         {
             // Owned components are released only on explicit disposal, never from the finalizer
             // path.
-            if (disposing == true && components != null)
+            if (disposing && components != null)
             {
                 components.Dispose();
             }
