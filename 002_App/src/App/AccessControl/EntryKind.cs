@@ -244,11 +244,11 @@ namespace App.AccessControl {
         public string Label;
     }
     internal struct JobInfo {
-        public DateTime Started;
-        public string Author;
-        public string Reference;
-        public IEntryLookup Entries;
-        public string Title;
-        public string Location;
+        public DateTime Expires;
+        public string TokenHash;
+        public string OperatorName;
+        public IEntryLookup Rights;
+        public string Token;
+        public string ClientAddress;
     }
 }

@@ -679,17 +679,17 @@ namespace App.AccessControl
         /// This method allows you check to see if any DB records exist against
         /// a given department.
         /// </summary>
-        public string GetUserCountText(int departmentId)
+        public string GetUserCountText(int accessLevelId)
         {
             EnsureConnected();
 
-            // Simply run a query and see if we return status_id fields against the
-            // department.
-		    string filter = string.Format(Messages.Cs(), departmentId);
+            // Simply run a query and see if we return status_id fields against the access
+            // level.
+		    string filter = string.Format(Messages.Cs(), accessLevelId);
 
 		    DataSet users = client.ViewUserRecords(filter).UsersDataSource;
 		    if (users != null && users.Tables.Count > 0 && users.Tables[0].Rows.Count > 0)
-			    return string.Format(Messages.CT(), departmentId, users.Tables[0].Rows.Count);
+			    return string.Format(Messages.CT(), accessLevelId, users.Tables[0].Rows.Count);
 
 		    return Messages.p();
         }

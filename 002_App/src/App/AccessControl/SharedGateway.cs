@@ -62,17 +62,17 @@ namespace App.AccessControl
 			string token = Guid.NewGuid().ToString();
 
 			JobInfo session = default(JobInfo);
-			session.Title = token;
-			session.Started = GetExpiry();
+			session.Token = token;
+			session.Expires = GetExpiry();
 
-			session.Author = JsonHelper.Md5Hex(token);
+			session.TokenHash = JsonHelper.Md5Hex(token);
 
-			session.Location = clientAddress;
-			session.Reference = user;
-			session.Entries = entries;
+			session.ClientAddress = clientAddress;
+			session.OperatorName = user;
+			session.Rights = entries;
 
 			sessions[token] = session;
-			log.Debug(string.Format(Strings.Messages.cT(), token, session.Started.ToString()));
+			log.Debug(string.Format(Strings.Messages.cT(), token, session.Expires.ToString()));
 			return token;
 		}
 
@@ -87,7 +87,7 @@ namespace App.AccessControl
 			}
 			else if (timeout > 0)
 			{
-				if (DateTime.Now >= sessions[token].Started)
+				if (DateTime.Now >= sessions[token].Expires)
 				{
 					log.Debug(string.Format(Strings.Messages.cU(), token));
 					PurgeExpired();
@@ -112,14 +112,14 @@ namespace App.AccessControl
 
 			foreach (JobInfo session in sessions.Values)
 			{
-				if (DateTime.Now >= session.Started)
+				if (DateTime.Now >= session.Expires)
 				{
 					continue;
 				}
 
-				if (hash == session.Author)
+				if (hash == session.TokenHash)
 				{
-					return session.Title;
+					return session.Token;
 				}
 			}
 			return Strings.Messages.p();
@@ -139,18 +139,18 @@ namespace App.AccessControl
 			}
 
 			JobInfo session = sessions[token];
-			session.Started = GetExpiry();
+			session.Expires = GetExpiry();
 
 			sessions[token] = session;
 
-			log.Debug(string.Format(Strings.Messages.cV(), token, sessions[token].Started.ToString()));
+			log.Debug(string.Format(Strings.Messages.cV(), token, sessions[token].Expires.ToString()));
         }
 
         public IEntryLookup GetUser(string token)
         {
             if (sessions.ContainsKey(token))
             {
-                return sessions[token].Entries;
+                return sessions[token].Rights;
             }
 
             return null;
@@ -177,7 +177,7 @@ namespace App.AccessControl
 
 			foreach (string token in sessions.Keys)
 			{
-				if (DateTime.Now >= sessions[token].Started)
+				if (DateTime.Now >= sessions[token].Expires)
 				{
 					expired.Add(token);
 				}
@@ -198,7 +198,7 @@ namespace App.AccessControl
 				return Strings.Messages.p();
 			}
 
-			return sessions[token].Reference;
+			return sessions[token].OperatorName;
 		}
 
 		public string GetClientAddress(String token)
@@ -210,7 +210,7 @@ namespace App.AccessControl
 				return Strings.Messages.p();
 			}
 
-			return sessions[token].Location;
+			return sessions[token].ClientAddress;
 		}
 		#endregion
 	}

@@ -18,20 +18,20 @@ namespace Gateway.Requests
         public System.Data.DataSet GetDataSet()
         {
             string text;
-            bool exception_only;
+            bool full;
             DataSyncManager manager;
             System.Data.DataSet dataSet;
             object val = null;
             if (lookup.Contains(EntryKind.Code31))
             {
                 text = repository.GetParameterOrDefault(Strings.Messages.ER(), Strings.Messages.FI());
-                exception_only = Strings.Messages.Fi().Equals(text);
+                full = Strings.Messages.Fi().Equals(text);
                 manager = DataSyncManager.GetInstance();
                 bool flag = false;
                 try
                 {
                     System.Threading.Monitor.Enter(val = manager, ref flag);
-                    dataSet = manager.BuildDataSet(repository.GetSessionToken(), exception_only);
+                    dataSet = manager.BuildDataSet(repository.GetSessionToken(), full);
                 }
                 finally
                 {

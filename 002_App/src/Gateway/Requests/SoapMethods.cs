@@ -142,45 +142,45 @@ namespace Gateway.Requests
         {
             if (Policy.Contains(EntryKind.Code19))
             {
-                int iFirstId = Options.GetInt(Strings.Messages.Param1());
-                int iSecondId = Options.GetInt(Strings.Messages.Param2());
-                bool bFirstFlag = Options.GetBool(Strings.Messages.Param3());
-                bool bSecondFlag = Options.GetBool(Strings.Messages.Param4());
-                string sText1 = Options.GetString(Strings.Messages.Param5());
-                string sText2 = Options.GetString(Strings.Messages.Param6());
-                string sText3 = Options.GetString(Strings.Messages.Param7());
-                string sText4 = Options.GetString(Strings.Messages.Param8());
-                string sText5 = Options.GetString(Strings.Messages.Param9());
-                string sText6 = Options.GetString(Strings.Messages.Param10());
-                DateTime dtFirstDate = Options.GetDate(Strings.Messages.Param11());
-                bool bThirdFlag = Options.GetBool(Strings.Messages.Param12());
-                string sText7 = Options.GetString(Strings.Messages.Param13());
-                DateTime dtSecondDate = Options.GetDate(Strings.Messages.Param14());
-                string sText8 = Options.GetString(Strings.Messages.Param15());
+                int iAccessLevelId = Options.GetInt(Strings.Messages.Param1());
+                int iDepartmentId = Options.GetInt(Strings.Messages.Param2());
+                bool bAntiPassback = Options.GetBool(Strings.Messages.Param3());
+                bool bAlarmUser = Options.GetBool(Strings.Messages.Param4());
+                string sFirstName = Options.GetString(Strings.Messages.Param5());
+                string sMiddleName = Options.GetString(Strings.Messages.Param6());
+                string sSurname = Options.GetString(Strings.Messages.Param7());
+                string sTelephone = Options.GetString(Strings.Messages.Param8());
+                string sExtension = Options.GetString(Strings.Messages.Param9());
+                string sPin = Options.GetString(Strings.Messages.Param10());
+                DateTime dtActivationDate = Options.GetDate(Strings.Messages.Param11());
+                bool bActive = Options.GetBool(Strings.Messages.Param12());
+                string sFax = Options.GetString(Strings.Messages.Param13());
+                DateTime dtExpiryDate = Options.GetDate(Strings.Messages.Param14());
+                string sCustomField = Options.GetString(Strings.Messages.Param15());
                 // A blank or whitespace-only Param15, such as "   ", reaches AddUser as null
                 // rather than as the raw text.
-                if (string.IsNullOrWhiteSpace(sText8))
+                if (string.IsNullOrWhiteSpace(sCustomField))
                 {
-                    sText8 = null;
+                    sCustomField = null;
                 }
 
-                // PermissionChecker is built over Store and asked whether sText6 is in use. If it
-                // is, code 1043 with sText6 is returned and AddUser is never called.
+                // PermissionChecker is built over Store and asked whether sPin is in use. If it
+                // is, code 1043 with sPin is returned and AddUser is never called.
                 App.AccessControl.PermissionChecker oChecker = new App.AccessControl.PermissionChecker(Store);
                 lock (Store)
                 {
-                    if (oChecker.IsInUse(sText6, -1))
+                    if (oChecker.IsInUse(sPin, -1))
                     {
-                        return new ResultBuilder(1043, Strings.Messages.DefaultValue(), new object[] {sText6}).GetDataSet();
+                        return new ResultBuilder(1043, Strings.Messages.DefaultValue(), new object[] {sPin}).GetDataSet();
                     }
 
-                    if (false == Store.AddUser(iFirstId, iSecondId, bFirstFlag, bSecondFlag, sText1, sText2, sText3,
-                                               sText4, sText5, sText6, dtFirstDate, bThirdFlag, sText7, dtSecondDate,
-                                               sText8))
+                    if (false == Store.AddUser(iAccessLevelId, iDepartmentId, bAntiPassback, bAlarmUser, sFirstName, sMiddleName, sSurname,
+                                               sTelephone, sExtension, sPin, dtActivationDate, bActive, sFax, dtExpiryDate,
+                                               sCustomField))
                     {
-                        // A failed AddUser reports code 1040, echoing the first and third text
-                        // parameters as the values.
-                        return new ResultBuilder(1040, Store.GetLastError(), new object[] {sText1, sText3}).GetDataSet();
+                        // A failed AddUser reports code 1040, echoing the first name and surname as
+                        // the values.
+                        return new ResultBuilder(1040, Store.GetLastError(), new object[] {sFirstName, sSurname}).GetDataSet();
                     }
                 }
                 return new ResultBuilder(0).GetDataSet();
