@@ -29,7 +29,6 @@ namespace App.OperatorLevel
                 using (OemClient client = new OemClient(serverAddress, port))
                 {
                     bool authenticated = client.AuthenticateUser(userId, password, out userDetails);
-                    string lastError = client.LastErrorMessage;
 
                     if (userDetails == null || authenticated == false)
                     {

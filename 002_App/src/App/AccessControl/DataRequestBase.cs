@@ -19,8 +19,7 @@ namespace App.AccessControl
 		{
 			DataRequestBase.s_aLog.Debug(p_sProc);
 			DataSet dataSet;
-			object obj = this.m_aDataAccess;
-			lock (obj)
+			lock (this.m_aDataAccess)
 			{
 				dataSet = this.m_aDataAccess.QueryDb(p_sProc);
 			}

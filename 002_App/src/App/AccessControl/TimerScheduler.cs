@@ -51,8 +51,7 @@ namespace App.AccessControl
 		{
 			if (p_fInterval > 0.0)
 			{
-				object obj = this.m_aLock;
-				lock (obj)
+				lock (this.m_aLock)
 				{
 					System.Timers.Timer timer = new System.Timers.Timer(p_fInterval);
 					timer.Elapsed += new ElapsedEventHandler(this.OnRepeatingElapsed);
@@ -69,8 +68,7 @@ namespace App.AccessControl
 				this.Invoke(p_aDelegate, p_oState);
 				return;
 			}
-			object obj = this.m_aLock;
-			lock (obj)
+			lock (this.m_aLock)
 			{
 				System.Timers.Timer timer = new System.Timers.Timer(p_fInterval);
 				timer.AutoReset = false;
@@ -94,18 +92,17 @@ namespace App.AccessControl
 
 		public void StopAll()
 		{
-			object obj = this.m_aLock;
-			lock (obj)
+			lock (this.m_aLock)
 			{
 				foreach (System.Timers.Timer timer in this.m_aRepeating.Keys)
 				{
 					timer.Enabled = false;
 					timer.Dispose();
 				}
-				foreach (System.Timers.Timer timer2 in this.m_aOnce.Keys)
+				foreach (System.Timers.Timer timer in this.m_aOnce.Keys)
 				{
-					timer2.Enabled = false;
-					timer2.Dispose();
+					timer.Enabled = false;
+					timer.Dispose();
 				}
 			}
 		}
@@ -149,8 +146,7 @@ namespace App.AccessControl
 				this.Invoke(entry.GetCallback(), entry.GetState());
 			}
 			timer.Dispose();
-			object obj = this.m_aLock;
-			lock (obj)
+			lock (this.m_aLock)
 			{
 				this.m_aOnce.Remove(timer);
 			}

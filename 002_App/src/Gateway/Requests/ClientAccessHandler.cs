@@ -12,73 +12,68 @@ namespace Gateway.Requests
 
         private bool authorized;
 
-        public ClientAccessHandler(Net2Client client, IDataRepository repository, IEntryLookup lookup, ColumnIndexResolver lp) : base(client, repository, lookup)
+        public ClientAccessHandler(Net2Client client, IDataRepository repository, IEntryLookup lookup, ColumnIndexResolver columnResolver) : base(client, repository, lookup)
         {
-            resolver = lp;
+            resolver = columnResolver;
         }
 
         public override System.Data.DataSet GetDataSet()
         {
             authorized = false;
-            string text;
+            string operatorName;
             string password;
-            string text2;
-            int num;
+            string clientAddress;
+            int level;
             RequestThrottle throttle;
-            List<int> list;
+            List<int> operatorIds;
             IEntryLookup authStrategy;
-            Assembly executingAssembly;
-            FileVersionInfo versionInfo;
             string fileVersion;
-            string text3;
+            string sessionToken;
             SharedGateway gateway;
-            System.Data.DataSet obj;
+            System.Data.DataSet result;
             bool flag;
             object val2 = null;
             try
             {
-                text = Options.GetString(Strings.Messages.ER());
+                operatorName = Options.GetString(Strings.Messages.ER());
                 password = Options.GetString(Strings.Messages.eN());
-                text2 = Options.GetContext().Request.RemoteEndPoint.Address.ToString();
+                clientAddress = Options.GetContext().Request.RemoteEndPoint.Address.ToString();
                 throttle = RequestThrottle.GetInstance();
-                if (throttle.IsThrottled(text2))
+                if (throttle.IsThrottled(clientAddress))
                 {
-                    throw new AddressBlockedException(string.Format(Strings.Messages.fi(), text2));
+                    throw new AddressBlockedException(string.Format(Strings.Messages.fi(), clientAddress));
                 }
                 lock (Store)
                 {
-                    list = Store.QueryIntColumn(text);
+                    operatorIds = Store.QueryIntColumn(operatorName);
                 }
-                if (list == null)
+                if (operatorIds == null)
                 {
                     throw new DataNotFoundException(Strings.Messages.Fb());
                 }
-                num = -1;
-                foreach (int item in list)
+                level = -1;
+                foreach (int item in operatorIds)
                 {
-                    num = resolver.Execute(item, password);
-                    if (-1 != num)
+                    level = resolver.Execute(item, password);
+                    if (-1 != level)
                     {
                         break;
                     }
                 }
-                if (-1 == num)
+                if (-1 == level)
                 {
-                    throttle.RecordAttempt(text2);
+                    throttle.RecordAttempt(clientAddress);
                     throw new DataNotFoundException(Strings.Messages.Fb());
                 }
-                authStrategy = new AccessFilter(num);
-                executingAssembly = Assembly.GetExecutingAssembly();
-                versionInfo = FileVersionInfo.GetVersionInfo(executingAssembly.Location);
-                fileVersion = versionInfo.FileVersion;
+                authStrategy = new AccessFilter(level);
+                fileVersion = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion;
                 gateway = SharedGateway.GetInstance();
                 flag = false;
                 try
                 {
                     System.Threading.Monitor.Enter(val2 = gateway, ref flag);
-                    text3 = gateway.CreateSession(text, authStrategy, text2);
-                    ResultBuilder resultBuilder = new ResultBuilder(0, text3, new object[] { fileVersion });
-                    obj = resultBuilder.GetDataSet();
+                    sessionToken = gateway.CreateSession(operatorName, authStrategy, clientAddress);
+                    result = new ResultBuilder(0, sessionToken, new object[] { fileVersion }).GetDataSet();
                 }
                 finally
                 {
@@ -87,15 +82,15 @@ namespace Gateway.Requests
                         System.Threading.Monitor.Exit(val2);
                     }
                 }
-                new CookieHandler(Options.GetContext()).AddCookie(Strings.Messages.P(), text3);
+                new CookieHandler(Options.GetContext()).AddCookie(Strings.Messages.P(), sessionToken);
                 authorized = true;
             }
             catch (Exception ex)
             {
-                obj = new ResultBuilder(103, ex.Message, new object[0]).GetDataSet();
+                result = new ResultBuilder(103, ex.Message, new object[0]).GetDataSet();
                 authorized = false;
             }
-            return obj;
+            return result;
         }
 
         public bool IsAuthorized()

@@ -1,6 +1,6 @@
 /*
- * Updates one card's record. It reads the card number, count, user id and active flag from the
- * request options, rejects a count of 7 with code 104, and then calls Store.UpdateCard under a
+ * Updates one card's record. It reads the card number, card type, user id and active flag from the
+ * request options, rejects card type 7 with code 104, and then calls Store.UpdateCard under a
  * lock on Store, returning code 0 or 1011.
  */
 using System.Text;
@@ -27,22 +27,22 @@ namespace Gateway.Requests
             }
             
             string cardNumber = Options.GetString(Strings.Messages.Key1());
-            int count = Options.GetInt(Strings.Messages.Key2());
+            int cardType = Options.GetInt(Strings.Messages.Key2());
             int userId = Options.GetInt(Strings.Messages.Key3());
             bool isActive = Options.GetBool(Strings.Messages.Key4());
 
-            if (count == 7)
+            if (cardType == 7)
             {
                 return new ResultBuilder(104, Strings.Messages.CountNotSupported(), new object[0]).GetDataSet();
             }
 
             lock (Store)
             {
-                if (!Store.UpdateCard(cardNumber, userId, count, isActive))
+                if (!Store.UpdateCard(cardNumber, userId, cardType, isActive))
                 {
                     // On failure the table carries the store's last error plus the card number,
-                    // user id and count as arguments.
-                    return new ResultBuilder(1011, Store.GetLastError(), new object[] { cardNumber, userId, count }).GetDataSet();
+                    // user id and card type as arguments.
+                    return new ResultBuilder(1011, Store.GetLastError(), new object[] { cardNumber, userId, cardType }).GetDataSet();
                 }
             }
 

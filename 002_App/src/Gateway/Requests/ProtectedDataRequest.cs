@@ -13,19 +13,19 @@ namespace Gateway.Requests
 
         public override System.Data.DataSet GetDataSet()
         {
-            int num;
-            byte num2;
+            int doorId;
+            byte openTime;
             bool flag;
             Net2Client client = null;
             if (Policy.Contains(EntryKind.Code101) && Policy.Contains(EntryKind.Code90) && Policy.Contains(EntryKind.Code102))
             {
-                num = Options.GetInt(Strings.Messages.ER());
-                num2 = Options.GetByte(Strings.Messages.eN());
+                doorId = Options.GetInt(Strings.Messages.ER());
+                openTime = Options.GetByte(Strings.Messages.eN());
                 flag = false;
                 try
                 {
                     System.Threading.Monitor.Enter(client = Store, ref flag);
-                    Store.ControlDoor(num, num2);
+                    Store.ControlDoor(doorId, openTime);
                 }
                 finally
                 {

@@ -200,8 +200,8 @@ namespace Gateway.Requests
 
                 // Switch the configured relay line
                 settingList[iIndex].RelaySetting = bSwitchOn
-                    ? (IoBoardRelaySetting.IoBoardSettingStates)0
-                    : (IoBoardRelaySetting.IoBoardSettingStates)1;
+                    ? IoBoardRelaySetting.IoBoardSettingStates.RELAY_ON
+                    : IoBoardRelaySetting.IoBoardSettingStates.RELAY_OFF;
 
                 // Send the relay instruction to the IO board
                 bool bSent;
