@@ -12,20 +12,20 @@ namespace Gateway.Requests
         {
         }
 
-        private byte[] Redirect(TemplateRenderer renderer, string strModeKey, string strTitlePrefix, int iGroupID, System.Data.DataSet dataSetAccessAreaGroup)
+        private byte[] Redirect(TemplateRenderer renderer, string strModeKey, string strTitlePrefix, int iDoorID, System.Data.DataSet doorDataSet)
         {
-            string[] ids = new string[] { iGroupID.ToString() };
-            string strTitle = string.Concat(strTitlePrefix, dataSetAccessAreaGroup.Tables[0].Rows[0][Messages.CM()]);
-            return ToBytes(renderer.Render(Messages.Ez(), new RedirectResponse<string, string, string[], string, string>(Messages.dL(), string.Concat(Messages.eA(), iGroupID), ids, strModeKey, strTitle)));
+            string[] ids = new string[] { iDoorID.ToString() };
+            string strTitle = string.Concat(strTitlePrefix, doorDataSet.Tables[0].Rows[0][Messages.CM()]);
+            return ToBytes(renderer.Render(Messages.Ez(), new RedirectResponse<string, string, string[], string, string>(Messages.dL(), string.Concat(Messages.eA(), iDoorID), ids, strModeKey, strTitle)));
         }
 
-        private string SendDoorCommand(int iGroupID, byte command, string strSuccessMessage, string strErrorMessage)
+        private string SendDoorCommand(int iDoorID, byte command, string strSuccessMessage, string strErrorMessage)
         {
             try
             {
                 lock (Client)
                 {
-                    Client.ControlDoor(iGroupID, command);
+                    Client.ControlDoor(iDoorID, command);
                 }
                 return strSuccessMessage;
             }
@@ -41,29 +41,29 @@ namespace Gateway.Requests
             if (!Rights.Contains(EntryKind.Code36))
                 return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.EV())));
 
-            int iGroupID;
+            int iDoorID;
             try
             {
-                iGroupID = Parameters.GetInt(Messages.ER());
+                iDoorID = Parameters.GetInt(Messages.ER());
             }
             catch (DataAccessException ex)
             {
                 return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(ex.Message)));
             }
 
-            System.Data.DataSet dataSetAccessAreaGroup;
+            System.Data.DataSet doorDataSet;
             lock (Client)
             {
-                dataSetAccessAreaGroup = Client.GetDoors(iGroupID);
+                doorDataSet = Client.GetDoors(iDoorID);
             }
-            if (dataSetAccessAreaGroup == null || dataSetAccessAreaGroup.Tables.Count < 1 || dataSetAccessAreaGroup.Tables[0].Rows.Count < 1)
+            if (doorDataSet == null || doorDataSet.Tables.Count < 1 || doorDataSet.Tables[0].Rows.Count < 1)
                 return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.Ev())));
 
-            bool bRegisterEnabled = (((int)dataSetAccessAreaGroup.Tables[0].Rows[0][Messages.EW()] & 0x00010) != 0x00000);
+            bool bRegisterEnabled = (((int)doorDataSet.Tables[0].Rows[0][Messages.EW()] & 0x00010) != 0x00000);
 
             if (Parameters.GetHttpMethod() == Messages.dX())
             {
-                return ToBytes(renderer.Render(PageName, new DataSetFlagResponse<DataSetDrop, bool>(new DataSetDrop(dataSetAccessAreaGroup, Messages.p()), bRegisterEnabled)));
+                return ToBytes(renderer.Render(PageName, new DataSetFlagResponse<DataSetDrop, bool>(new DataSetDrop(doorDataSet, Messages.p()), bRegisterEnabled)));
             }
 
             string strRegisterMessage;
@@ -74,7 +74,7 @@ namespace Gateway.Requests
 
                 lock (Client)
                 {
-                    if (Client.SilenceAlarms(new int[] { iGroupID }))
+                    if (Client.SilenceAlarms(new int[] { iDoorID }))
                         strRegisterMessage = Messages.EX();
                     else
                         strRegisterMessage = Messages.Ex();
@@ -85,33 +85,33 @@ namespace Gateway.Requests
                 if (!Rights.Contains(EntryKind.Code90))
                     return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.eC())));
                 if (!Parameters.GetAll().ContainsKey(Messages.EZ()))
-                    return Redirect(renderer, Messages.Ey(), Messages.ea(), iGroupID, dataSetAccessAreaGroup);
+                    return Redirect(renderer, Messages.Ey(), Messages.ea(), iDoorID, doorDataSet);
 
-                strRegisterMessage = SendDoorCommand(iGroupID, 1, Messages.eB(), Messages.eb());
+                strRegisterMessage = SendDoorCommand(iDoorID, 1, Messages.eB(), Messages.eb());
             }
             else if (Parameters.GetAll().ContainsKey(Messages.ec()))
             {
                 if (!Rights.Contains(EntryKind.Code102))
                     return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.ee())));
                 if (!Parameters.GetAll().ContainsKey(Messages.EZ()))
-                    return Redirect(renderer, Messages.ec(), Messages.eD(), iGroupID, dataSetAccessAreaGroup);
+                    return Redirect(renderer, Messages.ec(), Messages.eD(), iDoorID, doorDataSet);
 
-                strRegisterMessage = SendDoorCommand(iGroupID, 2, Messages.ed(), Messages.eE());
+                strRegisterMessage = SendDoorCommand(iDoorID, 2, Messages.ed(), Messages.eE());
             }
             else if (Parameters.GetAll().ContainsKey(Messages.eF()))
             {
                 if (!Rights.Contains(EntryKind.Code101))
                     return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.eH())));
                 if (!Parameters.GetAll().ContainsKey(Messages.EZ()))
-                    return Redirect(renderer, Messages.eF(), Messages.ef(), iGroupID, dataSetAccessAreaGroup);
+                    return Redirect(renderer, Messages.eF(), Messages.ef(), iDoorID, doorDataSet);
 
-                strRegisterMessage = SendDoorCommand(iGroupID, 0, Messages.eG(), Messages.eg());
+                strRegisterMessage = SendDoorCommand(iDoorID, 0, Messages.eG(), Messages.eg());
             }
             else
             {
                 strRegisterMessage = Messages.eh();
             }
-            return ToBytes(renderer.Render(PageName, new DataSetFlagStringResponse<DataSetDrop, bool, string>(new DataSetDrop(dataSetAccessAreaGroup, Messages.p()), bRegisterEnabled, strRegisterMessage)));
+            return ToBytes(renderer.Render(PageName, new DataSetFlagStringResponse<DataSetDrop, bool, string>(new DataSetDrop(doorDataSet, Messages.p()), bRegisterEnabled, strRegisterMessage)));
         }
     }
 }

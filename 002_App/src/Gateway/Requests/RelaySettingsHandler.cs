@@ -14,7 +14,7 @@ namespace Gateway.Requests
         {
         }
 
-        private System.Data.DataSet Door(int doorID, string accessAreaGroup)
+        private System.Data.DataSet BuildRelayTable(int boardId, string boardName)
         {
             System.Data.DataSet returnDataSet = new System.Data.DataSet();
             System.Data.DataTable returnDataTable = returnDataSet.Tables.Add(Messages.eI());
@@ -33,8 +33,8 @@ namespace Gateway.Requests
 
             lock (Client)
             {
-                inDataSet = Client.GetIoBoardInputs(doorID);
-                outDataSet = Client.GetIoBoardOutputs(doorID);
+                inDataSet = Client.GetIoBoardInputs(boardId);
+                outDataSet = Client.GetIoBoardOutputs(boardId);
             }
             if (inDataSet != null && inDataSet.Tables.Count == 1 && inDataSet.Tables[0].Rows.Count > 0)
             {
@@ -42,8 +42,8 @@ namespace Gateway.Requests
                 foreach (System.Data.DataRow row in inDataSet.Tables[0].Rows)
                 {
                     System.Data.DataRow row1 = returnDataTable.NewRow();
-                    row1[0] = doorID;
-                    row1[1] = accessAreaGroup;
+                    row1[0] = boardId;
+                    row1[1] = boardName;
                     row1[2] = row[0];
                     if (row[1] == System.DBNull.Value)
                     {
@@ -84,8 +84,8 @@ namespace Gateway.Requests
                     else
                     {
                         System.Data.DataRow row1 = returnDataTable.NewRow();
-                        row1[0] = doorID;
-                        row1[1] = accessAreaGroup;
+                        row1[0] = boardId;
+                        row1[1] = boardName;
                         row1[2] = -1;
                         row1[3] = Messages.p();
                         row1[4] = false;
@@ -109,7 +109,7 @@ namespace Gateway.Requests
             return returnDataSet;
         }
 
-        private byte[] Doors()
+        private byte[] RenderBoard()
         {
             TemplateRenderer renderer = TemplateRenderer.GetInstance();
             if (!(Rights.Contains(EntryKind.Code38) && Rights.Contains(EntryKind.Code39) && Rights.Contains(EntryKind.Code37)))
@@ -127,12 +127,12 @@ namespace Gateway.Requests
                 return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(ex.Message)));
             }
 
-            System.Data.DataSet doorDataSet = Door(iBoardID, strName);
-            if (doorDataSet == null || doorDataSet.Tables.Count < 1 || doorDataSet.Tables[0].Rows.Count < 1)
+            System.Data.DataSet relayDataSet = BuildRelayTable(iBoardID, strName);
+            if (relayDataSet == null || relayDataSet.Tables.Count < 1 || relayDataSet.Tables[0].Rows.Count < 1)
                 return ToBytes(renderer.Render(Messages.Er(), new ErrorResponse<string>(Messages.en())));
 
             bool bValid = Rights.Contains(EntryKind.Code37) && Rights.Contains(EntryKind.Code38) && Rights.Contains(EntryKind.Code39);
-            return ToBytes(renderer.Render(PageName, new DataSetValidResponse<DataSetDrop, bool>(new DataSetDrop(doorDataSet, Messages.p()), bValid)));
+            return ToBytes(renderer.Render(PageName, new DataSetValidResponse<DataSetDrop, bool>(new DataSetDrop(relayDataSet, Messages.p()), bValid)));
         }
 
         private int FindRelaySlot()
@@ -188,7 +188,7 @@ namespace Gateway.Requests
                     strSlotKey)));
             }
 
-            System.Data.DataSet doorDataSet = null;
+            System.Data.DataSet relayDataSet = null;
             string strMessage;
             try
             {
@@ -215,19 +215,19 @@ namespace Gateway.Requests
                     strMessage = Messages.eV();
 
                 System.Threading.Thread.Sleep(3000);
-                doorDataSet = Door(iBoardID, strName);
+                relayDataSet = BuildRelayTable(iBoardID, strName);
             }
             catch (ServerException)
             {
                 strMessage = Messages.ev();
             }
-            return ToBytes(renderer.Render(PageName, new DataSetMessageResponse<DataSetDrop, string, bool>(new DataSetDrop(doorDataSet, Messages.p()), strMessage, Rights.Contains(EntryKind.Code29))));
+            return ToBytes(renderer.Render(PageName, new DataSetMessageResponse<DataSetDrop, string, bool>(new DataSetDrop(relayDataSet, Messages.p()), strMessage, Rights.Contains(EntryKind.Code29))));
         }
 
         public byte[] RenderRelay()
         {
             if (Parameters.GetHttpMethod() == Messages.dX())
-                return Doors();
+                return RenderBoard();
             return SwitchRelay();
         }
     }
