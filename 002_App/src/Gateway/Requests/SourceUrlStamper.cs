@@ -17,34 +17,27 @@ namespace Gateway.Requests
         {
             System.Data.DataSet dataSet = LoadDataSet(Strings.Messages.fK());
             string baseUrl = Options.GetContext().Request.Url.GetComponents(UriComponents.SchemeAndServer, UriFormat.Unescaped);
-            int num;
-            string text;
+            int imageColumn;
+            string columnName;
             foreach (System.Data.DataTable dataTable in dataSet.Tables)
             {
-                num = -1;
-                foreach (System.Data.DataColumn item2 in dataTable.Columns)
+                imageColumn = -1;
+                foreach (System.Data.DataColumn column in dataTable.Columns)
                 {
-                    text = item2.ToString().ToLower();
-                    if (text == Strings.Messages.fk())
+                    columnName = column.ToString().ToLower();
+                    if (columnName == Strings.Messages.fk())
                     {
-                        num = dataTable.Columns.IndexOf(item2);
+                        imageColumn = dataTable.Columns.IndexOf(column);
                         break;
                     }
                 }
-                if (num < 0)
+                if (imageColumn < 0)
                 {
                     continue;
                 }
                 foreach (System.Data.DataRow row in dataTable.Rows)
                 {
-                    object[] parts = new object[4]
-                    {
-                        baseUrl,
-                        pathSegment,
-                        Strings.Messages.BX(),
-                        row.ItemArray[num]
-                    };
-                    row.SetField<string>(num, string.Concat(parts));
+                    row.SetField<string>(imageColumn, string.Concat(baseUrl, pathSegment, Strings.Messages.BX(), row.ItemArray[imageColumn]));
                 }
             }
             return dataSet;
